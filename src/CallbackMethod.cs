@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless, void callback.
+/// </summary>
+public delegate void CallbackMethod();

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Trigger on the player's feet that sets the controller's grounded flag on entering or leaving a
+/// "Platform" collider.
+/// </summary>
+public class GroundChecker : MonoBehaviour 
+{
+	BasantiController controller;
+
+	/// <summary>
+	/// Must be called before any trigger fires, because the handlers use controller without a null
+	/// check.
+	/// </summary>
+	public void InitController(BasantiController controllerParam)
+	{
+		controller = controllerParam;
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		Debug.Log ("Enter : " + other.name);
+		if(other.CompareTag("Platform") && controller.IsGrounded == false)
+		{
+			controller.IsGrounded = true;
+			Debug.Log("Grounded");
+		}
+	}
+
+	/// <summary>
+	/// Leaving any one platform clears the grounded flag, even if another platform is still
+	/// touching.
+	/// </summary>
+	void OnTriggerExit(Collider other)
+	{
+		Debug.Log ("Exit : " + other.name);
+		if(other.CompareTag("Platform") && controller.IsGrounded == true)
+		{
+			controller.IsGrounded = false;
+			Debug.Log("Not Grounded");
+		}
+	}
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+
+/// <summary>
+/// Persistent singleton holding received gifts and granting their rewards.
+/// </summary>
+public class RequestsManager : MonoBehaviour {
+	
+	private static RequestsManager _instance = null;
+	public static RequestsManager Instance {
+		get {
+			if(_instance==null) {
+				// Creating the GameObject runs Awake, which sets _instance; the copy made by
+				// Instantiate then finds it set and destroys itself.
+				Instantiate(new GameObject(typeof(RequestsManager).ToString(),typeof(RequestsManager)));
+			}
+			return _instance;
+		}
+	}
+	
+	private void Awake() {
+		// The first instance survives scene loads; any later one removes itself at once.
+		if (_instance == null) {
+			_instance = this;
+			DontDestroyOnLoad(this.gameObject);
+		} else {
+			DestroyImmediate(this.gameObject);
+		}
+	}
+		
+	public static void DestroyInstance() {
+		Destroy(_instance.gameObject);
+		_instance = null;
+	}
+	
+	public List<FacebookUtils.GiftRequest> giftList = new List<FacebookUtils.GiftRequest>();
+	
+
+	public void CheckPendingRequests () {
+		//empty call now
+	}
+	
+	public void AcceptGift (int giftListIndex) {
+		// Throws for an index outside giftList; the gift stays in the list after being accepted.
+		FacebookUtils.GiftRequest gift = giftList[giftListIndex];
+		switch (gift.giftType) {
+		case FacebookUtils.GiftType.Coins:
+			// Fixed reward per gift type. Coins and dynamite go through saving methods, while the
+			// ammo rewards change the field only. Unlisted types grant nothing.
+			PlayerManager.GetInstance().AddMoney(50);
+			break;
+		case FacebookUtils.GiftType.Dynamite:
+			WeaponManager.GetInstance().AddDynamite(3);
+			break;
+		case FacebookUtils.GiftType.RifleAmmo:
+			WeaponManager.GetInstance().rifle.ammunition += 20;
+			break;
+		case FacebookUtils.GiftType.ShotgunAmmo:
+			WeaponManager.GetInstance().shotgun.ammunition += 50;
+			break;
+		case FacebookUtils.GiftType.SMGAmmo:
+			WeaponManager.GetInstance().subMachineGun.ammunition += 300;
+			break;
+		}
+	}
+	
+	public void SendNewRequest (FacebookUtils.GiftType giftType) {
+		if (giftType == FacebookUtils.GiftType.NONE) {
+			return;
+		}
+	}
+}	
