@@ -127,7 +127,7 @@ public class AISpawnManager : MonoBehaviour
 
 	private void  InstantiateAI ()
 	{
-		if (PlayerManager.GetInstance ().pControl.GetCurrentPlayerState () == PlayerState.IDLE) {
+		if (PlayerManager.GetInstance ().pControl.GetCurrentPlayerState () == PlayerState.Idle) {
 			if(direction == SpawnDirection.LEFT){
 				SetSpawnDirection (SpawnDirection.RIGHT);
 			}else{

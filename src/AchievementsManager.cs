@@ -307,7 +307,7 @@ public partial class AchievementsManager : MonoBehaviour
 		}
 	}
 
-	public void SetAchievedCount(AchievementsManager.ACHIEVEMENTS_LIST achievement, int val, bool needToReplace = false)
+	public void SetAchievedCount(ACHIEVEMENTS_LIST achievement, int val, bool needToReplace = false)
 	{
 		// The enum value is the index into every parallel list here and into the status strings,
 		// so the order of entries in Start must match ACHIEVEMENTS_LIST.
@@ -315,7 +315,7 @@ public partial class AchievementsManager : MonoBehaviour
 		// These four achievements count distinct levels, not completions: val is a level index
 		// into completedLevels, so finishing the same level again adds nothing. val must be 0 to
 		// 11.
-		if (achievement == AchievementsManager.ACHIEVEMENTS_LIST.JUSTICE || achievement == AchievementsManager.ACHIEVEMENTS_LIST.CHALLENGER || achievement == AchievementsManager.ACHIEVEMENTS_LIST.HERO || achievement == AchievementsManager.ACHIEVEMENTS_LIST.DAREDEVIL)
+		if (achievement == ACHIEVEMENTS_LIST.SAVIOUR || achievement == ACHIEVEMENTS_LIST.CHALLENGER || achievement == ACHIEVEMENTS_LIST.HERO || achievement == ACHIEVEMENTS_LIST.DAREDEVIL)
 		{
 			if (this.completedLevels[val] == '0')
 			{
@@ -325,7 +325,7 @@ public partial class AchievementsManager : MonoBehaviour
 				this.achievedCount[num]++;
 			}
 		}
-		else if (achievement == AchievementsManager.ACHIEVEMENTS_LIST.OUTSTANDING)
+		else if (achievement == ACHIEVEMENTS_LIST.OUTSTANDING)
 		{
 			// val is a level index; each level counts once toward full-health completions.
 			if (this.levelsStatusWithFullHealth[val] == '0')
@@ -406,7 +406,7 @@ public partial class AchievementsManager : MonoBehaviour
 	/// </summary>
 	public string GetTitle(int achievementIndex)
 	{
-		AchievementsManager.ACHIEVEMENTS_LIST aCHIEVEMENTS_LIST = (AchievementsManager.ACHIEVEMENTS_LIST)achievementIndex;
+		ACHIEVEMENTS_LIST aCHIEVEMENTS_LIST = (ACHIEVEMENTS_LIST)achievementIndex;
 		return aCHIEVEMENTS_LIST.ToString();
 	}
 

@@ -23,7 +23,7 @@ public class BoomText : MonoBehaviour {
 			return;
 		}
 		
-		if(tweens == TweenType.Scale){
+		if(tweens == TweenType.ScaleUp){
 			// Grows and fades at the same time. With lifeTime 0.5, alpha falls by 1 per second.
 			transform.localScale = new Vector3(transform.localScale.x + lifeTime * Time.deltaTime, transform.localScale.y + lifeTime * Time.deltaTime, 1);
 			renderer.material.color = new Color(renderer.material.color.r, renderer.material.color.g, renderer.material.color.b, renderer.material.color.a - (lifeTime * Time.deltaTime * 2) );

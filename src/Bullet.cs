@@ -41,7 +41,7 @@ public class Bullet : MonoBehaviour {
 			
 			if(hit.CompareTag("Player")){
 				Destroy(gameObject);
-				PlayerManager.GetInstance().ApplyDamage(damage, bossShotThis);
+				PlayerManager.GetInstance().ApplyDamage(damage, bossShotThis != 0);
 			}
 			else if(hit.CompareTag("Enemy")){
 				return;

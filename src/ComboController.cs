@@ -200,7 +200,7 @@ public class ComboController : MonoBehaviour
 		currentState = nextState;
 	}
 
-	public void Punch(PlayerState currentPlayerState = PlayerState.Stand)
+	public void Punch(PlayerState currentPlayerState = PlayerState.Idle)
 	{
 		if(meleeMode == true)
 		{
@@ -210,7 +210,7 @@ public class ComboController : MonoBehaviour
 		}
 	}
 
-	public void KickInput(PlayerState currentPlayerState = PlayerState.Stand)
+	public void KickInput(PlayerState currentPlayerState = PlayerState.Idle)
 	{
 		if(processKickInput == false)
 		{

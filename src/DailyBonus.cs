@@ -12,6 +12,6 @@ public class DailyBonus : MonoBehaviour
     {
         // claimAmount is used as the child index, so it must be below claimContainer's child
         // count.
-        claimContainer.GetChild(FBLogin.fbLogin.claimAmount).GetComponent<TextureComponent3D>().SetMainTexture(activeTexture);
+        claimContainer.GetChild(WebLogin.fbLogin.claimAmount).GetComponent<TextureComponent3D>().SetMainTexture(activeTexture);
     }
 }

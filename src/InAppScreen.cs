@@ -109,7 +109,7 @@ public class InAppScreen : MonoBehaviour
 
                     // Without a Facebook login, the user is warned that the purchase won't be
                     // saved. The popup buttons lead to login or to InApp_Purchase5.
-                    if (!FBLogin.fbLogin.loggedIn)
+                    if (!WebLogin.fbLogin.loggedIn)
                     {
                         GameManager.GetInstance().ShowPopup("THIS purchase won't be\n saved if you don't login.\n Login now?", false, false, "Login", "InApp_FB", "BUY", "InApp_Purchase5");
                     }
@@ -137,7 +137,7 @@ public class InAppScreen : MonoBehaviour
             {
                 GameManager.clickedButton = string.Empty;
                 GameManager.GetInstance().RemovePopup();
-                FBLogin.fbLogin.FacebookLogin();
+                WebLogin.fbLogin.FacebookLogin();
             }
             else if (GameManager.clickedButton == "Popup_back")
             {

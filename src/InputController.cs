@@ -311,7 +311,7 @@ public class InputController : MonoBehaviour
 	{
 		// Switching is refused mid-shot or mid-combo so that an attack keeps the weapon it started
 		// with.
-		if(playerController.IsShooting || comboController.GetState() != PlayerState.Idle) return;
+		if(playerController.IsShooting || comboController.GetState() != ComboState.WaitForInput) return;
 		
 		WeaponManager.GetInstance().SwitchWeapon();
 	}

@@ -156,11 +156,11 @@ public class Leaderboard : MonoBehaviour
 		}
 		else
 		{
-			if(FBLogin.fbLogin.loggedIn)
+			if(WebLogin.fbLogin.loggedIn)
 			{
 				// The fetch is only started here; publicData is read in the same frame, so it
 				// holds whatever an earlier fetch left.
-				StartCoroutine(FBLogin.fbLogin.FetchLeaderboard());
+				StartCoroutine(WebLogin.fbLogin.FetchLeaderboard());
 				
 				if(publicData != string.Empty)
 				{

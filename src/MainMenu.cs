@@ -123,7 +123,7 @@ public class MainMenu : MonoBehaviour
 			case "Mainmenu_facebook":
 				GameManager.clickedButton = string.Empty;
 				
-				FBLogin.fbLogin.ShowDialog();
+				WebLogin.fbLogin.ShowDialog();
 				break;
 				
 			case "Mainmenu_twitter":

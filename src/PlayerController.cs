@@ -255,7 +255,7 @@ public class PlayerController : MonoBehaviour {
 		}
 		// Ignored while already moving the same way, or while a combo is running, so held input
 		// doesn't restart the move animation each frame.
-		if ((_isMoving && direction == DirectionInteger() && moveDirection.x != 0) || comboController.GetState () != ComboState.COMBO_NONE) {return;}
+		if ((_isMoving && direction == DirectionInteger() && moveDirection.x != 0) || comboController.GetState () != ComboState.WaitForInput) {return;}
 
 		_isMoving = true;
 
@@ -327,7 +327,7 @@ public class PlayerController : MonoBehaviour {
 			Camera.main.GetComponent<CameraFollow>().freezeY = true;
 		}
 		// If player is already jumping, check for double jump
-		else if (_isJumping && currentPlayerState == PlayerState.Jump && comboController.GetState () == ComboState.COMBO_NONE) {
+		else if (_isJumping && currentPlayerState == PlayerState.Jump && comboController.GetState () == ComboState.WaitForInput) {
 			//Freeze camera Y on jump
 			Camera.main.GetComponent<CameraFollow>().freezeY = true;
 			

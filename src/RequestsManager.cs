@@ -66,7 +66,7 @@ public class RequestsManager : MonoBehaviour {
 	}
 	
 	public void SendNewRequest (FacebookUtils.GiftType giftType) {
-		if (giftType == FacebookUtils.GiftType.NONE) {
+		if (giftType == FacebookUtils.GiftType.None) {
 			return;
 		}
 	}

@@ -52,6 +52,7 @@ public class WebLogin : MonoBehaviour
     //Login
     public void FacebookLogin()
     {       
+        Application.ExternalCall("Login",string.Empty);
     }
 
     public void LoginSuccess(string loginData)
@@ -128,6 +129,48 @@ public class WebLogin : MonoBehaviour
 		}
 	}
 	
+	//Friends leaderboard: the player's and each playing friend's score from the rank service, best
+	//first, left in Leaderboard.publicData in the scores layout that Leaderboard reads
+	public IEnumerator FetchLeaderboard()
+	{
+		List<FacebookFriend> players = new List<FacebookFriend>();
+		players.Add(new FacebookFriend(PlayerManager.GetInstance().fbID, PlayerManager.GetInstance().fbName));
+		if(playingFriends != null)
+			players.AddRange(playingFriends);
+
+		List<FacebookFriend> ranked = new List<FacebookFriend>();
+		List<int> scores = new List<int>();
+		foreach(FacebookFriend player in players)
+		{
+			WWW request = new WWW("http://scores.example/CommonBoard/playerRank.php?gmid=sholay&fbid=" + player.fbid + "&format=2");
+			yield return request;
+
+			int score = 0;
+			if(request.error == null)
+			{
+				JSONObject rankData = new JSONObject(request.text).GetField("rankData");
+				if(rankData != null && !rankData.GetField("STATUS").str.Contains("ERROR"))
+					int.TryParse(rankData.GetField("SCORE").str, out score);
+			}
+
+			// Kept sorted, best first; equal scores keep their order.
+			int index = 0;
+			while(index < scores.Count && scores[index] >= score)
+				index++;
+			ranked.Insert(index, player);
+			scores.Insert(index, score);
+		}
+
+		string entries = string.Empty;
+		for(int i = 0; i < ranked.Count; i++)
+		{
+			if(i > 0)
+				entries += ",";
+			entries += "{\"user\":{\"id\":\"" + ranked[i].fbid + "\",\"name\":\"" + ranked[i].fbName.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"},\"score\":" + scores[i] + "}";
+		}
+		Leaderboard.publicData = "{\"data\":[" + entries + "]}";
+	}
+	
 	//Post to Facebook
 	public void PostToFacebook(
 		string title = "Play Sholay : Bullets of Justice",
@@ -142,6 +185,15 @@ public class WebLogin : MonoBehaviour
 	public void ShowInviteDialog()
 	{	
 		Application.ExternalCall("sendInvite",string.Empty);
+	}
+	
+	//Main menu Facebook button: the feed dialog once logged in, the login before that
+	public void ShowDialog()
+	{
+		if(loggedIn)
+			PostToFacebook();
+		else
+			FacebookLogin();
 	}
 	
 	public void DialogSuccess(string response)

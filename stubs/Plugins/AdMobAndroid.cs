@@ -1,0 +1,75 @@
+// Stand-in for the AdMob Android plug-in: keeps ad state and logs it; shows no ads.
+using UnityEngine;
+
+public enum AdMobAndroidAd
+{
+	Top_Left
+}
+
+public static class AdMobAndroid
+{
+	public static string PublisherId { get; private set; }
+	public static bool BannerExists { get; private set; }
+	public static bool BannerVisible { get; private set; }
+	public static bool InterstitialReady { get; private set; }
+	public static int InterstitialsShown { get; private set; }
+
+	public static void init(string publisherId)
+	{
+		PublisherId = publisherId;
+		Debug.Log("AdMob: init " + publisherId);
+	}
+
+	public static float getScreenDensity()
+	{
+		return 1f;
+	}
+
+	public static void createBanner(AdMobAndroidAd position, int x, int y)
+	{
+		BannerExists = true;
+		BannerVisible = true;
+		Debug.Log("AdMob: banner created at " + position + " (" + x + ", " + y + ") and shown");
+	}
+
+	public static void hideBanner(bool hide)
+	{
+		if (!BannerExists)
+		{
+			Debug.Log("AdMob: no banner to " + (hide ? "hide" : "show"));
+			return;
+		}
+		BannerVisible = !hide;
+		Debug.Log("AdMob: banner " + (hide ? "hidden" : "shown"));
+	}
+
+	public static void destroyBanner()
+	{
+		Debug.Log(BannerExists ? "AdMob: banner destroyed" : "AdMob: no banner to destroy");
+		BannerExists = false;
+		BannerVisible = false;
+	}
+
+	public static void requestInterstital(string unitId)
+	{
+		InterstitialReady = true;
+		Debug.Log("AdMob: interstitial requested (" + unitId + "), ready");
+	}
+
+	public static bool isInterstitalReady()
+	{
+		return InterstitialReady;
+	}
+
+	public static void displayInterstital()
+	{
+		if (!InterstitialReady)
+		{
+			Debug.Log("AdMob: no interstitial ready to display");
+			return;
+		}
+		InterstitialReady = false;
+		InterstitialsShown++;
+		Debug.Log("AdMob: interstitial displayed, not ready");
+	}
+}
