@@ -641,16 +641,14 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// SaveAchievedDetails also writes the total score and the unlocked level from its own counts,
-	/// which can differ from the saved ones; those two are written back after it.
+	/// SaveAchievedDetails also writes the total score from the AMATEUR count, which stops following
+	/// the score once that achievement is won; the total is written after it.
 	/// </summary>
 	void SaveAchievements(int totalScore)
 	{
-		int unlockedLevel = PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel);
 		if (AchievementsManager.GetInstance() != null)
 			AchievementsManager.GetInstance().SaveAchievedDetails();
 		PlayerPrefManager.SetInt(PlayerVariable.TotalScore, totalScore);
-		PlayerPrefManager.SetInt(PlayerVariable.LastUnlockedLevel, unlockedLevel);
 	}
 
 	/***** Saving and purchases *****/

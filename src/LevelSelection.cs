@@ -161,7 +161,7 @@ public class LevelSelection : MonoBehaviour
 						// only completedLevels + 1 opens this popup.
 						PlayerPrefManager.SetInt("unlockedLevel", buttonIndex);
 						PlayerPrefManager.SetInt("money", money - unlockAmount);
-						AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.SKILLFULL, buttonIndex);
+						AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.SKILLFULL, buttonIndex, true);
 						completedLevels = buttonIndex;
 						
 						Debug.Log("unlocked level :" + PlayerPrefManager.GetInt("unlockedLevel"));

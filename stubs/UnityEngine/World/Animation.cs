@@ -307,25 +307,28 @@ namespace UnityEngine
 			if(this == null || !gameObject.activeInHierarchy)
 				return;
 			object arg = null;
+			MethodInfo m = Receiver(e.functionName);
+			if(m != null && m.GetParameters().Length == 1)
+			{
+				Type p = m.GetParameters()[0].ParameterType;
+				arg = p == typeof(string) ? e.stringParameter : p == typeof(float) ? e.floatParameter : p == typeof(int) ? e.intParameter
+					: p == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+			}
+			gameObject.SendMessage(e.functionName, arg, SendMessageOptions.DontRequireReceiver);
+		}
+
+		MethodInfo Receiver(string functionName)
+		{
 			foreach(MonoBehaviour mb in GetComponents<MonoBehaviour>())
 			{
 				for(Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				{
-					MethodInfo m = t.GetMethod(e.functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-					if(m == null)
-						continue;
-					ParameterInfo[] ps = m.GetParameters();
-					if(ps.Length == 1)
-					{
-						Type p = ps[0].ParameterType;
-						arg = p == typeof(string) ? e.stringParameter : p == typeof(float) ? e.floatParameter : p == typeof(int) ? e.intParameter
-							: p == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
-					}
-					goto found;
+					foreach(MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if(m.Name == functionName && m.GetParameters().Length <= 1)
+							return m;
 				}
 			}
-			found:
-			gameObject.SendMessage(e.functionName, arg, SendMessageOptions.DontRequireReceiver);
+			return null;
 		}
 
 		internal override void CopyFrom(Component src, Func<Object, Object> remap)
