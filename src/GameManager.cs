@@ -118,9 +118,12 @@ public class GameManager : MonoBehaviour
 
 		LoadCharacter(heroName);
 
-		// Started straight in a level scene: that level starts as if loaded.
+		// Started straight in a level scene: that level starts as if loaded from the loadout.
 		if (Application.loadedLevel > MENU_LEVEL)
 		{
+			gameState = GameState.INVENTORY;
+			if (Application.loadedLevelName.StartsWith("Level "))
+				LevelManager.GetInstance().SetSelectedLevel(int.Parse(Application.loadedLevelName.Substring(6)) - 1);
 			isLoadingLevel = true;
 			levelToLoad = Application.loadedLevelName;
 			loadFrame = Time.frameCount;

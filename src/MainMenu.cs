@@ -28,6 +28,7 @@ public class MainMenu : MonoBehaviour
 		menuButtonOpenAnimObj.gameObject.SetActiveRecursively(false);
 		
 		settingsScreen = Resources.Load("Prefabs/UI/Settings") as GameObject;
+		Invoke("ToggleAnimations", Random.Range(3, 6));
 		
 		FlurryAndroid.logEvent("Time spent on menus", true);
 		

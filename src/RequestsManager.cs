@@ -38,7 +38,8 @@ public class RequestsManager : MonoBehaviour {
 	
 
 	public void CheckPendingRequests () {
-		//empty call now
+		if(WebLogin.fbLogin != null && WebLogin.fbLogin.loggedIn)
+			WebLogin.fbLogin.GetPendingRequests();
 	}
 	
 	public void AcceptGift (int giftListIndex) {
@@ -63,11 +64,13 @@ public class RequestsManager : MonoBehaviour {
 			WeaponManager.GetInstance().subMachineGun.ammunition += 300;
 			break;
 		}
+		WebLogin.fbLogin.AcceptRequest(gift.id);
 	}
 	
 	public void SendNewRequest (FacebookUtils.GiftType giftType) {
 		if (giftType == FacebookUtils.GiftType.None) {
 			return;
 		}
+		WebLogin.fbLogin.SendItemRequest(giftType);
 	}
 }	

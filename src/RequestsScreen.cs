@@ -76,6 +76,8 @@ public class RequestsScreen : MonoBehaviour
 			// Entries are destroyed right after accepting, so accept_ indices built from the old
 			// list are never reused against a changed list.
 			ClearAllEntries();
+			// The accept tab counts as not built, so the gifts that come back fill it anew.
+			selectedScreen = 0;
 			GameManager.clickedButton = string.Empty;
 			RequestsManager.Instance.CheckPendingRequests();
 		}

@@ -96,6 +96,7 @@ public class WeaponManager : MonoBehaviour
 		rifle.ammunition = Utils.PlayerPrefManager.GetInt("ammoRifle");
 		shotgun.ammunition = Utils.PlayerPrefManager.GetInt("ammoShotgun"); 
 		subMachineGun.ammunition = Utils.PlayerPrefManager.GetInt("ammoSMG");
+		dynamiteCount = PlayerPrefs.GetInt("dynamiteCount", dynamiteCount);
 	}
 	
 	public void InitGunTransform(Transform p_gunJoint)

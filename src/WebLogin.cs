@@ -98,6 +98,10 @@ public class WebLogin : MonoBehaviour
 			claimAmount = (int)authObj.GetField("CONSICUTIVE_DAYS").n;
 			
 			RequestsManager.Instance.CheckPendingRequests();
+			if(AdManger.GetInstance() != null)
+				AdManger.GetInstance().GetAdPurchase();
+			if(DataSync.Instance != null)
+				DataSync.Instance.ReadDataFromServer();
 			
 			GetFriendsPlaying();
 			if(claimAmount >= 0)
@@ -212,6 +216,7 @@ public class WebLogin : MonoBehaviour
 	public void PendingRequestsCallback(string response)
 	{
 		string[]data=response.Split(new string[] {"|"},System.StringSplitOptions.RemoveEmptyEntries);
+		RequestsManager.Instance.giftList.Clear();
 		
 		foreach(string item in data)
 		{

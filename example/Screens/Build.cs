@@ -51,6 +51,16 @@ namespace Example
 			return tex;
 		}
 
+		// A character model: the first clip loops and plays by itself, the others play once.
+		public static Animation Model(Transform parent, string name, float x, float y, float length, params string[] clips)
+		{
+			GameObject go = Obj(parent, name, x, y, typeof(SkinnedMeshRenderer));
+			Animation anim = Clips(go, length, clips);
+			anim.clip = anim.GetClip(clips[0]);
+			anim[clips[0]].wrapMode = WrapMode.Loop;
+			return anim;
+		}
+
 		// An Animation with the named clips, each `length` seconds.
 		public static Animation Clips(GameObject go, float length, params string[] names)
 		{

@@ -402,6 +402,11 @@ namespace UnityEngine
 			if(g != null)
 			{
 				List<GameObject> subtree = g.Subtree();
+				// Scripts first: their OnDisable and OnDestroy still see the object's renderer and colliders.
+				foreach(GameObject o in subtree)
+					foreach(Component c in o.components)
+						if(c is MonoBehaviour)
+							DestroyComponent(c);
 				foreach(GameObject o in subtree)
 					foreach(Component c in o.components)
 						DestroyComponent(c);

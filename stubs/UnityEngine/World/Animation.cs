@@ -1,5 +1,6 @@
 // Engine stand-in: Unity's legacy Animation -- named clip states advanced by time and speed, with clip events; no poses.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -183,7 +184,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour
+	public class Animation : Behaviour, IEnumerable
 	{
 		List<AnimationState> states = new List<AnimationState>();
 		int lastTickFrame = -10;
@@ -217,6 +218,12 @@ namespace UnityEngine
 			if(old != null)
 				states.Remove(old);
 			states.Add(new AnimationState(this, newName, clip));
+		}
+
+		// Its states, as Unity's foreach over an Animation gives them.
+		public IEnumerator GetEnumerator()
+		{
+			return states.ToArray().GetEnumerator();
 		}
 
 		public AnimationClip GetClip(string name)

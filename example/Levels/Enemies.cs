@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Example
+{
+	// The enemies and the partner who comes as backup: the nine enemy prefabs AISpawnManager
+	// spawns by chapter, the pickup a dead enemy drops, and Prefabs/AI/AI_Jai, AI_Veeru that
+	// InputController calls in. An AI is a root (CharacterController, Renderer, AI) with a "Base"
+	// model whose clips carry the events that shoot, throw and strike (AnimationEventHandler).
+	public static partial class Scenes
+	{
+		// In the order of AISpawnManager's fields enemyPrefab1_1 .. enemyPrefab4_3, which is the
+		// type LoadAIPrefab spawns from each.
+		static readonly string[] enemyPaths =
+		{
+			"Prefabs/AI/Enemy1_1", "Prefabs/AI/Enemy1_2", "Prefabs/AI/Enemy2",
+			"Prefabs/AI/Enemy3_1", "Prefabs/AI/Enemy3_2", "Prefabs/AI/Enemy3_3",
+			"Prefabs/AI/Enemy4_1", "Prefabs/AI/Enemy4_2", "Prefabs/AI/Enemy4_3"
+		};
+
+		// The four types of each chapter (those AISpawnManager.Start preloads), in the order the
+		// chapter's levels let them in.
+		static readonly AI.AIType[][] chapterEnemies =
+		{
+			new[] { AI.AIType.MEELE_KICK, AI.AIType.RANGE_REVOLVER, AI.AIType.MEELE_KNIFE, AI.AIType.RANGE_KNIFE },
+			new[] { AI.AIType.MEELE_KNIFE, AI.AIType.RANGE_RIFLE, AI.AIType.MEELE_SWORD, AI.AIType.RANGE_BOTTLE },
+			new[] { AI.AIType.MEELE_SWORD, AI.AIType.RANGE_REVOLVER, AI.AIType.RANGE_GRENADE, AI.AIType.RANGE_RIFLE },
+			new[] { AI.AIType.RANGE_REVOLVER, AI.AIType.MEELE_KNIFE, AI.AIType.RANGE_RIFLE, AI.AIType.RANGE_SHOTGUN }
+		};
+
+		public static void RegisterWorldPrefabs()
+		{
+			Host.RegisterPrefab("Prefabs/FX/ScoreText", ScoreTextPrefab);
+			Host.RegisterPrefab("Prefabs/FX/HitImpact", () => Obj(null, "HitImpact", typeof(MeshRenderer)));
+			Host.RegisterPrefab("Prefabs/Collectables/collectable", CollectablePrefab);
+			Host.RegisterPrefab(enemyPaths[0], () => EnemyPrefab("Enemy1_1", 1.6f, true, "AI_Meele1", "AI_Meele2"));
+			// The one enemy whose shadow lost its mesh: AI.Update checks shadowRenderer before use.
+			Host.RegisterPrefab(enemyPaths[1], () => EnemyPrefab("Enemy1_2", 1.5f, false, "AI_Meele1", "AI_Meele2", "AI_DaggerThrow", "Dagger"));
+			Host.RegisterPrefab(enemyPaths[2], () => EnemyPrefab("Enemy2", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_RevolverShoot", "Revolver"));
+			Host.RegisterPrefab(enemyPaths[3], () => EnemyPrefab("Enemy3_1", 2.5f, true, "AI_KnifeStab", "Dagger"));
+			Host.RegisterPrefab(enemyPaths[4], () => EnemyPrefab("Enemy3_2", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_DynamiteThrow"));
+			Host.RegisterPrefab(enemyPaths[5], () => EnemyPrefab("Enemy3_3", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_RiffleShoot", "Rifle"));
+			Host.RegisterPrefab(enemyPaths[6], () => EnemyPrefab("Enemy4_1", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_DaggerThrow"));
+			Host.RegisterPrefab(enemyPaths[7], () => EnemyPrefab("Enemy4_2", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_ShotGunShoot", "Shotgun"));
+			Host.RegisterPrefab(enemyPaths[8], () => EnemyPrefab("Enemy4_3", 1.8f, true, "AI_SwordHit_01", "Sword"));
+			Host.RegisterPrefab("Prefabs/AI/AI_Jai", () => BackupPrefab("AI_Jai"));
+			Host.RegisterPrefab("Prefabs/AI/AI_Veeru", () => BackupPrefab("AI_Veeru"));
+			RegisterHazardPrefabs();
+		}
+
+		// Runs inside the level builder, after its platforms, spawn point and camera exist.
+		public static void PlaceWorld(Transform levelRoot, int level)
+		{
+			PlaceSpawnManager(levelRoot, level);
+			PlaceHazards(levelRoot, level);
+			PlaceScenery(levelRoot, level);
+		}
+
+		// Its Awake spawns the hero at SpawnPointStart; its Start sets the spawn timers of the level.
+		static void PlaceSpawnManager(Transform levelRoot, int level)
+		{
+			AISpawnManager manager = Obj(levelRoot, "AISpawnManager", typeof(AISpawnManager)).GetComponent<AISpawnManager>();
+			manager.enemyPrefab1_1 = Resources.Load(enemyPaths[0]) as GameObject;
+			manager.enemyPrefab1_2 = Resources.Load(enemyPaths[1]) as GameObject;
+			manager.enemyPrefab2 = Resources.Load(enemyPaths[2]) as GameObject;
+			manager.enemyPrefab3_1 = Resources.Load(enemyPaths[3]) as GameObject;
+			manager.enemyPrefab3_2 = Resources.Load(enemyPaths[4]) as GameObject;
+			manager.enemyPrefab3_3 = Resources.Load(enemyPaths[5]) as GameObject;
+			manager.enemyPrefab4_1 = Resources.Load(enemyPaths[6]) as GameObject;
+			manager.enemyPrefab4_2 = Resources.Load(enemyPaths[7]) as GameObject;
+			manager.enemyPrefab4_3 = Resources.Load(enemyPaths[8]) as GameObject;
+			manager.collectablePrefab = Resources.Load("Prefabs/Collectables/collectable") as GameObject;
+			// The first level of a chapter lets in two of its types, the second three, the third all
+			// four; the spawn timers cycle through as many entries as the list holds.
+			int chapter = Mathf.Clamp((level - 1) / 3, 0, 3);
+			int count = 2 + (level - 1) % 3;
+			for(int i = 0; i < count; i++)
+				manager.enemiesList.Add(chapterEnemies[chapter][i]);
+		}
+
+		static GameObject EnemyPrefab(string name, float meleeRange, bool shadowMesh, params string[] attacks)
+		{
+			List<string> clips = new List<string>();
+			string weapon = null;
+			foreach(string a in attacks)
+			{
+				if(a.StartsWith("AI_"))
+					clips.Add(a);
+				else
+					weapon = a;
+			}
+			GameObject root = AIModel(name, shadowMesh, weapon, clips.ToArray());
+			root.tag = "Enemy";
+			AI ai = root.GetComponent<AI>();
+			// Far enough to see the spawn point two screens away; SetAIType sets health and the
+			// shooting range by type.
+			ai.range = 30f;
+			ai.meeleNPlayerAttackRange = meleeRange;
+			ai.rangeAI_AttackRange = 7f;
+			ai.speed = 3f;
+			ai.health = 100f;
+			ai.bulletsFireCount = 3;
+			ai.bulletFireDelay = 0.3f;
+			ai.reloadDelay = 1.5f;
+			return root;
+		}
+
+		static GameObject BackupPrefab(string name)
+		{
+			GameObject root = AIModel(name, true, "Revolver", "AI_BackupEntry", "AI_RevolverShoot");
+			AI ai = root.GetComponent<AI>();
+			// Runs up to the hero and shoots the enemies within meeleNPlayerAttackRange of itself.
+			ai.range = 4f;
+			ai.meeleNPlayerAttackRange = 9f;
+			ai.speed = 3f;
+			ai.health = 100f;
+			return root;
+		}
+
+		// Root: controller, renderer (AI reads renderer.isVisible), AI; "Base": the clips and the
+		// event handler, its "Shadow", the weapon joint; a FallTrigger at the feet.
+		static GameObject AIModel(string name, bool shadowMesh, string weapon, params string[] attackClips)
+		{
+			GameObject root = Obj(null, name, typeof(CharacterController), typeof(MeshRenderer), typeof(AI));
+			CharacterController controller = root.GetComponent<CharacterController>();
+			controller.center = new Vector3(0f, 1f, 0f);
+			controller.radius = 0.45f;
+			controller.height = 2f;
+			GameObject model = Obj(root.transform, "Base", typeof(Animation), typeof(AnimationEventHandler));
+			Animation anim = model.GetComponent<Animation>();
+			AIClip(anim, "AI_Idle", 1f, true);
+			AIClip(anim, "AI_Run", 0.8f, true);
+			AIClip(anim, "AI_FreeFall", 0.5f, true);
+			AIClip(anim, "AI_Jump", 0.8f, false);
+			AIClip(anim, "AI_HitReaction", 0.4f, false);
+			AIClip(anim, "AI_GetKicked", 0.8f, false);
+			AIClip(anim, "AI_Death0", 1f, false);
+			foreach(string clip in attackClips)
+			{
+				switch(clip)
+				{
+					case "AI_Meele1":
+					case "AI_Meele2":
+						AIClip(anim, clip, 0.6f, false, "DoMeeleDamage", 0.2f);
+						break;
+					case "AI_KnifeStab":
+						AIClip(anim, clip, 0.7f, false, "DoMeeleDamage", 0.35f);
+						break;
+					case "AI_SwordHit_01":
+						AIClip(anim, clip, 0.9f, false, "DoMeeleDamage", 0.45f);
+						break;
+					case "AI_RevolverShoot":
+						AIClip(anim, clip, 0.6f, false, "FireBullet", 0.2f);
+						break;
+					case "AI_RiffleShoot":
+						AIClip(anim, clip, 0.9f, false, "FireBullet", 0.3f);
+						break;
+					case "AI_ShotGunShoot":
+						AIClip(anim, clip, 1.1f, false, "FireBullet", 0.4f);
+						break;
+					case "AI_DaggerThrow":
+						AIClip(anim, clip, 1f, false, "FireBullet", 0.5f);
+						break;
+					case "AI_DynamiteThrow":
+						AIClip(anim, clip, 1.2f, false, "FireBullet", 0.6f);
+						break;
+					default:
+						AIClip(anim, clip, 1f, false);
+						break;
+				}
+			}
+			GameObject shadow = shadowMesh ? Obj(model.transform, "Shadow", typeof(MeshRenderer)) : Obj(model.transform, "Shadow");
+			shadow.transform.localScale = new Vector3(1f, 0.05f, 1f);
+			// Local z is the facing side: the root turns toward its target.
+			GameObject joint = Obj(model.transform, "WeaponJoint");
+			joint.transform.localPosition = new Vector3(0f, 1.3f, 0.3f);
+			GameObject throwPoint = Obj(joint.transform, "ThrowPoint");
+			throwPoint.transform.localPosition = new Vector3(0f, 0.2f, 0.7f);
+			if(weapon != null)
+			{
+				GameObject gun = Obj(joint.transform, weapon, typeof(MeshRenderer));
+				gun.renderer.enabled = false;
+				if(weapon != "Dagger" && weapon != "Sword")
+				{
+					Obj(gun.transform, "bulletSpawnPoint").transform.localPosition = new Vector3(0f, 0f, 0.8f);
+					GameObject flash = Obj(gun.transform, "GunFlash" + weapon, typeof(MeshRenderer));
+					flash.transform.localPosition = new Vector3(0f, 0f, 0.8f);
+					flash.renderer.enabled = false;
+				}
+			}
+			GameObject feet = Obj(root.transform, "FallTrigger", typeof(BoxCollider), typeof(FallTrigger));
+			BoxCollider feetBox = feet.GetComponent<BoxCollider>();
+			feetBox.isTrigger = true;
+			feetBox.size = new Vector3(0.3f, 0.3f, 0.3f);
+			AI ai = root.GetComponent<AI>();
+			ai.weaponJoint = joint.transform;
+			ai.bulletSpawnPoint = throwPoint.transform;
+			ai.scoreText = Resources.Load("Prefabs/FX/ScoreText") as GameObject;
+			ai.hitImpactParticle = Resources.Load("Prefabs/FX/HitImpact") as GameObject;
+			return root;
+		}
+
+		static void AIClip(Animation anim, string name, float length, bool loop, string eventName = null, float eventTime = 0f)
+		{
+			AnimationClip clip = new AnimationClip(name, length);
+			clip.wrapMode = loop ? WrapMode.Loop : WrapMode.Once;
+			if(eventName != null)
+				clip.AddEvent(new AnimationEvent { functionName = eventName, time = eventTime });
+			anim.AddClip(clip, name);
+		}
+
+		// The points an enemy's death is worth, rising over the body.
+		static GameObject ScoreTextPrefab()
+		{
+			GameObject go = Obj(null, "ScoreText", typeof(MeshRenderer), typeof(TextMesh), typeof(BoomText));
+			BoomText boom = go.GetComponent<BoomText>();
+			boom.tweens = TweenType.Translate;
+			boom.lifeTime = 0.8f;
+			return go;
+		}
+
+		// The drop: the root's name holds "collectable" (PlayerController picks it up by name and
+		// reads its tag); child 0 holds Collectables, which keeps one of the models and tags the root.
+		static GameObject CollectablePrefab()
+		{
+			GameObject root = Obj(null, "collectable", typeof(BoxCollider));
+			BoxCollider box = root.GetComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(1f, 1f, 2f);
+			GameObject item = Obj(root.transform, "Item", typeof(Collectables));
+			foreach(string model in new[] { "Collectable_Bullets_Revolver", "Collectable_Bullets_Rifle", "Collectable_Bullets_Shotgun",
+				"Collectable_Bullets_SMG", "Collectable_Healthbag", "Collectable_Coins" })
+				Obj(item.transform, model, typeof(MeshRenderer));
+			GameObject picked = Obj(root.transform, "PickedUpParticles", typeof(MeshRenderer));
+			item.GetComponent<Collectables>().pickedup_particles = picked.transform;
+			return root;
+		}
+	}
+}

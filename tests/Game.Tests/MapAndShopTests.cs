@@ -1,0 +1,212 @@
+using System;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Utils;
+using Xunit;
+using State = GameManager.GameState;
+
+namespace Game.Tests
+{
+	// Jobs 6-9 played from the start through the example's scenes: the level map, the bonus
+	// levels, the loadout and the store.
+	public class MapAndShopTests
+	{
+		public MapAndShopTests()
+		{
+			TestGame.Fresh();
+			// Statics a new run starts with.
+			ButtonComponent3D.getInputs = true;
+			AdManger.isAdsEnabled = true;
+			Scenes.RegisterAll();
+		}
+
+		static GameManager Game
+		{
+			get { return GameManager.GetInstance(); }
+		}
+
+		// From the splash through the main menu's Play to the level map.
+		static void OpenMap()
+		{
+			Host.Start(Scenes.SplashScene);
+			for(int i = 0; i < 600 && Application.loadedLevel != Scenes.MenuScene; i++)
+				Host.Step();
+			Host.Run(5);
+			Click("MainMenu_Play");
+			Assert.Equal(State.LEVEL_SELECTION, Game.GetGameState());
+		}
+
+		static void Click(string name)
+		{
+			Assert.True(Program.Click(name), name);
+			Host.Run(3);
+		}
+
+		static bool Popup(string text)
+		{
+			return Game.IsPopupShown() && GUI.FrameDraws.Any(d => d.kind == "Label" && d.text.Contains(text));
+		}
+
+		static string Text(string path)
+		{
+			return GameObject.Find(path).GetComponent<TextMesh>().text;
+		}
+
+		static string Look(int level)
+		{
+			return GameObject.Find("level" + level).GetComponent<TextureComponent3D>().texture.name;
+		}
+
+		[Fact]
+		public void MapShowsLocksScoresAndCoinsUnlocksForMoreCoinsThanThePriceDragsAndPicks()
+		{
+			PlayerPrefManager.SetInt(PlayerVariable.Money, 600);
+			PlayerPrefManager.SetInt(PlayerVariable.LevelScore + 0, 1200);
+			PlayerPrefManager.SetInt(PlayerVariable.TotalScore, 1200);
+			Host.SetScreen(800, 480);
+			try
+			{
+				OpenMap();
+				Assert.Equal(new[] { "1200", "1200", "600" }, new[] { Text("BG/ScoreLabel/score0"), Text("LevelSelection/scoreText"), Text("LevelSelection/coinText") });
+				Assert.Equal(new[] { "level_unlock_N", "level_lockNext_H", "level_lock_N" }, new[] { Look(0), Look(1), Look(2) });
+				Assert.Null(GameObject.Find("score1"));
+
+				Click("level2");
+				Assert.True(Popup("Unlock previous level"));
+				Click("OK");
+				Click("level1");
+				Assert.True(Popup("600 COINS"));
+				Click("UNLOCK");
+				Assert.True(Popup("ENOUGH COINS"));
+				Click("OK");
+				Assert.Equal(0, PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel));
+
+				PlayerPrefManager.SetInt(PlayerVariable.Money, 601);
+				Click("level1");
+				Click("UNLOCK");
+				Assert.False(Game.IsPopupShown());
+				Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel), PlayerPrefManager.GetInt(PlayerVariable.Money) });
+				Assert.Equal("level_unlock_N", Look(1));
+
+				// A drag moves the map, and the button it ends on stays shut.
+				Transform map = GameObject.Find("BG").transform;
+				Vector3 from = Camera.main.WorldToScreenPoint(new Vector3(-4f, 1.8f, 0f));
+				Host.MouseMove(from);
+				Host.MouseDown();
+				Host.Step();
+				for(int i = 1; i <= 5; i++)
+				{
+					Host.MouseMove(from + new Vector3(-12f * i, 8f * i, 0f));
+					Host.Step();
+				}
+				Host.MouseMove(Camera.main.WorldToScreenPoint(GameObject.Find("level0").transform.position));
+				Host.Step();
+				Host.MouseUp();
+				Host.Run(3);
+				Assert.True(map.position.x < 0f && map.position.y > 0f);
+				Assert.Equal(State.LEVEL_SELECTION, Game.GetGameState());
+
+				Click("level1");
+				Assert.Equal(State.INVENTORY, Game.GetGameState());
+				Assert.Equal(1, LevelManager.GetInstance().GetSelectedLevel());
+				Assert.Equal(1, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
+			}
+			finally
+			{
+				Host.SetScreen(1280, 720);
+			}
+		}
+
+		[Fact]
+		public void BonusLevelOpensByStoryProgressOnceADay()
+		{
+			PlayerPrefManager.SetInt(PlayerVariable.BonusUnlocks, 1);
+			PlayerPrefs.SetString(BonusLevelType.C2_BasantiCoins.ToString(), DateTime.Now.AddHours(-2).ToString());
+			PlayerPrefs.SetString(BonusLevelType.C2_SaveResources.ToString(), DateTime.Now.AddHours(-25).ToString());
+			OpenMap();
+
+			Click("bonus2");
+			Assert.True(Popup("story to unlock"));
+			Click("OK");
+			Click("bonus0");
+			Assert.True(Popup("Come back tomorrow"));
+			Click("OK");
+
+			Click("bonus1");
+			Assert.Equal(State.INVENTORY, Game.GetGameState());
+			Assert.True(LevelManager.GetInstance().isBonusLevel);
+			Assert.Equal(1, LevelManager.GetInstance().GetSelectedLevel());
+
+			// Its start stamps the day; back on the map it waits for tomorrow.
+			BonusLevelManager.Instance.SetLastPlayedTime(1);
+			Click("Back");
+			Click("bonus1");
+			Assert.True(Popup("Come back tomorrow"));
+		}
+
+		[Fact]
+		public void LoadoutShowsSavedWeaponsLeadsToStoreAndAdRemovalAndStartsTheLevel()
+		{
+			PlayerPrefManager.SetInt(PlayerVariable.UnlockRevolver, 1);
+			PlayerPrefManager.SetInt(PlayerVariable.AmmoRevolver, 30);
+			PlayerPrefManager.SetInt(PlayerVariable.UnlockRifle, 1);
+			PlayerPrefManager.SetInt(PlayerVariable.AmmoRifle, 40);
+			PlayerPrefManager.SetInt(PlayerVariable.AmmoSMG, 70);
+			PlayerPrefManager.SetInt(PlayerVariable.DynamiteCount, 2);
+			OpenMap();
+			Click("level0");
+
+			Assert.Equal(new[] { "30", "40", "0", "0", "2" }, new[] { "Revolver", "Rifle", "Shotgun", "SMG", "Dynamite" }.Select(w => Text("Inventory/Loadout/" + w + "Panel/AmmoText")));
+			Assert.Null(GameObject.Find("RiflePanel/panelLock"));
+			Assert.NotNull(GameObject.Find("SMGPanel/panelLock"));
+
+			Click("Remove_ADS");
+			Assert.Equal(State.IN_APP, Game.GetGameState());
+			Click("Back");
+			Click("store");
+			Assert.Equal(State.STORE, Game.GetGameState());
+			Click("Store_Back");
+			Assert.Equal(State.INVENTORY, Game.GetGameState());
+
+			Click("startGame");
+			WeaponManager weapons = WeaponManager.GetInstance();
+			Assert.Equal(new[] { weapons.melee, weapons.revolver, weapons.rifle }, weapons.playerEquips);
+			Assert.Equal("Level 1", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void StoreSellsWeaponsAndPacksForCoinsAndRefusesWhatCannotBeBought()
+		{
+			PlayerPrefManager.SetInt(PlayerVariable.Money, 1500);
+			OpenMap();
+			Click("level0");
+			Click("store");
+
+			Click("store_purchase2");
+			Assert.True(Popup("ENOUGH COINS"));
+			Click("OK");
+			Click("1_1");
+			Assert.True(Popup("PURCHASE THE WEAPON"));
+			Click("OK");
+			Assert.Equal(1500, PlayerPrefManager.GetInt(PlayerVariable.Money));
+
+			Click("store_purchase1");
+			Assert.True(Popup("PURCHASE SUCCESSFULL"));
+			Click("OK");
+			Click("1_1");
+			Click("OK");
+			Click("4_1");
+			Click("OK");
+			Assert.Equal(new[] { "50", "Equipped", "3", "50" }, new[] { Text("Store/List/Item1/ammo"), Text("Store/List/Item1/buy/label"), Text("Store/List/Item4/ammo"), Text("Store/totalCoins/coinsText") });
+			Click("4_1");
+			Assert.True(Popup("ENOUGH COINS"));
+			Click("OK");
+
+			Click("Store_Back");
+			Assert.Equal(State.INVENTORY, Game.GetGameState());
+			Assert.Equal(new[] { "50", "3" }, new[] { Text("Inventory/Loadout/RiflePanel/AmmoText"), Text("Inventory/Loadout/DynamitePanel/AmmoText") });
+			Assert.Equal(50, PlayerPrefManager.GetInt(PlayerVariable.Money));
+		}
+	}
+}

@@ -1,0 +1,334 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using FacebookUtils;
+using UnityEngine;
+using Utils;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Login, daily bonus, leaderboards, gifts, credits and data sync against the game server
+	// stand-in started here on loopback, through the menu scene and the web page stand-in.
+	public class OnlineTests : IDisposable
+	{
+		const string ME = "1001;Asha Rao;asha@example.com";
+
+		public OnlineTests()
+		{
+			TestGame.Fresh();
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start());
+			Environment.SetEnvironmentVariable("FACEBOOK_USER", ME);
+			WebPage.Install();
+			AdManger.isAdsEnabled = true;
+		}
+
+		public void Dispose()
+		{
+			GameServer.Stop();
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+			Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+			Application.ExternalCallHandler = null;
+			Application.isWebPlayer = false;
+			PlayerManager.GetInstance().fbID = PlayerManager.GetInstance().fbName = string.Empty;
+			AdManger.isAdsEnabled = true;
+			TestGame.Fresh();
+		}
+
+		static void Menu()
+		{
+			Example.Scenes.RegisterAll();
+			Host.Start(Example.Scenes.MenuScene);
+			Host.Run(3);
+		}
+
+		static void Until(Func<bool> done)
+		{
+			for(int i = 0; i < 1000 && !done(); i++)
+			{
+				Host.Step();
+				Thread.Sleep(2);
+			}
+			Assert.True(done());
+		}
+
+		static void Click(string name)
+		{
+			Assert.True(Example.Program.Click(name), name);
+			Host.Run(2);
+		}
+
+		static GameManager.GameState State
+		{
+			get { return GameManager.GetInstance().GetGameState(); }
+		}
+
+		// The player's record under the game id the game's own requests gave.
+		static ServerPlayer Player(string fbid)
+		{
+			return GameServer.Store.games.First(g => g.Key != ServerStore.ANY_GAME).Value.players[fbid];
+		}
+
+		// Done once the friends are asked for, right after the authentication.
+		static void LogIn()
+		{
+			Menu();
+			Click("Mainmenu_facebook");
+			LoggedIn();
+		}
+
+		static void LoggedIn()
+		{
+			Until(() => WebPage.Current.calls.Any(c => c.StartsWith("RunFQL")));
+			Host.Run(2);
+		}
+
+		// The same user on another device: refused with the popup until its OK takes over.
+		static void LogInElsewhere()
+		{
+			TestGame.Fresh();
+			AdManger.isAdsEnabled = true;
+			Menu();
+			Click("Mainmenu_facebook");
+			Until(() => GameManager.GetInstance().IsPopupShown());
+			Assert.Contains(GUI.FrameDraws, d => d.text != null && d.text.Contains("currently in use"));
+			Assert.NotEqual(DataSync.sessionKey, Player("1001").session);
+			Click("OK");
+			LoggedIn();
+		}
+
+		static string[] Rows(Transform list, string field)
+		{
+			return list.Cast<Transform>().Select(row => row.Find(field).GetComponent<TextMesh>().text).ToArray();
+		}
+
+		static string Get(string pathAndQuery)
+		{
+			using(HttpClient client = new HttpClient())
+				return client.GetAsync(GameServer.BaseUrl + pathAndQuery).Result.Content.ReadAsStringAsync().Result;
+		}
+
+		[Fact]
+		public void Login_FromTheFacebookButton_OpensTheDailyClaim_ThenPostAndInviteReachThePage()
+		{
+			GameServer.AddUser("1002", "Ben Cole", "", "1001");
+			LogIn();
+			Assert.Equal(GameManager.GameState.DAILY_CLAIM, State);
+			Assert.Equal("Asha Rao", PlayerManager.GetInstance().fbName);
+			Assert.Equal(DataSync.sessionKey, Player("1001").session);
+			Assert.Equal("Ben Cole", WebLogin.fbLogin.playingFriends.Single().fbName);
+			Click("DailyBonus_Claim");
+			Click("Mainmenu_facebook");
+			WebLogin.fbLogin.ShowInviteDialog();
+			Assert.Contains(WebPage.Current.calls, c => c.StartsWith("PostFeed"));
+			Assert.Contains(WebPage.Current.calls, c => c.StartsWith("sendInvite"));
+		}
+
+		[Fact]
+		public void Login_ASecondSessionIsRefused_AndItsOkTakesOverWithoutASecondClaim()
+		{
+			LogIn();
+			LogInElsewhere();
+			Assert.Equal(DataSync.sessionKey, Player("1001").session);
+			Assert.False(GameManager.GetInstance().IsPopupShown());
+			Assert.Equal(GameManager.GameState.MAIN_MENU, State);
+		}
+
+		[Fact]
+		public void NoUserOnThePage_TheLoginDoesNotAnswer_AndTheLeaderboardAsksForIt()
+		{
+			Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+			Menu();
+			Click("Mainmenu_facebook");
+			Host.Run(30);
+			Assert.False(WebLogin.fbLogin.loggedIn);
+			Click("Mainmenu_leaderboard");
+			Assert.Contains(GUI.FrameDraws, d => d.text == "Login to show leaderboard");
+		}
+
+		[Fact]
+		public void DailyBonus_MarksTheServersConsecutiveDay_AndPaysIt()
+		{
+			GameServer.SetLastLogin("1001", DateTime.Today.AddDays(-1), 2);
+			LogIn();
+			DailyBonus bonus = UnityEngine.Object.FindObjectOfType<DailyBonus>();
+			Assert.Same(bonus.activeTexture, bonus.claimContainer.GetChild(2).GetComponent<TextureComponent3D>().texture);
+			Click("DailyBonus_Claim");
+			Assert.Equal(300, PlayerPrefManager.GetInt(PlayerVariable.Money));
+			Assert.Equal(GameManager.GameState.MAIN_MENU, State);
+		}
+
+		[Fact]
+		public void Leaderboard_FriendsThenGlobalWithThePlayersRank_ScrollsPastFourRows()
+		{
+			GameServer.AddUser("1002", "Ben Cole", "", "1001");
+			GameServer.AddUser("1003", "Cara Diaz", "", "1001");
+			int[] scores = { 300, 500, 200, 900, 800, 700, 100 };
+			for(int i = 0; i < scores.Length; i++)
+			{
+				if(i > 2)
+					GameServer.AddUser("100" + (i + 1), "Other " + i);
+				GameServer.SetScore("100" + (i + 1), scores[i]);
+			}
+			LogIn();
+			Click("DailyBonus_Claim");
+			Click("Mainmenu_leaderboard");
+			Until(() => Leaderboard.publicData != string.Empty);
+			Click("LB_Tab_Friends");
+			Leaderboard board = UnityEngine.Object.FindObjectOfType<Leaderboard>();
+			Transform rows = board.tr_leaderboardContainer, me = board.transform.parent.Find("PlayerEntry");
+			Assert.Equal(new[] { "Ben", "Asha", "Cara" }, Rows(rows, "TextPlayerName"));
+			Assert.Equal("2", me.Find("TextPlayerRank").GetComponent<TextMesh>().text);
+
+			Click("LB_Tab_Global");
+			Until(() => rows.childCount == 7 && me.Find("TextPlayerRank").GetComponent<TextMesh>().text == "5");
+			Assert.Equal(new[] { "900", "800", "700", "500", "300", "200", "100" }, Rows(rows, "TextPlayerScore"));
+			Assert.True(board.GetComponent<ScrollableList>().canScroll);
+			Host.MouseMove(new Vector3(640, 300, 0));
+			Host.MouseDown();
+			Host.Step();
+			Host.MouseMove(new Vector3(640, 400, 0));
+			Host.Run(3);
+			Host.MouseUp();
+			Host.Step();
+			Assert.True(rows.localPosition.y > 2.5f);
+		}
+
+		[Fact]
+		public void Gifts_PendingShown_AcceptingPaysIt_AndTheChosenGiftIsSent()
+		{
+			GameServer.AddUser("1002", "Ben Cole", "", "1001");
+			GameServer.SendGift("1002", "1001", (int)GiftType.Coins);
+			LogIn();
+			Click("DailyBonus_Claim");
+			Click("Mainmenu_gifts");
+			RequestsScreen gifts = UnityEngine.Object.FindObjectOfType<RequestsScreen>();
+			Until(() => gifts.acceptContainer.childCount == 1);
+			Assert.Equal(new[] { "Ben" }, Rows(gifts.acceptContainer, "TextPlayerName"));
+			Click("accept_0");
+			Assert.Equal(100 + 50, PlayerPrefManager.GetInt(PlayerVariable.Money));
+			Until(() => GameServer.Store.gifts.Count == 0);
+
+			Click("showSendRequest");
+			Click("gift_Dynamite");
+			Click("sendSelectedGift");
+			Until(() => GameServer.Store.gifts.Count == 1);
+			ServerGift sent = GameServer.Store.gifts[0];
+			Assert.Equal(new[] { "1001", "1002", "5" }, new[] { sent.from, sent.to, sent.type.ToString() });
+		}
+
+		[Fact]
+		public void DataSync_ReadsTheSavedDataBackAtLogin_AndSavesTheAdFlag()
+		{
+			GameServer.SetSavedData("1001", "{\"level\":3}");
+			StringWriter log = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			Debug.Quiet = false;
+			try
+			{
+				LogIn();
+				Until(() => log.ToString().Contains("Game Data : {\"level\":3}"));
+			}
+			finally
+			{
+				Console.SetOut(console);
+				Debug.Quiet = true;
+			}
+			GameManager.GetInstance().SaveGameData();
+			Until(() => Player("1001").data.ToJsonString() == "{\"level\":3,\"adRemovePurchased\":0}");
+		}
+
+		[Fact]
+		public void AdRemoval_IsSubmitted_AndReadBackOnTheNextDevice()
+		{
+			LogIn();
+			GameManager.GetInstance().RemoveAds();
+			Until(() => Player("1001").fields.ContainsKey("1"));
+			LogInElsewhere();
+			Until(() => !AdManger.isAdsEnabled);
+		}
+
+		[Fact]
+		public void Credits_FromTheServer_ElseTheBundledFile()
+		{
+			GameServer.SetCredits("{\"credits\":{\"entries\":[{\"heading\":\"Served\",\"names\":[\"Ann\"]}]}}");
+			Menu();
+			Click("Mainmenu_credits");
+			Credits credits = UnityEngine.Object.FindObjectOfType<Credits>();
+			Until(() => credits.nameText.text.StartsWith("Served\n\nAnn\n"));
+
+			GameServer.SetCredits(null);
+			TestGame.Fresh();
+			Menu();
+			Click("Mainmenu_credits");
+			credits = UnityEngine.Object.FindObjectOfType<Credits>();
+			string bundled = new JSONObject((Resources.Load("Data/credits") as TextAsset).text).GetField("credits").GetField("entries").list[0].GetField("heading").str;
+			Until(() => credits.nameText.text.StartsWith(bundled + "\n"));
+		}
+
+		/***** The rules *****/
+
+		static string LogInAs(string key, bool overwrite = false)
+		{
+			return Get("/CommonBoard/user_login_details.php?playerfbid=7&gmid=g&rakey=" + key + (overwrite ? "&overwrite=1" : string.Empty));
+		}
+
+		[Fact]
+		public void Authentication_OneSessionKeyAtATime_OverwriteTakesOver()
+		{
+			Assert.Contains("\"authOK\":true", LogInAs("a"));
+			Assert.Contains("\"authOK\":true", LogInAs("a"));
+			Assert.Equal("{\"authOK\":false}", LogInAs("b"));
+			Assert.Contains("\"authOK\":true", LogInAs("b", true));
+			Assert.Equal("{\"authOK\":false}", LogInAs("a"));
+		}
+
+		[Theory]
+		[InlineData(null, 0, 0)]
+		[InlineData(1, 2, 2)]
+		[InlineData(1, 9, 4)]
+		[InlineData(3, 5, 0)]
+		[InlineData(0, 3, -1)]
+		public void ConsecutiveDays_GiveTheBonusSlot_OncePerDay(int? lastLoginDaysAgo, int days, int slot)
+		{
+			if(lastLoginDaysAgo != null)
+				GameServer.SetLastLogin("7", DateTime.Today.AddDays(-lastLoginDaysAgo.Value), days);
+			Assert.Equal("{\"authOK\":true,\"CONSICUTIVE_DAYS\":" + slot + "}", LogInAs("a"));
+			Assert.Contains("\"CONSICUTIVE_DAYS\":-1", LogInAs("a"));
+		}
+
+		[Fact]
+		public void Rank_CountsTheBetterScores_TiesShareIt()
+		{
+			int[] scores = { 500, 300, 300, 100 };
+			for(int i = 0; i < scores.Length; i++)
+			{
+				GameServer.AddUser("p" + i, "P" + i + " Surname");
+				GameServer.SetScore("p" + i, scores[i]);
+			}
+			Assert.Equal("{\"rankData\":{\"STATUS\":\"OK\",\"SCORE\":\"300\",\"RANK\":\"2\"}}", Get("/CommonBoard/playerRank.php?gmid=g&fbid=p2&format=2"));
+			Assert.Contains("ERROR", Get("/CommonBoard/playerRank.php?gmid=g&fbid=nobody&format=2"));
+			Assert.Equal("{\"leaderboard\":[{\"fbid\":\"p0\",\"fname\":\"P0\",\"score\":500,\"rank\":1},{\"fbid\":\"p1\",\"fname\":\"P1\",\"score\":300,\"rank\":2},"
+				+ "{\"fbid\":\"p2\",\"fname\":\"P2\",\"score\":300,\"rank\":2},{\"fbid\":\"p3\",\"fname\":\"P3\",\"score\":100,\"rank\":4}]}", Get("/CommonBoard/leaderboard.php?gmid=g"));
+		}
+
+		[Fact]
+		public void GiftRewards_ByType()
+		{
+			Menu();
+			WeaponManager weapons = WeaponManager.GetInstance();
+			int[] before = { weapons.rifle.ammunition, weapons.shotgun.ammunition, weapons.subMachineGun.ammunition, weapons.dynamiteCount };
+			for(int type = 1; type <= 5; type++)
+			{
+				RequestsManager.Instance.giftList.Add(new GiftRequest(type + "~" + type + "~1002~Ben Cole"));
+				RequestsManager.Instance.AcceptGift(type - 1);
+			}
+			Assert.Equal(50, PlayerPrefManager.GetInt(PlayerVariable.Money));
+			Assert.Equal(new[] { before[0] + 20, before[1] + 50, before[2] + 300, before[3] + 3 },
+				new[] { weapons.rifle.ammunition, weapons.shotgun.ammunition, weapons.subMachineGun.ammunition, weapons.dynamiteCount });
+		}
+	}
+}

@@ -1,0 +1,330 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Utils;
+using Xunit;
+using A = ACHIEVEMENTS_LIST;
+
+namespace Game.Tests
+{
+	// Chapters and levels: what a selection means, what it saves, what a level costs to unlock.
+	public class LevelRuleTests
+	{
+		readonly LevelManager levels = LevelManager.GetInstance();
+
+		public LevelRuleTests()
+		{
+			TestGame.Fresh();
+		}
+
+		int[] Selection()
+		{
+			return new[] { levels.GetChapterNum(), levels.GetLevelNum(), levels.GetSelectedLevel() };
+		}
+
+		[Fact]
+		public void RegularLevelIsThreePerChapterSavedAndOpensTheInventory()
+		{
+			levels.SetSelectedLevel(7);
+			Assert.Equal(new[] { 2, 1, 7 }, Selection());
+			Assert.False(levels.isBonusLevel);
+			Assert.Equal(7, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
+			Assert.Equal(GameManager.GameState.INVENTORY, GameManager.GetInstance().GetGameState());
+		}
+
+		[Fact]
+		public void BonusLevelIsTwoPerChapterShiftedByOneAndNotSaved()
+		{
+			levels.SetSelectedLevel(5);
+			GameManager.GetInstance().SetGameState(GameManager.GameState.LEVEL_SELECTION);
+			levels.SetSelectedLevel(4, true);
+			Assert.Equal(new[] { 3, 0, 4 }, Selection());
+			Assert.True(levels.isBonusLevel);
+			Assert.Equal(5, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
+			Assert.Equal(GameManager.GameState.LEVEL_SELECTION, GameManager.GetInstance().GetGameState());
+		}
+
+		[Fact]
+		public void EachLevelHasAnUnlockAmountAndNoOtherDoes()
+		{
+			int[] amounts = { 0, 600, 1000, 1100, 1500, 2000, 2200, 3000, 3500, 4000, 4700, 6000 };
+			Assert.Equal(amounts, Enumerable.Range(0, levels.totalLevels).Select(levels.GetLevelUnlockAmount));
+			Assert.Throws<ArgumentOutOfRangeException>(() => levels.GetLevelUnlockAmount(levels.totalLevels));
+			Assert.Throws<ArgumentOutOfRangeException>(() => levels.GetLevelUnlockAmount(-1));
+		}
+	}
+
+	// Achievements: counting, unlocking, the popup, saving and redeeming.
+	public class AchievementRuleTests
+	{
+		public AchievementRuleTests()
+		{
+			TestGame.Fresh();
+		}
+
+		static AchievementsManager NewSession()
+		{
+			AchievementsManager achievements = new GameObject("AchievementsManager").AddComponent<AchievementsManager>();
+			Host.Step();
+			return achievements;
+		}
+
+		static void EndSession(AchievementsManager achievements)
+		{
+			achievements.SaveAchievedDetails();
+			UnityEngine.Object.DestroyImmediate(achievements.gameObject);
+		}
+
+		static bool PopupShown(string title)
+		{
+			return GUI.FrameDraws.Any(d => d.text == "ACHIEVEMENT UNLOCKED") && GUI.FrameDraws.Any(d => d.text == title);
+		}
+
+		[Fact]
+		public void CountsAddUnlessReplaced()
+		{
+			AchievementsManager achievements = NewSession();
+			achievements.SetAchievedCount(A.ACE, 100);
+			achievements.SetAchievedCount(A.ACE, 50);
+			Assert.Equal(0.5f, achievements.GetAchievedPercent((int)A.ACE));
+			achievements.SetAchievedCount(A.ACE, 30, true);
+			Assert.Equal(0.1f, achievements.GetAchievedPercent((int)A.ACE));
+		}
+
+		[Fact]
+		public void ChapterAndFullHealthAchievementsCountEachLevelOnce()
+		{
+			AchievementsManager achievements = NewSession();
+			foreach(A a in new[] { A.SAVIOUR, A.CHALLENGER, A.HERO, A.DAREDEVIL, A.OUTSTANDING })
+			{
+				float target = a == A.OUTSTANDING ? 11 : 3;
+				int level = a == A.OUTSTANDING ? 0 : 3 * (int)a;
+				achievements.SetAchievedCount(a, level);
+				achievements.SetAchievedCount(a, level);
+				Assert.Equal(1 / target, achievements.GetAchievedPercent((int)a));
+				achievements.SetAchievedCount(a, level + 1);
+				Assert.Equal(2 / target, achievements.GetAchievedPercent((int)a));
+			}
+		}
+
+		[Fact]
+		public void UnlocksAtItsTargetAndThenStopsCounting()
+		{
+			AchievementsManager achievements = NewSession();
+			achievements.SetAchievedCount(A.WINNER, 4);
+			Assert.False(achievements.IsAchievementUnLocked((int)A.WINNER));
+			achievements.SetAchievedCount(A.WINNER, 1);
+			Assert.True(achievements.IsAchievementUnLocked((int)A.WINNER));
+			achievements.SetAchievedCount(A.WINNER, 3);
+			Assert.Equal(1f, achievements.GetAchievedPercent((int)A.WINNER));
+			Assert.False(achievements.IsAchievementUnLocked((int)A.CHAMPION));
+		}
+
+		[Fact]
+		public void PopupShowsOnlyTheFirstTimeTheTargetIsReached()
+		{
+			AchievementsManager achievements = NewSession();
+			achievements.SetAchievedCount(A.GOLD_DIGGER, 300, true);
+			Host.Step();
+			Assert.True(PopupShown("GOLD_DIGGER"));
+			Host.RunSeconds(6);
+			Assert.False(PopupShown("GOLD_DIGGER"));
+			achievements.SetAchievedCount(A.GOLD_DIGGER, 301, true);
+			Host.Step();
+			Assert.False(PopupShown("GOLD_DIGGER"));
+		}
+
+		[Fact]
+		public void SavedProgressIsWhatTheNextSessionReads()
+		{
+			AchievementsManager achievements = NewSession();
+			for(int i = (int)A.WINNER; i < (int)A.AMATEUR; i++)
+				achievements.SetAchievedCount((A)i, i);
+			foreach(A score in new[] { A.AMATEUR, A.SLICK, A.GENIUS })
+				achievements.SetAchievedCount(score, 12000, true);
+			achievements.SetAchievedCount(A.SKILLFULL, 6, true);
+			achievements.SetAchievedCount(A.HERO, 7);
+			achievements.SetAchievedCount(A.OUTSTANDING, 2);
+			float[] saved = Enumerable.Range(0, 20).Select(achievements.GetAchievedPercent).ToArray();
+			EndSession(achievements);
+			Assert.Equal(12000, PlayerManager.GetInstance().GetTotalScore());
+			Assert.Equal(6, PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel));
+
+			achievements = NewSession();
+			Assert.Equal(saved, Enumerable.Range(0, 20).Select(achievements.GetAchievedPercent));
+			Assert.True(achievements.IsAchievementUnLocked((int)A.AMATEUR));
+			achievements.SetAchievedCount(A.HERO, 7);
+			achievements.SetAchievedCount(A.OUTSTANDING, 2);
+			Assert.Equal(saved, Enumerable.Range(0, 20).Select(achievements.GetAchievedPercent));
+		}
+
+		[Fact]
+		public void CoinsAreRedeemedOnceAcrossSessions()
+		{
+			PlayerManager.GetInstance().AddMoney(100);
+			AchievementsManager achievements = NewSession();
+			achievements.SetAchievedCount(A.WINNER, 5);
+			achievements.RedeemCoins((int)A.WINNER);
+			achievements.RedeemCoins((int)A.WINNER);
+			Assert.Equal(2100, PlayerPrefManager.GetInt(PlayerVariable.Money));
+			EndSession(achievements);
+			NewSession().RedeemCoins((int)A.WINNER);
+			Assert.Equal(2100, PlayerPrefManager.GetInt(PlayerVariable.Money));
+		}
+	}
+
+	// Weapons: unlocks, saved ammo, the equip order and switching through it.
+	public class WeaponRuleTests
+	{
+		public WeaponRuleTests()
+		{
+			TestGame.Fresh();
+		}
+
+		// The weapon manager as the menu scene holds it: each weapon set to its type.
+		static WeaponManager NewSession()
+		{
+			WeaponManager weapons = new GameObject("WeaponManager").AddComponent<WeaponManager>();
+			weapons.melee.weaponType = WeaponType.None;
+			weapons.revolver.weaponType = WeaponType.Revolver;
+			weapons.rifle.weaponType = WeaponType.Rifle;
+			weapons.shotgun.weaponType = WeaponType.Shotgun;
+			weapons.subMachineGun.weaponType = WeaponType.SMG;
+			Host.Step();
+			return weapons;
+		}
+
+		static int[] Ammo(WeaponManager w)
+		{
+			return new[] { w.revolver.ammunition, w.rifle.ammunition, w.shotgun.ammunition, w.subMachineGun.ammunition };
+		}
+
+		// The hero as a level scene holds it, with one gun model per gun under the gun joint.
+		static Transform Hero(WeaponManager weapons)
+		{
+			GameManager.GetInstance().selectedChar = Host.BuildAsset(() => new GameObject("Player_Jai"));
+			new GameObject("SpawnPointStart");
+			new GameObject("LevelEndTrigger");
+			new GameObject("HUD", typeof(HUD));
+			new GameObject("Main Camera", typeof(Camera), typeof(CameraFollow)).tag = "MainCamera";
+			Transform joint = null;
+			Host.Defer(() =>
+			{
+				GameObject hero = new GameObject("Player", typeof(Animation), typeof(PlayerController), typeof(ComboController), typeof(InputController));
+				ComboController combo = hero.GetComponent<ComboController>();
+				combo.meleeTrigger = new GameObject("MeleeTrigger");
+				combo.lungeKickTrigger = new GameObject("LungeKickTrigger");
+				combo.spinKickTrigger = new GameObject("SpinKickTrigger");
+				combo.spinKickTrail = new GameObject("SpinKickTrail");
+				combo.lungeKickTrail = new GameObject("LungeKickTrail");
+				joint = new GameObject("GunJoint").transform;
+				joint.parent = hero.transform;
+				foreach(WeaponType gun in new[] { WeaponType.Revolver, WeaponType.Rifle, WeaponType.Shotgun, WeaponType.SMG })
+				{
+					Transform model = new GameObject(gun.ToString(), typeof(MeshRenderer)).transform;
+					model.parent = joint;
+					model.renderer.enabled = false;
+					new GameObject("GunPoint").transform.parent = model;
+					new GameObject("GunFlash" + gun, typeof(MeshRenderer)).transform.parent = model;
+				}
+				PlayerController controller = hero.GetComponent<PlayerController>();
+				controller.gunTransform = joint;
+				controller.shadowRenderer = new GameObject("Shadow", typeof(MeshRenderer)).renderer;
+				PlayerManager.GetInstance().playerObject = hero;
+			});
+			Host.Step();
+			return joint;
+		}
+
+		[Fact]
+		public void RevolverIsUnlockedWithAmmoOnceAndOtherGunsByTheirSavedFlags()
+		{
+			PlayerPrefManager.SetInt(PlayerVariable.UnlockRifle, 1);
+			WeaponManager weapons = NewSession();
+			int before = weapons.revolver.ammunition;
+			weapons.GetUnlockStatus();
+			Assert.Equal(new[] { true, true, false, false }, new[] { weapons.revolver.unlocked, weapons.rifle.unlocked, weapons.shotgun.unlocked, weapons.subMachineGun.unlocked });
+			Assert.Equal(before + 100, weapons.revolver.ammunition);
+			UnityEngine.Object.DestroyImmediate(weapons.gameObject);
+
+			weapons = NewSession();
+			weapons.GetUnlockStatus();
+			Assert.True(weapons.revolver.unlocked);
+			Assert.Equal(before + 100, weapons.revolver.ammunition);
+		}
+
+		[Fact]
+		public void AmmoIsSavedPerGunAndLoadedByTheNextSession()
+		{
+			WeaponManager weapons = NewSession();
+			weapons.SetAmmunition(weapons.revolver, 40);
+			weapons.AddAmmunition(weapons.revolver, 10);
+			weapons.AddAmmunition(weapons.rifle, 25);
+			weapons.AddAmmunition(weapons.shotgun, 12);
+			weapons.SetAmmunition(weapons.subMachineGun, 30);
+			Assert.Equal(new[] { 50, 25, 12, 30 }, Ammo(weapons));
+			UnityEngine.Object.DestroyImmediate(weapons.gameObject);
+			Assert.Equal(new[] { 50, 25, 12, 30 }, Ammo(NewSession()));
+		}
+
+		[Fact]
+		public void EquipsMeleeRevolverThenUnlockedGunsAndSwitchesRoundThem()
+		{
+			PlayerPrefManager.SetInt(PlayerVariable.UnlockRifle, 1);
+			PlayerPrefManager.SetInt(PlayerVariable.UnlockSMG, 1);
+			WeaponManager weapons = NewSession();
+			weapons.GetUnlockStatus();
+			weapons.SetWeapons();
+			Assert.Equal(new[] { weapons.melee, weapons.revolver, weapons.rifle, weapons.subMachineGun }, weapons.playerEquips);
+			Transform joint = Hero(weapons);
+			List<string> shown = new List<string>();
+			for(int i = 0; i < 4; i++)
+			{
+				weapons.SwitchWeapon();
+				shown.Add(weapons.GetActiveWeaponType() + ":" + string.Join(",", joint.Cast<Transform>().Where(m => m.renderer.enabled).Select(m => m.name)));
+			}
+			Assert.Equal(new[] { "Revolver:Revolver", "Rifle:Rifle", "SMG:SMG", "None:" }, shown);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void ActiveGunSpendsAndTakesAmmoMeleeNone()
+		{
+			WeaponManager weapons = NewSession();
+			weapons.GetUnlockStatus();
+			weapons.SetWeapons();
+			Hero(weapons);
+			weapons.SetAmmunition(weapons.revolver, 1);
+			weapons.AddAmmunition();
+			Assert.Equal(new[] { 1, 0, 0, 0 }, Ammo(weapons));
+			weapons.SwitchWeapon();
+			Bullet bullet = new GameObject("Bullet", typeof(Rigidbody), typeof(Bullet)).GetComponent<Bullet>();
+			weapons.InitBullet(bullet);
+			Assert.True(weapons.IsClipEmpty());
+			weapons.AddAmmunition();
+			Assert.False(weapons.IsClipEmpty());
+			Assert.Equal(25, PlayerPrefManager.GetInt(PlayerVariable.AmmoRevolver));
+		}
+	}
+
+	// Saved data: unset keys read as nothing, set keys keep their values.
+	public class PlayerPrefRuleTests
+	{
+		public PlayerPrefRuleTests()
+		{
+			TestGame.Fresh();
+		}
+
+		[Fact]
+		public void UnsetKeysReadZeroOrEmptyAndSetValuesAreKept()
+		{
+			Assert.Equal(0, PlayerPrefManager.GetInt(PlayerVariable.Money));
+			Assert.Equal(string.Empty, PlayerPrefManager.GetString(PlayerVariable.FBID));
+			PlayerPrefManager.SetInt(PlayerVariable.Money, 250);
+			PlayerPrefManager.SetString(PlayerVariable.FBID, "1001");
+			Assert.Equal(250, PlayerPrefManager.GetInt(PlayerVariable.Money));
+			Assert.Equal("1001", PlayerPrefManager.GetString(PlayerVariable.FBID));
+		}
+	}
+}
