@@ -20,6 +20,7 @@ namespace Example
 
 		public static void Main(string[] args)
 		{
+			WebPage.Open();
 			Scenes.RegisterAll();
 			Host.Start(Scenes.SplashScene);
 			Host.Step();

@@ -25,6 +25,7 @@ namespace Example
 				Host.RegisterPrefab("Prefabs/Player/" + name, () => new GameObject(name));
 			}
 			RegisterLevels();
+			RegisterBonusLevels();
 		}
 
 		// Scene 0: two logos, then Splashscreens loads the menu.

@@ -895,7 +895,7 @@ public class AI : MonoBehaviour
 		float yOffset = 1.2f;
 		Vector3 position = new Vector3(transform.position.x, 
 			transform.position.y + yOffset, 0);
-		GameObject item = Instantiate(AISpawnManager.GetInstance().collectablePrefab,
+		GameObject item = Instantiate(BonusLevelAISpawner.GetInstance() != null ? BonusLevelAISpawner.GetInstance().collectablePrefab : AISpawnManager.GetInstance().collectablePrefab,
 			position, Quaternion.identity) as GameObject;
 		item.transform.GetChild(0).GetComponent<Collectables>().collectableCoins =
 		(int)(maxHealth/2.5f);

@@ -242,6 +242,8 @@ public class BasantiController : MonoBehaviour
 
 	void OnTriggerEnter (Collider other)
 	{
+		if (other.name.Contains ("collectable"))
+			CheckForCollectable (other.gameObject);
 	}
 
 	void OnTriggerExit (Collider other)
@@ -288,6 +290,8 @@ public class BasantiController : MonoBehaviour
             baseFBX.animation.CrossFade (character, 0.3f);
 		else
 			baseFBX.animation.Play (character);
+		// The whip reaches out only in its clip.
+		whipTransform.gameObject.SetActive (nextState == CharState.Attack);
 		
 		currentCharState = nextState;
 	}

@@ -10,6 +10,7 @@ public class BonusCamera : MonoBehaviour {
 	void Start ()
 	{
 		initialPos = transform.position;
+		newPos = initialPos;
 	}
 
 	float shakeIntensity;

@@ -799,7 +799,7 @@ public class BossAI : MonoBehaviour
 						PlayerManager.GetInstance().AddScore(250);
 						BossFightManager.GetInstance().wall1.gameObject.SetActiveRecursively(false);
 						BossFightManager.GetInstance().wall2.gameObject.SetActiveRecursively(false);
-						AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.WINNER, 1, false);
+						AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.MASTER, 1, false);
 
 					}
 
@@ -945,6 +945,7 @@ public class BossAI : MonoBehaviour
 	public void StopSpawningAI()
 	{
 		CancelInvoke("InstantiateAI");
+		CancelInvoke("CallBackup");
 
 		for(int count = 0; count < normalAI.Count; ++count)
 		{

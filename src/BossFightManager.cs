@@ -85,8 +85,8 @@ public class BossFightManager : MonoBehaviour {
 				sequenceState = BossSequenceState.Done;
 			}
 			break;
-		// Done is never left and _sequenceStarted is never cleared, so this case runs every frame
-		// from then on.
+		// Done is never left; _sequenceStarted is cleared so this case runs once, and controls
+		// hidden later (a death) stay hidden.
 		case BossSequenceState.Done:
 			camFollow.SetBossCam(false);
 			// SoundManager
@@ -96,6 +96,7 @@ public class BossFightManager : MonoBehaviour {
 				// Re-enabling controls
 				PlayerManager.GetInstance().playerObject.GetComponent<InputController>().ShowControls = true;
 			}
+			_sequenceStarted = false;
 			break;
 		}
 	}

@@ -124,6 +124,14 @@ public class GameManager : MonoBehaviour
 			gameState = GameState.INVENTORY;
 			if (Application.loadedLevelName.StartsWith("Level "))
 				LevelManager.GetInstance().SetSelectedLevel(int.Parse(Application.loadedLevelName.Substring(6)) - 1);
+			else if (System.Enum.IsDefined(typeof(BonusLevelType), Application.loadedLevelName))
+			{
+				// A bonus scene: as BonusLevelManager.SetBonusLevel, the even ones are Basanti's.
+				int bonus = (int)System.Enum.Parse(typeof(BonusLevelType), Application.loadedLevelName);
+				LevelManager.GetInstance().SetSelectedLevel(bonus, true);
+				if (bonus % 2 == 0)
+					LoadCharacter("Basanti");
+			}
 			isLoadingLevel = true;
 			levelToLoad = Application.loadedLevelName;
 			loadFrame = Time.frameCount;
@@ -167,11 +175,16 @@ public class GameManager : MonoBehaviour
 			ShowTutorialOrPlay();
 		}
 
-		// A bonus level ends when its timer runs out.
-		if (isBonusPlaying && gameState == GameState.IN_GAME && BonusLevelManager.Instance.GetTimer() <= 0)
+		// A bonus level ends when its timer runs out, unless the hero's death already ends it.
+		if (isBonusPlaying && gameState == GameState.IN_GAME && !hasStateToSet && BonusLevelManager.Instance.GetTimer() <= 0)
 		{
 			isBonusPlaying = false;
 			isReachedLevelEnd = true;
+			if (BonusLevelAISpawner.GetInstance() != null)
+				BonusLevelAISpawner.GetInstance().StopSpawningAI();
+			else if (AISpawnManager.GetInstance() != null)
+				AISpawnManager.GetInstance().StopSpawningAI();
+			SetControls(false);
 			SetGameState(GameState.LEVEL_COMPLETE);
 		}
 
@@ -539,6 +552,12 @@ public class GameManager : MonoBehaviour
 		BonusHUD bonusHUD = FindObjectOfType(typeof(BonusHUD)) as BonusHUD;
 		if (bonusHUD != null)
 			bonusHUD.Init();
+
+		// The story HUD draws for InputController only; with Basanti it only lends its places to
+		// the pickup popups.
+		GameObject hud = GameObject.Find("HUD");
+		if (hud != null && PlayerManager.GetInstance().basantiControl != null)
+			hud.GetComponent<HUD>().enabled = false;
 
 		// The bonus timer counts only while IN_GAME.
 		if (LevelManager.GetInstance().isBonusLevel && BonusLevelManager.Instance != null)

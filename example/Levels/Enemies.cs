@@ -34,15 +34,15 @@ namespace Example
 			Host.RegisterPrefab("Prefabs/FX/ScoreText", ScoreTextPrefab);
 			Host.RegisterPrefab("Prefabs/FX/HitImpact", () => Obj(null, "HitImpact", typeof(MeshRenderer)));
 			Host.RegisterPrefab("Prefabs/Collectables/collectable", CollectablePrefab);
-			Host.RegisterPrefab(enemyPaths[0], () => EnemyPrefab("Enemy1_1", 1.6f, true, "AI_Meele1", "AI_Meele2"));
+			Host.RegisterPrefab(enemyPaths[0], () => EnemyPrefab("Enemy1_1", 1.7f, true, "AI_Meele1", "AI_Meele2"));
 			// The one enemy whose shadow lost its mesh: AI.Update checks shadowRenderer before use.
-			Host.RegisterPrefab(enemyPaths[1], () => EnemyPrefab("Enemy1_2", 1.5f, false, "AI_Meele1", "AI_Meele2", "AI_DaggerThrow", "Dagger"));
-			Host.RegisterPrefab(enemyPaths[2], () => EnemyPrefab("Enemy2", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_RevolverShoot", "Revolver"));
+			Host.RegisterPrefab(enemyPaths[1], () => EnemyPrefab("Enemy1_2", 1.7f, false, "AI_Meele1", "AI_Meele2", "AI_DaggerThrow", "Dagger"));
+			Host.RegisterPrefab(enemyPaths[2], () => EnemyPrefab("Enemy2", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_RevolverShoot", "Revolver"));
 			Host.RegisterPrefab(enemyPaths[3], () => EnemyPrefab("Enemy3_1", 2.5f, true, "AI_KnifeStab", "Dagger"));
-			Host.RegisterPrefab(enemyPaths[4], () => EnemyPrefab("Enemy3_2", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_DynamiteThrow"));
-			Host.RegisterPrefab(enemyPaths[5], () => EnemyPrefab("Enemy3_3", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_RiffleShoot", "Rifle"));
-			Host.RegisterPrefab(enemyPaths[6], () => EnemyPrefab("Enemy4_1", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_DaggerThrow"));
-			Host.RegisterPrefab(enemyPaths[7], () => EnemyPrefab("Enemy4_2", 1.5f, true, "AI_Meele1", "AI_Meele2", "AI_ShotGunShoot", "Shotgun"));
+			Host.RegisterPrefab(enemyPaths[4], () => EnemyPrefab("Enemy3_2", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_DynamiteThrow"));
+			Host.RegisterPrefab(enemyPaths[5], () => EnemyPrefab("Enemy3_3", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_RiffleShoot", "Rifle"));
+			Host.RegisterPrefab(enemyPaths[6], () => EnemyPrefab("Enemy4_1", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_DaggerThrow"));
+			Host.RegisterPrefab(enemyPaths[7], () => EnemyPrefab("Enemy4_2", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_ShotGunShoot", "Shotgun"));
 			Host.RegisterPrefab(enemyPaths[8], () => EnemyPrefab("Enemy4_3", 1.8f, true, "AI_SwordHit_01", "Sword"));
 			Host.RegisterPrefab("Prefabs/AI/AI_Jai", () => BackupPrefab("AI_Jai"));
 			Host.RegisterPrefab("Prefabs/AI/AI_Veeru", () => BackupPrefab("AI_Veeru"));
@@ -92,6 +92,9 @@ namespace Example
 			}
 			GameObject root = AIModel(name, shadowMesh, weapon, clips.ToArray());
 			root.tag = "Enemy";
+			// Wide enough to reach the hero's depth (z 0) from the enemies' (z 1): his shots, his
+			// close-range check and his body meet the enemy there.
+			root.GetComponent<CharacterController>().radius = 1.05f;
 			AI ai = root.GetComponent<AI>();
 			// Far enough to see the spawn point two screens away; SetAIType sets health and the
 			// shooting range by type.
@@ -125,6 +128,7 @@ namespace Example
 			GameObject root = Obj(null, name, typeof(CharacterController), typeof(MeshRenderer), typeof(AI));
 			CharacterController controller = root.GetComponent<CharacterController>();
 			controller.center = new Vector3(0f, 1f, 0f);
+			// The partner keeps to z 1, clear of the hero and of the shots aimed at him.
 			controller.radius = 0.45f;
 			controller.height = 2f;
 			GameObject model = Obj(root.transform, "Base", typeof(Animation), typeof(AnimationEventHandler));

@@ -62,6 +62,7 @@ namespace Example
 				bottles.delay = 1.5f;
 				bottles.duration = 5f;
 			}
+			AIJumps(levelRoot, ground);
 			CameraPan(levelRoot, "CameraPanUp", end * 0.35f, 1.5f);
 			CameraPan(levelRoot, "CameraPanDown", end * 0.7f, -1f);
 		}
@@ -183,6 +184,23 @@ namespace Example
 			cart.speed = 350f;
 		}
 
+		// At both edges of every gap: an enemy running into one leaps the gap the way it faces.
+		static void AIJumps(Transform levelRoot, List<Bounds> ground)
+		{
+			ground.Sort((a, b) => a.min.x.CompareTo(b.min.x));
+			for(int i = 0; i + 1 < ground.Count; i++)
+			{
+				if(ground[i + 1].min.x - ground[i].max.x < 0.5f)
+					continue;
+				foreach(float x in new[] { ground[i].max.x - 0.6f, ground[i + 1].min.x + 0.6f })
+				{
+					GameObject go = Obj(levelRoot, "AIJump", x, ground[i].max.y + 1f);
+					go.tag = "jump1";
+					WorldBox(go, new Vector3(0.4f, 2f, 4f), Vector3.zero, true);
+				}
+			}
+		}
+
 		static void CameraPan(Transform levelRoot, string name, float x, float yOffset)
 		{
 			GameObject go = Obj(levelRoot, name, x, 3f, typeof(CameraPan));
@@ -238,18 +256,15 @@ namespace Example
 				spin.playAutomatically = false;
 			}
 			heavy.Add(wagon);
-			if(level % 3 != 2)
+			for(int i = 0; i < 2; i++)
 			{
-				for(int i = 0; i < 2; i++)
-				{
-					GameObject water = Obj(levelRoot, "Water" + (i + 1), typeof(MeshRenderer), typeof(Wave));
-					water.transform.position = new Vector3(end * (0.25f + 0.5f * i), -3f, -3f);
-					water.transform.localScale = new Vector3(end * 0.5f, 2f, 1f);
-					Wave wave = water.GetComponent<Wave>();
-					wave.mesh = new Mesh();
-					wave.mesh.vertices = new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f), new Vector3(0.5f, 0.5f, 0f) };
-					wave.offsetX = true;
-				}
+				GameObject water = Obj(levelRoot, "Water" + (i + 1), typeof(MeshRenderer), typeof(Wave));
+				water.transform.position = new Vector3(end * (0.25f + 0.5f * i), -3f, -3f);
+				water.transform.localScale = new Vector3(end * 0.5f, 2f, 1f);
+				Wave wave = water.GetComponent<Wave>();
+				wave.mesh = new Mesh();
+				wave.mesh.vertices = new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f), new Vector3(0.5f, 0.5f, 0f) };
+				wave.offsetX = true;
 			}
 			Obj(levelRoot, "PerformanceOptimizer", typeof(PerformanceOptimizer)).GetComponent<PerformanceOptimizer>().disabledObjects = heavy.ToArray();
 		}

@@ -33,8 +33,8 @@ namespace Example
 			return 2 + (level - 1) / 4;
 		}
 
-		// Where the ground ends, and the end trigger 16 units before it, so the hero walking on
-		// after the end still has ground under him.
+		// The end trigger: 16 units before the end wall, so the hero walking on after the end still
+		// has ground under him.
 		public static float LevelEndX(int level)
 		{
 			return Segments(level) * (SegmentLength + GapWidth) - GapWidth - 16f;
@@ -57,15 +57,22 @@ namespace Example
 			follow.cameraOffsetY = 2.35f;
 			LevelScreens(cam.transform);
 
-			float x = -12f;
+			// The first ground reaches far back and the last runs on past the end wall, so enemies
+			// dropped in off screen land on it; "jump1" boxes at the gaps' edges make them leap.
+			float x = -32f, end = LevelEndX(level) + 16f;
 			for(int i = 0; i < Segments(level); i++)
 			{
-				float length = i == 0 ? SegmentLength + 12f : SegmentLength;
-				Box(root, "Platform" + i, x + length / 2f, -5f, length, 10f, false).tag = "Platform";
-				x += length + GapWidth;
+				float right = i == Segments(level) - 1 ? end + 30f : SegmentLength * (i + 1) + GapWidth * i;
+				Box(root, "Platform" + i, (x + right) / 2f, -5f, right - x, 10f, false).tag = "Platform";
+				if(i > 0)
+				{
+					Box(root, "GapJumpLeft" + i, x - GapWidth - 0.75f, 1f, 1.5f, 2f, true).tag = "jump1";
+					Box(root, "GapJumpRight" + i, x + 0.75f, 1f, 1.5f, 2f, true).tag = "jump1";
+				}
+				x = right + GapWidth;
 			}
-			Box(root, "DeathTrigger", x / 2f, -9f, x + 60f, 2f, true);
-			Box(root, "EndWall", x - GapWidth + 0.5f, 5f, 1f, 10f, false);
+			Box(root, "DeathTrigger", end / 2f, -9f, end + 120f, 2f, true);
+			Box(root, "EndWall", end + 0.5f, 5f, 1f, 10f, false);
 			Box(root, level % 3 == 0 ? "BossFightTrigger" : "LevelEndTrigger", LevelEndX(level), 3f, 1f, 6f, true);
 
 			// A chapter opens with its comic; the tutorial (Tutorial keeps it before the camera)
@@ -74,6 +81,7 @@ namespace Example
 				BuildComic().transform.position = new Vector3(0f, 2.35f, -2f);
 			BuildTutorial(null, false);
 			PlaceWorld(root, level);
+			PlaceBoss(root, level);
 		}
 
 		// A box across the play plane (the hero walks at z 0, the enemies at z 1).

@@ -32,7 +32,7 @@ namespace Example
 			control.jumpHeight = 14f;
 			control.doubleJumpHeight = 12f;
 			control.gravityFactor = 30f;
-			control.fallAcceleration = 1.5f;
+			control.fallAcceleration = 1.2f;
 			control.lungeKickDistance = 8f;
 			control.closeRange = 2f;
 			control.hitImpactParticle = Resources.Load("Prefabs/FX/HitImpact") as GameObject;

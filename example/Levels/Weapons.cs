@@ -30,7 +30,7 @@ namespace Example
 			GameObject go = new GameObject(name, typeof(MeshRenderer), typeof(BoxCollider), typeof(Rigidbody), typeof(Bullet));
 			BoxCollider box = go.GetComponent<BoxCollider>();
 			box.isTrigger = true;
-			box.size = new Vector3(size, 0.2f, size);
+			box.size = new Vector3(0.3f, 0.2f, size);
 			go.GetComponent<Rigidbody>().useGravity = false;
 			go.GetComponent<Bullet>().weaponType = type;
 			return go;

@@ -14,7 +14,7 @@ namespace Example
 			bonus.claimContainer = Obj(root.transform, "Days").transform;
 			for(int day = 0; day < 5; day++)
 			{
-				TextureComponent3D slot = Picture(bonus.claimContainer, "day" + (day + 1), -6f + 3f * day, 1f);
+				TextureComponent3D slot = Fixed(Picture(bonus.claimContainer, "day" + (day + 1), -6f + 3f * day, 1f));
 				Text(slot.transform, "coins", (100 * (day + 1)).ToString(), 0f, -0.6f);
 			}
 			Button(root.transform, "claimBtn", "DailyBonus_Claim", 0f, -2.5f);

@@ -38,9 +38,9 @@ namespace Example
 		static GameObject GiftRow()
 		{
 			GameObject row = Obj(null, "AcceptGiftEntry");
-			Picture(row.transform, "ImagePlayer", -4f, 0f);
+			Obj(row.transform, "ImagePlayer", -4f, 0f, typeof(MeshRenderer));
 			Text(row.transform, "TextPlayerName", "", -2f, 0f);
-			Picture(row.transform, "ImageGift", 1f, 0f);
+			Fixed(Picture(row.transform, "ImageGift", 1f, 0f));
 			Button(row.transform, "ButtonAccept", "accept_0", 4f, 0f);
 			return row;
 		}

@@ -28,7 +28,7 @@ namespace Example
 		static GameObject ScoreRow(Transform parent, string name, float y)
 		{
 			GameObject row = Obj(parent, name, 0f, y);
-			Picture(row.transform, "ImagePlayer", -4f, 0f);
+			Obj(row.transform, "ImagePlayer", -4f, 0f, typeof(MeshRenderer));
 			Text(row.transform, "TextPlayerName", "", -2f, 0f);
 			Text(row.transform, "TextPlayerScore", "0", 2f, 0f);
 			Text(row.transform, "TextPlayerRank", "-", 4f, 0f);

@@ -24,7 +24,7 @@ namespace Example
 			for(int i = 0; i < 12; i++)
 			{
 				float x = -6f + 4f * (i % 4), y = 3f - 2.6f * (i / 4);
-				Button(icons, "level" + i, "level" + i, x, y);
+				Fixed(Button(icons, "level" + i, "level" + i, x, y).GetComponent<TextureComponent3D>());
 				Text(highScores, "hs" + i, "HIGH SCORE", x, y - 0.45f);
 				Text(scores, "score" + i, "0", x, y - 0.8f);
 			}
@@ -53,6 +53,15 @@ namespace Example
 			GameObject layer = Obj(map, name);
 			layer.transform.localScale = new Vector3(1f / MapWidth, 1f / MapHeight, 1f);
 			return layer.transform;
+		}
+
+		// Gives the art as the texture itself rather than as a path, which Start would load over
+		// the texture a script set first (SetMainTexture in an OnEnable).
+		static TextureComponent3D Fixed(TextureComponent3D picture)
+		{
+			picture.texture = Resources.Load(picture._texture) as Texture2D;
+			picture._texture = string.Empty;
+			return picture;
 		}
 
 		static Texture2D MenuTexture(string name)

@@ -13,8 +13,9 @@ namespace Example
 			GameObject root = Obj(null, "MainMenu", typeof(MainMenu));
 			Picture(root.transform, "mainmenu_bg");
 
-			Model(Obj(root.transform, "Player_Jai", -5f, -1f).transform, "Jai", 0f, 0f, 2f, "Jai_UI", "Jai_Main_menu_Idle_B");
-			Model(Obj(root.transform, "Player_Veeru", -2.5f, -1f).transform, "Veeru", 0f, 0f, 2f, "Veeru_UI", "Veerui_Main_menu_Idle_A");
+			// Both idles loop; MainMenu swaps them every few seconds.
+			Model(Obj(root.transform, "Player_Jai", -5f, -1f).transform, "Jai", 0f, 0f, 2f, "Jai_UI", "Jai_Main_menu_Idle_B")["Jai_Main_menu_Idle_B"].wrapMode = WrapMode.Loop;
+			Model(Obj(root.transform, "Player_Veeru", -2.5f, -1f).transform, "Veeru", 0f, 0f, 2f, "Veeru_UI", "Veerui_Main_menu_Idle_A")["Veerui_Main_menu_Idle_A"].wrapMode = WrapMode.Loop;
 
 			GameObject intro = Obj(Obj(root.transform, "menuButton", 6.5f, -3.5f).transform, "Buttons");
 			Clips(intro, 1f, "MainMenu_01_Buttons");

@@ -17,7 +17,8 @@ public class WebPage : MonoBehaviour
 	// The user logged in on the page (id, name, email); null before a login.
 	public string[] user { get; private set; }
 
-	List<KeyValuePair<string, string>> answers = new List<KeyValuePair<string, string>>();
+	// Each answer with the frame it was made in: it goes out on a later frame.
+	List<KeyValuePair<int, string[]>> answers = new List<KeyValuePair<int, string[]>>();
 
 	// The example's start: the GameServer stand-in on loopback (its store file named by the
 	// setting GAME_SERVER_STORE) unless GAME_SERVER_URL already names a server, then the page.
@@ -124,20 +125,20 @@ public class WebPage : MonoBehaviour
 
 	void Answer(string callback, string response)
 	{
-		answers.Add(new KeyValuePair<string, string>(callback, response));
+		answers.Add(new KeyValuePair<int, string[]>(Time.frameCount, new[] { callback, response }));
 	}
 
 	void Update()
 	{
-		List<KeyValuePair<string, string>> due = answers;
-		answers = new List<KeyValuePair<string, string>>();
-		foreach(KeyValuePair<string, string> answer in due)
+		List<KeyValuePair<int, string[]>> due = answers.Where(a => a.Key < Time.frameCount).ToList();
+		answers.RemoveAll(a => a.Key < Time.frameCount);
+		foreach(KeyValuePair<int, string[]> answer in due)
 		{
 			GameObject target = GameObject.Find("WebLogin");
 			if(target == null)
-				Debug.Log("Page: no WebLogin object for " + answer.Key);
+				Debug.Log("Page: no WebLogin object for " + answer.Value[0]);
 			else
-				target.SendMessage(answer.Key, answer.Value);
+				target.SendMessage(answer.Value[0], answer.Value[1]);
 		}
 	}
 }

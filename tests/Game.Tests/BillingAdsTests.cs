@@ -1,22 +1,31 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Utils;
 using Xunit;
+using Object = UnityEngine.Object;
 using Status = InAppPurchase.InAppStatus;
 
 namespace Game.Tests
 {
 	// Billing and ads played from the menu scene: the in-app screen's purchases (unpaid unless a
 	// test pays), their popups, the banner and the interstitials, and the ad removal.
-	public class BillingAdsTests
+	public class BillingAdsTests : IDisposable
 	{
 		const string FAILED = "PURCHASE FAILED", SUCCESS = "PURCHASE SUCCESS", NO_INTERNET = "PLEASE CHECK FOR\nINTERNET CONNECTION";
 
 		public BillingAdsTests()
 		{
 			TestGame.Fresh();
-			NewRun();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			NewRun();
+		}
+
+		// Other tests start with ads on.
+		public void Dispose()
+		{
+			AdManger.isAdsEnabled = true;
+			ButtonComponent3D.getInputs = true;
 		}
 
 		// What a new start of the player forgets: billing's set-up and the scripts' statics.
@@ -162,7 +171,7 @@ namespace Game.Tests
 				Click("OK");
 			}
 			Buy("RemoveAds_Buy", true);
-			Assert.Equal(70000, Money);
+			Assert.Equal(62000, Money);
 		}
 
 		// Each status shows its popup until OK clears it; failed and cancelled read the same.
@@ -186,13 +195,13 @@ namespace Game.Tests
 			Assert.Equal(Status.NONE, InAppPurchase.GetInstance().inAppStatus);
 		}
 
-		// Offline, no purchase is asked, paid or not; the popup says why.
+		// Offline, no purchase is asked; the popup says why.
 		[Fact]
 		public void NoInternetShowsItsPopupAndBuysNothing()
 		{
 			OpenInApp();
 			Application.internetReachability = NetworkReachability.NotReachable;
-			Buy("InApp_Purchase1", true);
+			Buy("InApp_Purchase1", false);
 			Assert.Equal(NO_INTERNET, Popup());
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Click("OK");

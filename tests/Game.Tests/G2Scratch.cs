@@ -22,6 +22,8 @@ namespace Game.Tests
 			Host.Start(1 + level);
 			LevelManager.GetInstance().SetSelectedLevel(level - 1);
 			Host.Run(3);
+			Example.Program.Click("SkipComic");
+			Host.Run(3);
 			Host.KeyDown(KeyCode.RightArrow);
 			string[] watch = { "ExplosiveBarrel1", "ExplosiveBarrel2", "Fire1", "RollingBarrel1", "RollingBarrel2", "PowderKeg1", "Cart1", "Cart2", "Wheel1", "Cloud1", "Sky" };
 			for(int s = 0; s < 60; s++)

@@ -15,9 +15,8 @@ namespace Game.Tests
 		public MapAndShopTests()
 		{
 			TestGame.Fresh();
-			// Statics a new run starts with.
-			ButtonComponent3D.getInputs = true;
-			AdManger.isAdsEnabled = true;
+			// As at launch: no purchase result left over for the in-app screen.
+			InAppPurchase.GetInstance().inAppStatus = InAppPurchase.InAppStatus.NONE;
 			Scenes.RegisterAll();
 		}
 

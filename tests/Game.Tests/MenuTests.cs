@@ -286,6 +286,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MenuHeroesSwapTheirIdlesEveryThreeToFiveSecondsUntilPlay()
+		{
+			OpenMenu();
+			Animation jai = GameObject.Find("Player_Jai/Jai").animation, veeru = GameObject.Find("Player_Veeru/Veeru").animation;
+			Assert.True(jai.IsPlaying("Jai_UI") && veeru.IsPlaying("Veeru_UI"));
+			Host.RunSeconds(5.2f);
+			Assert.True(jai.IsPlaying("Jai_Main_menu_Idle_B") && veeru.IsPlaying("Veerui_Main_menu_Idle_A"));
+			Click("MainMenu_Play");
+			Host.RunSeconds(6f);
+			Assert.True(jai.IsPlaying("Jai_Main_menu_Idle_B") && veeru.IsPlaying("Veerui_Main_menu_Idle_A"));
+		}
+
+		[Fact]
 		public void MenuSceneLoadedAgainGivesItsScreensToTheKeptGameManager()
 		{
 			OpenMenu();

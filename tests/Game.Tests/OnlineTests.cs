@@ -22,6 +22,14 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start());
 			Environment.SetEnvironmentVariable("FACEBOOK_USER", ME);
 			WebPage.Install();
+			Calm();
+		}
+
+		// What a screen left behind: a popup holding the buttons, a click, the ads removed.
+		static void Calm()
+		{
+			ButtonComponent3D.getInputs = true;
+			GameManager.clickedButton = string.Empty;
 			AdManger.isAdsEnabled = true;
 		}
 
@@ -33,7 +41,7 @@ namespace Game.Tests
 			Application.ExternalCallHandler = null;
 			Application.isWebPlayer = false;
 			PlayerManager.GetInstance().fbID = PlayerManager.GetInstance().fbName = string.Empty;
-			AdManger.isAdsEnabled = true;
+			Calm();
 			TestGame.Fresh();
 		}
 
@@ -89,7 +97,7 @@ namespace Game.Tests
 		static void LogInElsewhere()
 		{
 			TestGame.Fresh();
-			AdManger.isAdsEnabled = true;
+			Calm();
 			Menu();
 			Click("Mainmenu_facebook");
 			Until(() => GameManager.GetInstance().IsPopupShown());

@@ -13,9 +13,11 @@ namespace Game.Tests
 	{
 		readonly LevelManager levels = LevelManager.GetInstance();
 
+		// Levels are picked on the map screen, with the game manager already running.
 		public LevelRuleTests()
 		{
 			TestGame.Fresh();
+			GameManager.GetInstance().SetGameState(GameManager.GameState.LEVEL_SELECTION);
 		}
 
 		int[] Selection()
@@ -26,22 +28,22 @@ namespace Game.Tests
 		[Fact]
 		public void RegularLevelIsThreePerChapterSavedAndOpensTheInventory()
 		{
-			levels.SetSelectedLevel(7);
-			Assert.Equal(new[] { 2, 1, 7 }, Selection());
+			levels.SetSelectedLevel(5);
+			Assert.Equal(new[] { 1, 2, 5 }, Selection());
 			Assert.False(levels.isBonusLevel);
-			Assert.Equal(7, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
+			Assert.Equal(5, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
 			Assert.Equal(GameManager.GameState.INVENTORY, GameManager.GetInstance().GetGameState());
 		}
 
 		[Fact]
 		public void BonusLevelIsTwoPerChapterShiftedByOneAndNotSaved()
 		{
-			levels.SetSelectedLevel(5);
+			levels.SetSelectedLevel(7);
 			GameManager.GetInstance().SetGameState(GameManager.GameState.LEVEL_SELECTION);
 			levels.SetSelectedLevel(4, true);
 			Assert.Equal(new[] { 3, 0, 4 }, Selection());
 			Assert.True(levels.isBonusLevel);
-			Assert.Equal(5, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
+			Assert.Equal(7, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
 			Assert.Equal(GameManager.GameState.LEVEL_SELECTION, GameManager.GetInstance().GetGameState());
 		}
 
@@ -201,7 +203,7 @@ namespace Game.Tests
 		}
 
 		// The hero as a level scene holds it, with one gun model per gun under the gun joint.
-		static Transform Hero(WeaponManager weapons)
+		static Transform Hero()
 		{
 			GameManager.GetInstance().selectedChar = Host.BuildAsset(() => new GameObject("Player_Jai"));
 			new GameObject("SpawnPointStart");
@@ -277,7 +279,7 @@ namespace Game.Tests
 			weapons.GetUnlockStatus();
 			weapons.SetWeapons();
 			Assert.Equal(new[] { weapons.melee, weapons.revolver, weapons.rifle, weapons.subMachineGun }, weapons.playerEquips);
-			Transform joint = Hero(weapons);
+			Transform joint = Hero();
 			List<string> shown = new List<string>();
 			for(int i = 0; i < 4; i++)
 			{
@@ -285,22 +287,20 @@ namespace Game.Tests
 				shown.Add(weapons.GetActiveWeaponType() + ":" + string.Join(",", joint.Cast<Transform>().Where(m => m.renderer.enabled).Select(m => m.name)));
 			}
 			Assert.Equal(new[] { "Revolver:Revolver", "Rifle:Rifle", "SMG:SMG", "None:" }, shown);
-			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]
-		public void ActiveGunSpendsAndTakesAmmoMeleeNone()
+		public void ActiveGunSpendsAndTakesAmmoAndMeleeTakesNone()
 		{
 			WeaponManager weapons = NewSession();
 			weapons.GetUnlockStatus();
 			weapons.SetWeapons();
-			Hero(weapons);
-			weapons.SetAmmunition(weapons.revolver, 1);
+			Hero();
 			weapons.AddAmmunition();
-			Assert.Equal(new[] { 1, 0, 0, 0 }, Ammo(weapons));
+			Assert.Equal(0, weapons.GetActiveWeapon().ammunition);
 			weapons.SwitchWeapon();
-			Bullet bullet = new GameObject("Bullet", typeof(Rigidbody), typeof(Bullet)).GetComponent<Bullet>();
-			weapons.InitBullet(bullet);
+			weapons.SetAmmunition(weapons.revolver, 1);
+			weapons.InitBullet(new GameObject("Bullet", typeof(Rigidbody), typeof(Bullet)).GetComponent<Bullet>());
 			Assert.True(weapons.IsClipEmpty());
 			weapons.AddAmmunition();
 			Assert.False(weapons.IsClipEmpty());

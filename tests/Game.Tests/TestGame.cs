@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -5,7 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Starts each test from a clean world: no objects, no saved data, quiet log.
+	// Starts each test from a clean world: no objects, no saved data, the game's statics as at
+	// launch, quiet log.
 	public static class TestGame
 	{
 		public static void Fresh()
@@ -13,6 +15,14 @@ namespace Game.Tests
 			Debug.Quiet = true;
 			Host.Reset();
 			PlayerPrefs.DeleteAll();
+			GoogleIAB.ResetForTest();
+			GameManager.clickedButton = string.Empty;
+			ButtonComponent3D.getInputs = true;
+			AdManger.isAdsEnabled = true;
+			InAppPurchase.GetInstance().inAppStatus = InAppPurchase.InAppStatus.NONE;
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			typeof(LevelManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(PlayerManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 	}
 }
