@@ -806,7 +806,7 @@ public class BossAI : MonoBehaviour
 					else
 					{
 						PlayerManager.GetInstance().AddScore(1000);
-						AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.DAREDEVIL, 1, true);
+						AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.DAREDEVIL, LevelManager.GetInstance().GetSelectedLevel(), true);
 						AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.MASTER, 1, false);
 						PlayAnimation("AI_Die");
 					}
@@ -815,7 +815,7 @@ public class BossAI : MonoBehaviour
 				else if(bossType == BossAIType.KALIA)
 				{
 					PlayerManager.GetInstance().AddScore(700);
-					AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.HERO, 1, true);
+					AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.HERO, LevelManager.GetInstance().GetSelectedLevel(), true);
 					AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.CHAMPION, 1, false);
 					PlayAnimation("AI_Death");
 				}
@@ -823,7 +823,7 @@ public class BossAI : MonoBehaviour
 				else
 				{
 					PlayerManager.GetInstance().AddScore(500);
-					AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.CHALLENGER, 1, true);
+					AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.CHALLENGER, LevelManager.GetInstance().GetSelectedLevel(), true);
 					AchievementsManager.GetInstance().SetAchievedCount(ACHIEVEMENTS_LIST.WINNER, 1, false);
 					PlayAnimation("Sambha_Death");
 				}

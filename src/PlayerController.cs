@@ -449,6 +449,7 @@ public class PlayerController : MonoBehaviour {
 			if(WeaponManager.GetInstance().GetActiveWeaponType() == WeaponType.Shotgun){
 				//For shotgun, shooting involves 2 shots
 				if(WeaponManager.GetInstance().shotgun.ammunition > 1 && shotgunCount < 1){
+					shotDelay = WeaponManager.GetInstance().GetFireRate(null);
 					Invoke("ShootProjectile", 0.05f);
 					shotgunCount++;
 				}else{

@@ -18,7 +18,7 @@ namespace Example
 		// The types let in one per spawn stage, from those the chapter preloads.
 		static readonly AI.AIType[][] bonusEnemies =
 		{
-			new[] { AI.AIType.MEELE_KICK, AI.AIType.MEELE_KNIFE, AI.AIType.RANGE_REVOLVER },
+			new[] { AI.AIType.MEELE_KICK, AI.AIType.MEELE_KICK },
 			new[] { AI.AIType.MEELE_KNIFE, AI.AIType.RANGE_RIFLE, AI.AIType.MEELE_SWORD },
 			new[] { AI.AIType.MEELE_KNIFE, AI.AIType.RANGE_BOTTLE, AI.AIType.MEELE_SWORD },
 			new[] { AI.AIType.MEELE_SWORD, AI.AIType.RANGE_REVOLVER, AI.AIType.RANGE_GRENADE },
@@ -149,7 +149,6 @@ namespace Example
 		{
 			GameObject hero = new GameObject("Player_Basanti");
 			hero.tag = "Player";
-			hero.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 			CharacterController body = hero.AddComponent<CharacterController>();
 			body.center = new Vector3(0f, 1f, 0f);
 			body.radius = 0.5f;
@@ -178,19 +177,21 @@ namespace Example
 
 			GameObject whip = Obj(model.transform, "Whip", typeof(BoxCollider));
 			whip.tag = "MeleeHit";
-			whip.transform.localPosition = new Vector3(0f, 0.2f, 1.5f);
+			whip.transform.localPosition = new Vector3(0f, 0.2f, 2f);
 			whip.GetComponent<BoxCollider>().isTrigger = true;
-			whip.GetComponent<BoxCollider>().size = new Vector3(2.5f, 0.6f, 2.2f);
+			whip.GetComponent<BoxCollider>().size = new Vector3(2.5f, 1f, 3.2f);
 			control.whipTransform = whip.transform;
 
 			GameObject grounder = Obj(hero.transform, "Grounder", typeof(BoxCollider), typeof(GroundChecker));
 			grounder.transform.localPosition = new Vector3(0f, -0.04f, 0f);
 			grounder.GetComponent<BoxCollider>().isTrigger = true;
-			grounder.GetComponent<BoxCollider>().size = new Vector3(0.6f, 0.06f, 0.6f);
+			grounder.GetComponent<BoxCollider>().size = new Vector3(1f, 0.06f, 1f);
 			control.grounderTransform = grounder.transform;
 
 			control.shadowRenderer = Obj(hero.transform, "Shadow", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
 			control.hitImpactParticle = Resources.Load("Prefabs/FX/HitImpact") as GameObject;
+			// Turned last, so the parts turn with her.
+			hero.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 			return hero;
 		}
 	}

@@ -31,14 +31,14 @@ namespace Example
 				go.GetComponent<BoxCollider>().size = new Vector3(1f, 10f, 1f);
 				go.SetActive(false);
 			}
-			// Two kits over the arena, out of a walk's reach, for a jump mid-fight; health kits
-			// whatever the kill count (isBossFightHealthKit), their tags set here.
-			string[] kits = { "HealthKit", "FullHealth" };
+			// Two kits over the arena, out of a walk's reach: a jump where the hero stops takes the
+			// full one. Health kits whatever the kill count (isBossFightHealthKit), tags set here.
+			string[] kits = { "FullHealth", "HealthKit" };
 			for(int i = 0; i < kits.Length; i++)
 			{
 				GameObject kit = CollectablePrefab();
 				kit.transform.parent = fight;
-				kit.transform.localPosition = new Vector3(1f + 5f * i, 3.2f, 0f);
+				kit.transform.localPosition = new Vector3(StopX - 1f + 5f * i, 3.2f, 0f);
 				kit.tag = kits[i];
 				kit.transform.GetChild(0).GetComponent<Collectables>().isBossFightHealthKit = true;
 			}

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,16 +33,17 @@ namespace Example
 			Host.RegisterPrefab("Prefabs/FX/ScoreText", ScoreTextPrefab);
 			Host.RegisterPrefab("Prefabs/FX/HitImpact", () => Obj(null, "HitImpact", typeof(MeshRenderer)));
 			Host.RegisterPrefab("Prefabs/Collectables/collectable", CollectablePrefab);
-			Host.RegisterPrefab(enemyPaths[0], () => EnemyPrefab("Enemy1_1", 1.7f, true, "AI_Meele1", "AI_Meele2"));
+			string[] melee = { "AI_Meele1", "AI_Meele2" };
+			Host.RegisterPrefab(enemyPaths[0], () => EnemyPrefab("Enemy1_1", 1.7f, true, null, melee, null));
 			// The one enemy whose shadow lost its mesh: AI.Update checks shadowRenderer before use.
-			Host.RegisterPrefab(enemyPaths[1], () => EnemyPrefab("Enemy1_2", 1.7f, false, "AI_Meele1", "AI_Meele2", "AI_DaggerThrow", "Dagger"));
-			Host.RegisterPrefab(enemyPaths[2], () => EnemyPrefab("Enemy2", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_RevolverShoot", "Revolver"));
-			Host.RegisterPrefab(enemyPaths[3], () => EnemyPrefab("Enemy3_1", 2.5f, true, "AI_KnifeStab", "Dagger"));
-			Host.RegisterPrefab(enemyPaths[4], () => EnemyPrefab("Enemy3_2", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_DynamiteThrow"));
-			Host.RegisterPrefab(enemyPaths[5], () => EnemyPrefab("Enemy3_3", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_RiffleShoot", "Rifle"));
-			Host.RegisterPrefab(enemyPaths[6], () => EnemyPrefab("Enemy4_1", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_DaggerThrow"));
-			Host.RegisterPrefab(enemyPaths[7], () => EnemyPrefab("Enemy4_2", 1.7f, true, "AI_Meele1", "AI_Meele2", "AI_ShotGunShoot", "Shotgun"));
-			Host.RegisterPrefab(enemyPaths[8], () => EnemyPrefab("Enemy4_3", 1.8f, true, "AI_SwordHit_01", "Sword"));
+			Host.RegisterPrefab(enemyPaths[1], () => EnemyPrefab("Enemy1_2", 1.7f, false, "Dagger", melee, "AI_DaggerThrow"));
+			Host.RegisterPrefab(enemyPaths[2], () => EnemyPrefab("Enemy2", 1.7f, true, "Revolver", melee, "AI_RevolverShoot"));
+			Host.RegisterPrefab(enemyPaths[3], () => EnemyPrefab("Enemy3_1", 2.5f, true, "Dagger", new[] { "AI_KnifeStab" }, null));
+			Host.RegisterPrefab(enemyPaths[4], () => EnemyPrefab("Enemy3_2", 1.7f, true, null, melee, "AI_DynamiteThrow"));
+			Host.RegisterPrefab(enemyPaths[5], () => EnemyPrefab("Enemy3_3", 1.7f, true, "Rifle", melee, "AI_RiffleShoot"));
+			Host.RegisterPrefab(enemyPaths[6], () => EnemyPrefab("Enemy4_1", 1.7f, true, null, melee, "AI_DaggerThrow"));
+			Host.RegisterPrefab(enemyPaths[7], () => EnemyPrefab("Enemy4_2", 1.7f, true, "Shotgun", melee, "AI_ShotGunShoot"));
+			Host.RegisterPrefab(enemyPaths[8], () => EnemyPrefab("Enemy4_3", 1.8f, true, "Sword", new[] { "AI_SwordHit_01" }, null));
 			Host.RegisterPrefab("Prefabs/AI/AI_Jai", () => BackupPrefab("AI_Jai"));
 			Host.RegisterPrefab("Prefabs/AI/AI_Veeru", () => BackupPrefab("AI_Veeru"));
 			RegisterHazardPrefabs();
@@ -79,22 +79,15 @@ namespace Example
 				manager.enemiesList.Add(chapterEnemies[chapter][i]);
 		}
 
-		static GameObject EnemyPrefab(string name, float meleeRange, bool shadowMesh, params string[] attacks)
+		static GameObject EnemyPrefab(string name, float meleeRange, bool shadowMesh, string weapon, string[] melee, string attack)
 		{
-			List<string> clips = new List<string>();
-			string weapon = null;
-			foreach(string a in attacks)
-			{
-				if(a.StartsWith("AI_"))
-					clips.Add(a);
-				else
-					weapon = a;
-			}
-			GameObject root = AIModel(name, shadowMesh, weapon, clips.ToArray());
-			root.tag = "Enemy";
+			List<string> clips = new List<string>(melee);
+			if(attack != null)
+				clips.Add(attack);
 			// Wide enough to reach the hero's depth (z 0) from the enemies' (z 1): his shots, his
 			// close-range check and his body meet the enemy there.
-			root.GetComponent<CharacterController>().radius = 1.05f;
+			GameObject root = AIModel(name, 1.05f, shadowMesh, weapon, clips.ToArray());
+			root.tag = "Enemy";
 			AI ai = root.GetComponent<AI>();
 			// Far enough to see the spawn point two screens away; SetAIType sets health and the
 			// shooting range by type.
@@ -111,7 +104,8 @@ namespace Example
 
 		static GameObject BackupPrefab(string name)
 		{
-			GameObject root = AIModel(name, true, "Revolver", "AI_BackupEntry", "AI_RevolverShoot");
+			// The partner keeps to z 1, clear of the hero and of the shots aimed at him.
+			GameObject root = AIModel(name, 0.45f, true, "Revolver", "AI_BackupEntry", "AI_RevolverShoot");
 			AI ai = root.GetComponent<AI>();
 			// Runs up to the hero and shoots the enemies within meeleNPlayerAttackRange of itself.
 			ai.range = 4f;
@@ -123,13 +117,12 @@ namespace Example
 
 		// Root: controller, renderer (AI reads renderer.isVisible), AI; "Base": the clips and the
 		// event handler, its "Shadow", the weapon joint; a FallTrigger at the feet.
-		static GameObject AIModel(string name, bool shadowMesh, string weapon, params string[] attackClips)
+		static GameObject AIModel(string name, float radius, bool shadowMesh, string weapon, params string[] attackClips)
 		{
 			GameObject root = Obj(null, name, typeof(CharacterController), typeof(MeshRenderer), typeof(AI));
 			CharacterController controller = root.GetComponent<CharacterController>();
 			controller.center = new Vector3(0f, 1f, 0f);
-			// The partner keeps to z 1, clear of the hero and of the shots aimed at him.
-			controller.radius = 0.45f;
+			controller.radius = radius;
 			controller.height = 2f;
 			GameObject model = Obj(root.transform, "Base", typeof(Animation), typeof(AnimationEventHandler));
 			Animation anim = model.GetComponent<Animation>();
@@ -155,19 +148,19 @@ namespace Example
 						AIClip(anim, clip, 0.9f, false, "DoMeeleDamage", 0.45f);
 						break;
 					case "AI_RevolverShoot":
-						AIClip(anim, clip, 0.6f, false, "FireBullet", 0.2f);
+						AIClip(anim, clip, 1f, false, "FireBullet", 0.3f);
 						break;
 					case "AI_RiffleShoot":
-						AIClip(anim, clip, 0.9f, false, "FireBullet", 0.3f);
+						AIClip(anim, clip, 1.3f, false, "FireBullet", 0.4f);
 						break;
 					case "AI_ShotGunShoot":
-						AIClip(anim, clip, 1.1f, false, "FireBullet", 0.4f);
+						AIClip(anim, clip, 1.6f, false, "FireBullet", 0.5f);
 						break;
 					case "AI_DaggerThrow":
-						AIClip(anim, clip, 1f, false, "FireBullet", 0.5f);
+						AIClip(anim, clip, 1.3f, false, "FireBullet", 0.5f);
 						break;
 					case "AI_DynamiteThrow":
-						AIClip(anim, clip, 1.2f, false, "FireBullet", 0.6f);
+						AIClip(anim, clip, 1.6f, false, "FireBullet", 0.6f);
 						break;
 					default:
 						AIClip(anim, clip, 1f, false);

@@ -95,7 +95,8 @@ namespace Example
 		}
 
 		// The kept managers a level needs: for a level started on its own, the menu's weapons (with
-		// the loadout's choice) and achievements; and the weapons' part that comes with the levels.
+		// the loadout's choice), achievements and bonus levels; and the weapons' part that comes
+		// with the levels.
 		static void LevelManagers()
 		{
 			WeaponManager weapons = WeaponManager.GetInstance();
@@ -109,6 +110,8 @@ namespace Example
 			EquipWeapons(weapons);
 			if(AchievementsManager.GetInstance() == null)
 				Obj(null, "AchievementsManager", typeof(AchievementsManager));
+			if(BonusLevelManager.Instance == null)
+				Obj(null, "BonusLevelManager", typeof(BonusLevelManager));
 		}
 	}
 }

@@ -68,7 +68,8 @@ namespace Example
 
 			GameObject feet = Obj(hero.transform, "FallTrigger", typeof(BoxCollider), typeof(FallTrigger));
 			feet.GetComponent<BoxCollider>().isTrigger = true;
-			feet.GetComponent<BoxCollider>().size = new Vector3(0.6f, 0.4f, 0.6f);
+			// Wider than the body, so it leaves a platform's edge only once the body has stepped off.
+			feet.GetComponent<BoxCollider>().size = new Vector3(1.2f, 0.4f, 1.2f);
 
 			combo.meleeTrigger = HitBox(hero.transform, "MeleeTrigger", 0.9f, 1.2f);
 			combo.lungeKickTrigger = HitBox(hero.transform, "LungeKickTrigger", 1f, 1.4f);

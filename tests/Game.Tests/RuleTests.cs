@@ -9,7 +9,7 @@ using A = ACHIEVEMENTS_LIST;
 namespace Game.Tests
 {
 	// Chapters and levels: what a selection means, what it saves, what a level costs to unlock.
-	public class LevelRuleTests
+	public class LevelRuleTests : IDisposable
 	{
 		readonly LevelManager levels = LevelManager.GetInstance();
 
@@ -18,6 +18,12 @@ namespace Game.Tests
 		{
 			TestGame.Fresh();
 			GameManager.GetInstance().SetGameState(GameManager.GameState.LEVEL_SELECTION);
+		}
+
+		// LevelManager outlives Host.Reset: leave no bonus pick behind for other tests.
+		public void Dispose()
+		{
+			levels.isBonusLevel = false;
 		}
 
 		int[] Selection()
@@ -257,7 +263,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AmmoIsSavedPerGunAndLoadedByTheNextSession()
+		public void AmmoAndDynamiteAreSavedAndLoadedByTheNextSession()
 		{
 			WeaponManager weapons = NewSession();
 			weapons.SetAmmunition(weapons.revolver, 40);
@@ -265,9 +271,12 @@ namespace Game.Tests
 			weapons.AddAmmunition(weapons.rifle, 25);
 			weapons.AddAmmunition(weapons.shotgun, 12);
 			weapons.SetAmmunition(weapons.subMachineGun, 30);
+			weapons.AddDynamite(3);
 			Assert.Equal(new[] { 50, 25, 12, 30 }, Ammo(weapons));
 			UnityEngine.Object.DestroyImmediate(weapons.gameObject);
-			Assert.Equal(new[] { 50, 25, 12, 30 }, Ammo(NewSession()));
+			weapons = NewSession();
+			Assert.Equal(new[] { 50, 25, 12, 30 }, Ammo(weapons));
+			Assert.Equal(3, weapons.dynamiteCount);
 		}
 
 		[Fact]

@@ -12,7 +12,7 @@ namespace Game.Tests
 	{
 		// Straight into a level, as its map pick starts it, with the tutorial already seen.
 		// `before` sets inspector values after the level is built, before its scripts start.
-		static PlayerController Play(int level, Action before = null)
+		static void Play(int level, Action before = null)
 		{
 			TestGame.Fresh();
 			Example.Scenes.RegisterAll();
@@ -22,7 +22,6 @@ namespace Game.Tests
 			if(before != null)
 				before();
 			Host.Run(2);
-			return PlayerManager.GetInstance().pControl;
 		}
 
 		static float Health
@@ -61,7 +60,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job23_OnHisWayTheHeroIsBurntBlownUpByAKegAndRunOverByACart()
+		public void Job23_OnHisWayTheHeroIsBurntBlownUpByAKegAndRunOverByACartThatGoesOnOutOfView()
 		{
 			Play(2);
 			Transform fire = GameObject.Find("Fire1").transform, keg = GameObject.Find("PowderKeg1").transform;
@@ -69,17 +68,18 @@ namespace Game.Tests
 			float cartStart = cart.position.x;
 			Host.KeyDown(KeyCode.RightArrow);
 			Assert.True(RunUntil(() => HeroX > fire.position.x + 1.5f, 5f));
+			Assert.Equal(100f - WeaponManager.GetInstance().fireDamage, Health);
 			float afterFire = Health;
-			Assert.True(afterFire < 100f);
-			Assert.True(RunUntil(() => !keg && Health <= afterFire - 50f, 4f));
-			Assert.True(cart.position.x < cartStart - 3f);
+			Assert.True(RunUntil(() => cart.position.x < cartStart - 1f, 3f));
+			Assert.True(RunUntil(() => !keg && !cart, 5f));
+			Assert.Equal(afterFire - 30f - 20f, Health);
 			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]
 		public void Job24_TheLevelsFirstEnemyComesStabsTheHeroIsKickedDownAndDropsAPickup()
 		{
-			PlayerController hero = Play(5);
+			Play(5);
 			AISpawnManager spawner = AISpawnManager.GetInstance();
 			Assert.Equal(new[] { AI.AIType.MEELE_KNIFE, AI.AIType.RANGE_RIFLE, AI.AIType.MEELE_SWORD }, spawner.enemiesList);
 			Press(KeyCode.LeftControl);
@@ -94,7 +94,7 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => enemy.transform.position.x - HeroX < 5f, 6f));
 			Host.KeyUp(KeyCode.RightArrow);
 			Assert.True(RunUntil(() => enemy.GetAIState() == AI.AIState.ATTACK_MEELE && Health < 100f, 3f));
-			Assert.Equal(90f, Health);
+			Assert.Equal(100f - WeaponManager.GetInstance().meeleKnifeDamage, Health);
 			Host.KeyDown(KeyCode.Space);
 			Assert.True(RunUntil(() => enemy.GetAIState() == AI.AIState.DEAD, 2f));
 			Host.KeyUp(KeyCode.Space);
@@ -107,7 +107,7 @@ namespace Game.Tests
 			int ammo = WeaponManager.GetInstance().revolver.ammunition;
 			Host.KeyDown(KeyCode.RightArrow);
 			Assert.True(RunUntil(() => !drop, 2f));
-			Assert.True(Health > 90f || WeaponManager.GetInstance().revolver.ammunition > ammo);
+			Assert.True(Health == 100f || WeaponManager.GetInstance().revolver.ammunition > ammo);
 			Assert.Empty(Host.Exceptions);
 		}
 

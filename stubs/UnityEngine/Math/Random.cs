@@ -5,8 +5,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		// The setting RANDOM_SEED makes a run repeat itself; without it each run differs, as in Unity.
-		static int _seed = int.TryParse(Environment.GetEnvironmentVariable("RANDOM_SEED"), out int fixedSeed) ? fixedSeed : Environment.TickCount;
+		static int _seed = Environment.TickCount;
 		static System.Random _rng = new System.Random(_seed);
 
 		internal static void InitState(int seed)

@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Utils;
+using Xunit;
+using Object = UnityEngine.Object;
+using State = GameManager.GameState;
+
+namespace Game.Tests
+{
+	// The bonus levels played from the map (jobs 30 and 7's play), then the rules they rest on,
+	// straight in a bonus scene.
+	public class BonusTests
+	{
+		public BonusTests()
+		{
+			TestGame.Fresh();
+			UnityEngine.Random.seed = 3;
+			Scenes.RegisterAll();
+		}
+
+		static GameManager Game { get { return GameManager.GetInstance(); } }
+		static PlayerManager Player { get { return PlayerManager.GetInstance(); } }
+		static BasantiController Basanti { get { return Player.basantiControl; } }
+		static float Timer { get { return BonusLevelManager.Instance.GetTimer(); } }
+
+		static void OpenMap()
+		{
+			Host.Start(Scenes.SplashScene);
+			for(int i = 0; i < 600 && Application.loadedLevel != Scenes.MenuScene; i++)
+				Host.Step();
+			Host.Run(5);
+			Click("MainMenu_Play");
+		}
+
+		static void Click(string name)
+		{
+			Assert.True(Program.Click(name), name);
+			Host.Run(3);
+		}
+
+		static void Start(BonusLevelType bonus)
+		{
+			Host.Start(Scenes.FirstBonusScene + (int)bonus);
+			Host.Run(2);
+		}
+
+		static void Hold(KeyCode key, float seconds)
+		{
+			Host.KeyDown(key);
+			Host.RunSeconds(seconds);
+			Host.KeyUp(key);
+			Host.Step();
+		}
+
+		static void Whip()
+		{
+			Host.KeyDown(KeyCode.Space);
+			Host.Step();
+			Host.KeyUp(KeyCode.Space);
+			Host.RunSeconds(0.8f);
+		}
+
+		static bool Popup(string text)
+		{
+			return Game.IsPopupShown() && GUI.FrameDraws.Any(d => d.kind == "Label" && d.text.Contains(text));
+		}
+
+		[Fact]
+		public void BasantiWhipsAndCollectsUntilTimeIsUpAndTheCoinsShowOnTheMap()
+		{
+			OpenMap();
+			BonusLevelManager.Instance.levelTime = 30f;
+			Click("bonus0");
+			Assert.Equal(new object[] { "C2_BasantiCoins", "Player_Basanti(Clone)", State.IN_GAME },
+				new object[] { Application.loadedLevelName, Player.playerObject.name, Game.GetGameState() });
+			Assert.InRange(Timer, 29f, 30f);
+
+			// The coin between the crates, then a whip each way until time is up.
+			Hold(KeyCode.RightArrow, 0.6f);
+			Assert.Equal(10, Player.levelCoins);
+			while(Game.GetGameState() == State.IN_GAME)
+			{
+				Hold(KeyCode.LeftArrow, 0.35f);
+				Whip();
+				Whip();
+				Hold(KeyCode.RightArrow, 0.35f);
+				Whip();
+				Whip();
+			}
+			Assert.Equal(State.LEVEL_COMPLETE, Game.GetGameState());
+			Assert.True(Player.GetKilledEnemies() > 0 && Player.playerHealth > 0);
+			Assert.Empty(Object.FindObjectsOfType<AI>());
+			int coins = Player.levelCoins;
+			Assert.Equal(coins.ToString(), GameObject.Find("LevelComplete/coinsText").GetComponent<TextMesh>().text);
+
+			Click("LevelComplete_Next");
+			Assert.Equal(State.LEVEL_SELECTION, Game.GetGameState());
+			Assert.Equal(coins.ToString(), GameObject.Find("LevelSelection/coinText").GetComponent<TextMesh>().text);
+			Assert.Equal("Player_Jai", Game.selectedChar.name);
+		}
+
+		[Fact]
+		public void APlayedBonusLevelIsRefusedTheSameDay()
+		{
+			PlayerPrefManager.SetInt(PlayerVariable.BonusUnlocks, 1);
+			OpenMap();
+			Click("bonus1");
+			Click("startGame");
+			Assert.Equal(new object[] { "C2_SaveResources", "Player_Jai(Clone)", State.IN_GAME },
+				new object[] { Application.loadedLevelName, Player.playerObject.name, Game.GetGameState() });
+
+			Host.RunSeconds(2f);
+			Click("pauseN");
+			Click("Pause_Menu");
+			Click("bonus1");
+			Assert.True(Popup("Come back tomorrow"));
+			Assert.Equal(Scenes.MenuScene, Application.loadedLevel);
+		}
+
+		[Fact]
+		public void EachStageLetsInTheNextTypeAndQuickensTheSpawns()
+		{
+			Start(BonusLevelType.C3_BasantiGrenades);
+			List<GameObject> spawned = BonusLevelAISpawner.GetInstance().SpawnedEnemies;
+			Dictionary<AI, float> seen = new Dictionary<AI, float>();
+			for(float t = 0f; t < 40f; t += Host.FrameTime)
+			{
+				// Kept alive, so that the spawner goes on.
+				Player.playerHealth = Player.maxHealth;
+				Host.Step();
+				if(spawned.Count > 0 && !seen.ContainsKey(spawned[spawned.Count - 1].GetComponent<AI>()))
+					seen[spawned[spawned.Count - 1].GetComponent<AI>()] = t;
+			}
+			List<KeyValuePair<AI, float>> first = seen.Where(s => s.Value < 29f).ToList(), second = seen.Where(s => s.Value > 31f).ToList();
+			Assert.Equal(new[] { 5, 10, 15, 20, 25 }, first.Select(s => (int)Math.Round(s.Value)));
+			Assert.All(first, s => Assert.Equal(AI.AIType.MEELE_KNIFE, s.Key.aiType));
+			Assert.Equal(new[] { 33, 36, 39 }, second.Select(s => (int)Math.Round(s.Value)));
+			Assert.Contains(AI.AIType.RANGE_BOTTLE, second.Select(s => s.Key.aiType));
+			Assert.DoesNotContain(AI.AIType.MEELE_SWORD, seen.Keys.Select(ai => ai.aiType));
+		}
+
+		[Fact]
+		public void TheGrounderGroundsHerOnPlatformsAndAJumpEndsOnLanding()
+		{
+			Start(BonusLevelType.C2_BasantiCoins);
+			Assert.True(Basanti.IsGrounded);
+			Assert.Equal(0f, Basanti.transform.position.y, 2);
+
+			Host.KeyDown(KeyCode.UpArrow);
+			Host.Run(4);
+			Host.KeyUp(KeyCode.UpArrow);
+			Assert.Equal(new object[] { false, CharState.Jump }, new object[] { Basanti.IsGrounded, Basanti.GetCurrentCharState() });
+			Host.RunSeconds(1.5f);
+			Assert.Equal(new object[] { true, CharState.Idle }, new object[] { Basanti.IsGrounded, Basanti.GetCurrentCharState() });
+
+			// Onto the right crate (top at 1.2), then off its far side back to the ground.
+			Host.KeyDown(KeyCode.RightArrow);
+			Host.RunSeconds(1f);
+			Assert.InRange(Basanti.transform.position.x, 3.4f, 3.6f);
+			Host.KeyDown(KeyCode.UpArrow);
+			Host.Run(2);
+			Host.KeyUp(KeyCode.UpArrow);
+			Host.RunSeconds(0.4f);
+			Host.KeyUp(KeyCode.RightArrow);
+			Host.RunSeconds(1f);
+			Assert.True(Basanti.IsGrounded);
+			Assert.InRange(Basanti.transform.position.x, 4f, 6f);
+			Assert.Equal(1.2f, Basanti.transform.position.y, 1);
+			Hold(KeyCode.RightArrow, 0.6f);
+			Host.RunSeconds(1f);
+			Assert.True(Basanti.IsGrounded);
+			Assert.InRange(Basanti.transform.position.x, 6.5f, 7.5f);
+			Assert.Equal(0f, Basanti.transform.position.y, 1);
+		}
+
+		[Fact]
+		public void HerDeathEndsTheLevelEvenWhenTimeRunsOutMeanwhile()
+		{
+			Host.Start(Scenes.FirstBonusScene);
+			BonusLevelManager.Instance.levelTime = 3f;
+			Host.RunSeconds(2f);
+			Player.ApplyDamage(Player.maxHealth, true);
+			Host.Step();
+			Assert.Equal(CharState.Dead, Basanti.GetCurrentCharState());
+			Assert.False(Player.playerObject.GetComponent<BasantiInput>().ShowControls);
+
+			Host.RunSeconds(1.5f);
+			Assert.True(Timer <= 0f);
+			Assert.Equal(State.IN_GAME, Game.GetGameState());
+			Host.RunSeconds(1f);
+			Assert.Equal(State.GAME_OVER, Game.GetGameState());
+			// Dead before the first enemy was due: none comes.
+			Host.RunSeconds(10f);
+			Assert.Equal(State.GAME_OVER, Game.GetGameState());
+			Assert.Empty(Object.FindObjectsOfType<AI>());
+			Assert.Equal(0, PlayerPrefManager.GetInt(PlayerVariable.Money));
+		}
+	}
+}
