@@ -176,7 +176,11 @@ public class PlayerController : MonoBehaviour {
 			
 			if(WeaponManager.GetInstance().IsRapidFireWeapon()){
 
-				ShootProjectile();
+				if(WeaponManager.GetInstance().IsClipEmpty()){
+					StopShooting();
+				}else{
+					ShootProjectile();
+				}
 
 			}else if(WeaponManager.GetInstance().GetActiveWeaponType() == WeaponType.Shotgun){
 				// A single shotgun shot ends when its idle-shoot clip finishes. Move_Shoot is

@@ -5,17 +5,18 @@ using UnityEngine;
 namespace Example
 {
 	// The bonus levels (scenes 14 to 19, named after BonusLevelType): one screen of ground with two
-	// crates to jump on, held still by BonusCamera, where the enemies drop in from a screen and a half away and
-	// coins lie on the crates and between them; the timer ends it. The even ones are Basanti's (Player_Basanti,
-	// BonusLevelAISpawner); the odd ones, reached through the loadout, the chosen hero's
-	// (AISpawnManager). No restart buttons: a bonus level is played once a day.
+	// crates to jump on, held still by BonusCamera, coins on the crates and between them, and the
+	// enemies dropping in from a screen and a half away until the timer ends it. The even ones are
+	// Basanti's (Player_Basanti, BonusLevelAISpawner); the odd ones, reached through the loadout,
+	// the chosen hero's (AISpawnManager). No restart buttons: a bonus level is played once a day.
 	public static partial class Scenes
 	{
 		public const int FirstBonusScene = 14;
 		// The heroine's plane ends at the screen's edges; the enemies walk past at z 1.
 		public const float ArenaHalfWidth = 8f;
 
-		// The types let in one per spawn stage, from those the chapter preloads.
+		// The types let in one per spawn stage, from those the chapter preloads. The first bonus, open
+		// from the start, has kickers only: its second stage just quickens them.
 		static readonly AI.AIType[][] bonusEnemies =
 		{
 			new[] { AI.AIType.MEELE_KICK, AI.AIType.MEELE_KICK },
@@ -144,7 +145,8 @@ namespace Example
 		// root, the model "Basanti" with her clips (the whip's clip hands back at its end through
 		// BasantiEventHandler) and the whip, which BasantiController shows in that clip only: a hit
 		// box tagged for the enemies, deep enough (local x is world z) to reach their depth. The
-		// grounder is a thin trigger just under her feet.
+		// grounder is a thin trigger under her feet, as wide as she is, so that a crate's edge holds
+		// her too.
 		static GameObject Heroine()
 		{
 			GameObject hero = new GameObject("Player_Basanti");

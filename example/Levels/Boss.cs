@@ -42,6 +42,8 @@ namespace Example
 				kit.tag = kits[i];
 				kit.transform.GetChild(0).GetComponent<Collectables>().isBossFightHealthKit = true;
 			}
+			// The camera's pan to the focus (units a frame), quick enough to be there before the
+			// hero walks in and the walls are set.
 			Camera.main.GetComponent<CameraFollow>().bossCamSpeed = 0.2f;
 
 			BossAI.BossAIType type = level == 6 ? BossAI.BossAIType.SAMBA : level == 9 ? BossAI.BossAIType.KALIA : BossAI.BossAIType.GABBAR;

@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace Example
 {
-	// What the hero and the enemies fire and throw, the weapon settings of the WeaponManager, and
-	// the popups that fly from a pickup to its place on the HUD.
+	// What the hero and the enemies fire and throw (the WeaponManager's prefabs and bullet speeds),
+	// and the popups that fly from a pickup to its place on the HUD.
 	public static partial class Scenes
 	{
 		public const string BulletPath = "Prefabs/Weapons/Bullet";

@@ -15,7 +15,6 @@ namespace Game.Tests
 		public BossTests()
 		{
 			TestGame.Fresh();
-			ButtonComponent3D.getInputs = true;
 			Scenes.RegisterAll();
 			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
 			Random.seed = 29;
@@ -59,7 +58,7 @@ namespace Game.Tests
 			return "";
 		}
 
-		// The boss's health bar: its fill, drawn after its empty frame near the bottom of the screen.
+		// The boss's health bar: its fill, drawn after its empty frame.
 		static GUI.DrawCall BarFill()
 		{
 			return GUI.FrameDraws.SkipWhile(d => d.texture != "hudEmpty").FirstOrDefault(d => d.texture == "hud-fill");

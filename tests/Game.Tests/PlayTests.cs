@@ -45,6 +45,15 @@ namespace Game.Tests
 			Host.Step();
 		}
 
+		// A standing shot leaves a tenth of a second into its clip: the key is held past that.
+		static void Shoot()
+		{
+			Host.KeyDown(KeyCode.Space);
+			Host.RunSeconds(0.2f);
+			Host.KeyUp(KeyCode.Space);
+			Host.Step();
+		}
+
 		// The frame's GUI draws with this texture (the on-screen buttons, the HUD).
 		static GUI.DrawCall[] Drawn(string texture)
 		{
@@ -179,7 +188,7 @@ namespace Game.Tests
 				PlayerPrefManager.SetInt("ammoShotgun", 0);
 			});
 			Assert.Equal(WeaponType.None, Weapons.GetActiveWeaponType());
-			Press(KeyCode.Space);
+			Shoot();
 			Assert.Equal(0, Bullets);
 			Tap("switch_NoneN");
 			Assert.Equal(WeaponType.Revolver, Weapons.GetActiveWeaponType());
@@ -201,8 +210,7 @@ namespace Game.Tests
 			Press(KeyCode.LeftControl);
 			Assert.Equal(WeaponType.Shotgun, Weapons.GetActiveWeaponType());
 			Assert.Equal("switch_ShotgunN", Drawn("switch_ShotgunN").Single().texture);
-			Press(KeyCode.Space);
-			Host.Run(4);
+			Shoot();
 			Assert.DoesNotContain(Object.FindObjectsOfType<Bullet>(), b => b.weaponType == WeaponType.Shotgun);
 			Assert.Equal(0, Weapons.shotgun.ammunition);
 			Press(KeyCode.LeftControl);
@@ -331,12 +339,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RapidFireShootsEveryFireRateWhileHeldOthersOncePerPressAndRunningShotsWait()
+		public void RapidFireShootsEveryFireRateWhileHeldUntilTheClipIsEmptyOthersOncePerPressAndRunningShotsWait()
 		{
 			Play(2, () =>
 			{
 				PlayerPrefManager.SetInt("unlockSMG", 1);
-				PlayerPrefManager.SetInt("ammoSMG", 50);
+				PlayerPrefManager.SetInt("ammoSMG", 12);
 			});
 			Press(KeyCode.LeftControl);
 			int rounds = Weapons.revolver.ammunition;
@@ -359,11 +367,12 @@ namespace Game.Tests
 			Assert.Equal(WeaponType.SMG, Weapons.GetActiveWeaponType());
 			Host.KeyDown(KeyCode.Space);
 			Host.RunSeconds(1f);
-			Host.KeyUp(KeyCode.Space);
-			int spent = 50 - Weapons.subMachineGun.ammunition;
+			int spent = 12 - Weapons.subMachineGun.ammunition;
 			Assert.InRange(spent, (int)(0.8f / Weapons.subMachineGun.fireRate), (int)(1f / Weapons.subMachineGun.fireRate) + 1);
-			Host.RunSeconds(0.5f);
-			Assert.Equal(50 - spent, Weapons.subMachineGun.ammunition);
+			Host.RunSeconds(1f);
+			Assert.Equal(0, Weapons.subMachineGun.ammunition);
+			Assert.False(Hero.IsShooting);
+			Host.KeyUp(KeyCode.Space);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -385,11 +394,11 @@ namespace Game.Tests
 			Assert.Equal(2, Object.FindObjectsOfType<Bullet>().Count(b => b.weaponType == WeaponType.Shotgun));
 			Host.KeyUp(KeyCode.Space);
 			Host.RunSeconds(2.5f);
-			Press(KeyCode.Space);
-			Host.RunSeconds(0.3f);
+			Shoot();
+			Host.RunSeconds(0.1f);
 			Assert.Equal(0, Weapons.shotgun.ammunition);
-			Press(KeyCode.Space);
-			Host.RunSeconds(0.3f);
+			Assert.Single(Object.FindObjectsOfType<Bullet>(), b => b.weaponType == WeaponType.Shotgun);
+			Shoot();
 			Assert.Equal(0, Weapons.shotgun.ammunition);
 			Assert.Empty(Host.Exceptions);
 		}
@@ -404,7 +413,7 @@ namespace Game.Tests
 				for(int i = 0; i < taps; i++)
 					Tap("kickN");
 				Assert.Equal(ComboState.Kick_Normal, combo.GetState());
-				Host.RunSeconds(0.4f);
+				Host.RunSeconds(0.25f);
 				Assert.Equal(ComboState.Kick_Normal, combo.GetState());
 				Assert.True(RunUntil(() => combo.GetState() != ComboState.Kick_Normal, 0.3f));
 				ComboState finish = new[] { ComboState.WaitForInput, ComboState.Kick_Lunge, ComboState.Kick_360 }[taps - 1];
@@ -508,6 +517,30 @@ namespace Game.Tests
 			Game.SetGameState(GameManager.GameState.LEVEL_COMPLETE);
 			Assert.Equal(20, Player.GetScore(1));
 			Assert.Equal(90, Player.GetTotalScore());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void DynamiteLeavesTheHandMidThrowBlastsTheEnemyAndNoneIsThrownWithoutAny()
+		{
+			Play(2, () => PlayerPrefManager.SetInt(PlayerVariable.DynamiteCount, 1));
+			AI enemy = AISpawnManager.GetInstance().LoadAIPrefab(AI.AIType.MEELE_KICK, new Vector3(HeroX + 6f, 0.1f, 0f)).GetComponent<AI>();
+			Press(KeyCode.LeftAlt);
+			Assert.NotEqual(PlayerState.Throw, Hero.GetCurrentPlayerState());
+			Press(KeyCode.LeftControl);
+			Press(KeyCode.LeftAlt);
+			Assert.Equal(PlayerState.Throw, Hero.GetCurrentPlayerState());
+			Assert.True(RunUntil(() => Object.FindObjectOfType<Dynamite>() != null, 0.3f));
+			Assert.Equal(0, Weapons.dynamiteCount);
+			Dynamite bomb = Object.FindObjectOfType<Dynamite>();
+			Assert.True(RunUntil(() => bomb.transform.Find("Explosion(Clone)") != null, 1f));
+			Assert.Equal(AI.AIState.DEAD, enemy.GetAIState());
+			Assert.True(RunUntil(() => Hero.GetCurrentPlayerState() == PlayerState.Idle, 1f));
+			Tap("throwN");
+			Press(KeyCode.LeftAlt);
+			Assert.NotEqual(PlayerState.Throw, Hero.GetCurrentPlayerState());
+			Host.RunSeconds(1f);
+			Assert.Null(Object.FindObjectOfType<Dynamite>());
 			Assert.Empty(Host.Exceptions);
 		}
 	}

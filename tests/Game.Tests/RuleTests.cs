@@ -9,21 +9,16 @@ using A = ACHIEVEMENTS_LIST;
 namespace Game.Tests
 {
 	// Chapters and levels: what a selection means, what it saves, what a level costs to unlock.
-	public class LevelRuleTests : IDisposable
+	public class LevelRuleTests
 	{
-		readonly LevelManager levels = LevelManager.GetInstance();
+		readonly LevelManager levels;
 
 		// Levels are picked on the map screen, with the game manager already running.
 		public LevelRuleTests()
 		{
 			TestGame.Fresh();
 			GameManager.GetInstance().SetGameState(GameManager.GameState.LEVEL_SELECTION);
-		}
-
-		// LevelManager outlives Host.Reset: leave no bonus pick behind for other tests.
-		public void Dispose()
-		{
-			levels.isBonusLevel = false;
+			levels = LevelManager.GetInstance();
 		}
 
 		int[] Selection()

@@ -234,6 +234,8 @@ namespace UnityEngine
 			pendingDestroys.Clear();
 			pendingAwake.Clear();
 			pendingLevel = -1;
+			Application.loadedLevel = 0;
+			Application.loadedLevelName = string.Empty;
 			foreach(string path in prefabBuilders.Keys)
 				assets.Remove(path);
 			Exceptions.Clear();
