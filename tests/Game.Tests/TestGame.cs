@@ -13,6 +13,8 @@ namespace Game.Tests
 		public static void Fresh()
 		{
 			Debug.Quiet = true;
+			// Web requests go to a loopback port nothing answers, never to the hosts the code names.
+			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
 			Host.Reset();
 			PlayerPrefs.DeleteAll();
 			GoogleIAB.ResetForTest();
