@@ -13,8 +13,10 @@ namespace Game.Tests
 		public static void Fresh()
 		{
 			Debug.Quiet = true;
-			// Web requests go to a loopback port nothing answers, never to the hosts the code names.
-			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
+			// Unless a test's server is up, web requests go to a loopback port nothing answers, never
+			// to the hosts the code names.
+			if(string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
 			Host.Reset();
 			PlayerPrefs.DeleteAll();
 			GoogleIAB.ResetForTest();
