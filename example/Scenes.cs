@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,17 +14,7 @@ namespace Example
 		{
 			Host.RegisterScene(SplashScene, "Splash", BuildSplash);
 			Host.RegisterScene(MenuScene, "MainMenu", BuildMenu);
-			// Level scenes ("Level 1".."Level 12") and the bonus levels (named after BonusLevelType)
-			// go here. Each creates a GameManager first, like BuildMenu, and holds BuildComic() and
-			// BuildTutorial(null, ...) for its start.
-
 			Host.RegisterPrefab("Prefabs/UI/Settings", BuildSettings);
-			// Placeholders until the gameplay fills the heroes in.
-			foreach(string hero in new[] { "Jai", "Veeru", "Basanti" })
-			{
-				string name = "Player_" + hero;
-				Host.RegisterPrefab("Prefabs/Player/" + name, () => new GameObject(name));
-			}
 			RegisterLevels();
 			RegisterBonusLevels();
 		}
@@ -65,19 +56,20 @@ namespace Example
 			BuildDailyBonus();
 		}
 
-		public static Camera BuildCamera()
+		// The main camera (orthographic, as the engine's is by default), 10 units before the play
+		// plane at height y, with the given scripts.
+		public static GameObject BuildCamera(float y = 0f, params Type[] scripts)
 		{
-			GameObject go = Obj(null, "Main Camera", 0f, 0f, typeof(Camera));
+			GameObject go = Obj(null, "Main Camera", typeof(Camera));
+			foreach(Type script in scripts)
+				go.AddComponent(script);
 			go.tag = "MainCamera";
-			go.transform.position = new Vector3(0f, 0f, -10f);
-			Camera cam = go.GetComponent<Camera>();
-			cam.orthographic = true;
-			cam.orthographicSize = 5f;
-			return cam;
+			go.transform.position = new Vector3(0f, y, -10f);
+			return go;
 		}
 
 		// The weapons' inspector settings; their prefabs come with the gameplay.
-		static void BuildWeaponManager()
+		static WeaponManager BuildWeaponManager()
 		{
 			WeaponManager w = Obj(null, "WeaponManager", typeof(WeaponManager)).GetComponent<WeaponManager>();
 			Arm(w.melee, WeaponType.None, 10f, 0.5f, 0, 0f);
@@ -89,6 +81,7 @@ namespace Example
 			Arm(w.knife, WeaponType.KNIFE, 20f, 1f, 0, 0f);
 			Arm(w.grenade, WeaponType.GRENADE, 30f, 1f, 0, 0f);
 			Arm(w.bottle, WeaponType.BOTTLE, 25f, 1f, 0, 0f);
+			return w;
 		}
 
 		static void Arm(Weapon weapon, WeaponType type, float damage, float fireRate, int clip, float reload)

@@ -4,9 +4,9 @@ using Utils;
 
 /// <summary>
 /// Persistent game flow: the game state and the screen that shows it, the popup, the chosen hero,
-/// loading and starting levels, and the level's end. Each state's screen is the object named in
-/// screenNames. A GameManager created first in a scene hands that scene's screens to the kept
-/// instance before they wake, so only the current state's screen wakes, and then removes itself.
+/// loading and starting levels, and the level's end. A GameManager created first in a scene hands
+/// that scene's screens to the kept instance before they wake, so only the current state's screen
+/// wakes, and then removes itself.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -83,7 +83,7 @@ public class GameManager : MonoBehaviour
 	private string popupText, popupLabel1, popupName1, popupLabel2, popupName2;
 	private bool popupOneButton, popupClosesItself;
 	private Texture2D popupBackground;
-	private GUIStyle popupTextStyle, popupButtonStyle;
+	private GUIStyle popupStyle;
 
 	public bool isAdsEnabled
 	{
@@ -93,9 +93,7 @@ public class GameManager : MonoBehaviour
 	public static GameManager GetInstance()
 	{
 		if (_instance == null)
-		{
 			_instance = new GameObject("GameManager").AddComponent<GameManager>();
-		}
 
 		return _instance;
 	}
@@ -104,7 +102,6 @@ public class GameManager : MonoBehaviour
 	{
 		if (_instance != null && _instance != this)
 		{
-			// This scene's own copy: the kept instance takes over the scene's screens.
 			_instance.FindScreens();
 			DestroyImmediate(gameObject);
 			return;
@@ -142,12 +139,9 @@ public class GameManager : MonoBehaviour
 	void Start()
 	{
 		popupBackground = Resources.Load("Textures/UI/popup") as Texture2D;
-		popupTextStyle = new GUIStyle();
-		popupTextStyle.alignment = TextAnchor.MiddleCenter;
-		popupTextStyle.normal.textColor = Color.white;
-		popupButtonStyle = new GUIStyle();
-		popupButtonStyle.alignment = TextAnchor.MiddleCenter;
-		popupButtonStyle.normal.textColor = Color.white;
+		popupStyle = new GUIStyle();
+		popupStyle.alignment = TextAnchor.MiddleCenter;
+		popupStyle.normal.textColor = Color.white;
 
 		// Billing answers through the GoogleIABEventListener; IsUserAllowedToPurchase turns true
 		// once the inventory is known.
@@ -259,9 +253,6 @@ public class GameManager : MonoBehaviour
 		ShowScreen();
 	}
 
-	/// <summary>
-	/// Only the current state's screen is active; none while a level is loading.
-	/// </summary>
 	void ShowScreen()
 	{
 		foreach (KeyValuePair<GameState, GameObject> screen in screens)
@@ -450,18 +441,18 @@ public class GameManager : MonoBehaviour
 
 		// Laid out on GUIExt's 1280x800 reference.
 		GUIExt.DrawTexture(new Rect(340, 200, 600, 400), popupBackground);
-		GUIExt.Label(new Rect(370, 230, 540, 220), popupText, popupTextStyle);
+		GUIExt.Label(new Rect(370, 230, 540, 220), popupText, popupStyle);
 
 		if (popupOneButton)
 		{
-			if (GUIExt.Button(new Rect(540, 480, 200, 80), popupLabel1, popupButtonStyle))
+			if (GUIExt.Button(new Rect(540, 480, 200, 80), popupLabel1, popupStyle))
 				PopupClicked(popupName1);
 		}
 		else
 		{
-			if (GUIExt.Button(new Rect(390, 480, 200, 80), popupLabel1, popupButtonStyle))
+			if (GUIExt.Button(new Rect(390, 480, 200, 80), popupLabel1, popupStyle))
 				PopupClicked(popupName1);
-			else if (GUIExt.Button(new Rect(690, 480, 200, 80), popupLabel2, popupButtonStyle))
+			else if (GUIExt.Button(new Rect(690, 480, 200, 80), popupLabel2, popupStyle))
 				PopupClicked(popupName2);
 		}
 	}
@@ -499,9 +490,6 @@ public class GameManager : MonoBehaviour
 		LoadLevel(levelName);
 	}
 
-	/// <summary>
-	/// Bonus scenes are named after their BonusLevelType.
-	/// </summary>
 	public void SetBonusLevelToLoad()
 	{
 		LoadLevel(((BonusLevelType)LevelManager.GetInstance().GetSelectedLevel()).ToString());
@@ -509,11 +497,7 @@ public class GameManager : MonoBehaviour
 
 	void LoadLevel(string levelName)
 	{
-		CancelInvoke("ApplyStateToSet");
-		hasStateToSet = false;
-		isBonusPlaying = false;
-		isLevelLoaded = false;
-		isReachedLevelEnd = false;
+		LeaveLevel();
 		Time.timeScale = 1;
 		RemovePopup();
 		// Until play begins the game stays out of IN_GAME, as the in-level tutorial expects.
@@ -524,19 +508,21 @@ public class GameManager : MonoBehaviour
 		Application.LoadLevel(levelName);
 	}
 
-	/// <summary>
-	/// Back to the level map in the menu scene.
-	/// </summary>
 	void LoadMenu()
+	{
+		LeaveLevel();
+		LoadCharacter(heroName);
+		SetGameState(GameState.LEVEL_SELECTION);
+		Application.LoadLevel(MENU_LEVEL);
+	}
+
+	void LeaveLevel()
 	{
 		CancelInvoke("ApplyStateToSet");
 		hasStateToSet = false;
 		isBonusPlaying = false;
 		isLevelLoaded = false;
 		isReachedLevelEnd = false;
-		LoadCharacter(heroName);
-		SetGameState(GameState.LEVEL_SELECTION);
-		Application.LoadLevel(MENU_LEVEL);
 	}
 
 	/// <summary>
@@ -579,15 +565,10 @@ public class GameManager : MonoBehaviour
 		if (comic != null || tutorialPanel != null)
 			SetControls(false);
 
-		if (comic != null)
-		{
-			if (tutorialPanel != null)
-				tutorialPanel.SetActive(false);
-		}
-		else
-		{
+		if (comic == null)
 			ShowTutorialOrPlay();
-		}
+		else if (tutorialPanel != null)
+			tutorialPanel.SetActive(false);
 	}
 
 	void ShowTutorialOrPlay()
@@ -605,7 +586,7 @@ public class GameManager : MonoBehaviour
 		SetGameState(GameState.IN_GAME);
 	}
 
-	void SetControls(bool show)
+	public void SetControls(bool show)
 	{
 		GameObject player = PlayerManager.GetInstance().playerObject;
 		if (player == null)
@@ -675,9 +656,6 @@ public class GameManager : MonoBehaviour
 
 	/***** Saving and purchases *****/
 
-	/// <summary>
-	/// Saved on the server for the logged-in player only.
-	/// </summary>
 	public void SaveGameData()
 	{
 		if (DataSync.Instance != null && PlayerManager.GetInstance().fbID != string.Empty)
@@ -690,9 +668,6 @@ public class GameManager : MonoBehaviour
 			AdManger.GetInstance().RemoveADS();
 	}
 
-	/// <summary>
-	/// Hides the remove-ads offer on the in-app screen.
-	/// </summary>
 	public void RemoveAdsButton()
 	{
 		InAppScreen inAppScreen = FindObjectOfType(typeof(InAppScreen)) as InAppScreen;

@@ -84,7 +84,7 @@ public class PlayerManager
 		playerHealth = Mathf.Max(0, playerHealth - damage);
 
 		GameObject hud = GameObject.Find("HUD");
-		if (hud != null && hud.GetComponent<HUD>() != null)
+		if (hud != null)
 			hud.GetComponent<HUD>().ShowImpact();
 
 		if (showHitParticle)
@@ -97,12 +97,8 @@ public class PlayerManager
 
 		if (playerHealth <= 0)
 		{
+			GameManager.GetInstance().SetControls(false);
 			// A hero in the air takes the dead pose on landing (PlayerController.EndJump).
-			if (playerObject.GetComponent<InputController>() != null)
-				playerObject.GetComponent<InputController>().ShowControls = false;
-			if (playerObject.GetComponent<BasantiInput>() != null)
-				playerObject.GetComponent<BasantiInput>().ShowControls = false;
-
 			if (pControl != null && !pControl.IsJumping)
 				pControl.ChangeAnimState(PlayerState.DEAD);
 			else if (basantiControl != null)

@@ -1,10 +1,9 @@
 using UnityEngine;
-using System.Collections.Generic;
 using Utils;
 
 /// <summary>
-/// Sound effects by resource path, each clip loaded once. The mute choice is saved under
-/// PlayerVariable.SFXMute, so it holds across runs.
+/// Sound effects by resource path. The mute choice is saved under PlayerVariable.SFXMute, so it
+/// holds across runs.
 /// </summary>
 public class SoundHandler : MonoBehaviour
 {
@@ -13,16 +12,9 @@ public class SoundHandler : MonoBehaviour
 	public bool isMute;
 
 	private AudioSource effectsSource;
-	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
 	void Awake()
 	{
-		// The first instance is kept; a later one removes itself.
-		if (_instance != null && _instance != this)
-		{
-			Destroy(this);
-			return;
-		}
 		_instance = this;
 		effectsSource = gameObject.AddComponent<AudioSource>();
 		isMute = PlayerPrefManager.GetInt(PlayerVariable.SFXMute) == 1;
@@ -45,12 +37,7 @@ public class SoundHandler : MonoBehaviour
 		if (isMute)
 			return;
 
-		AudioClip clip;
-		if (!clips.TryGetValue(path, out clip))
-		{
-			clip = Resources.Load(path) as AudioClip;
-			clips[path] = clip;
-		}
+		AudioClip clip = Resources.Load(path) as AudioClip;
 		if (clip == null)
 			return;
 

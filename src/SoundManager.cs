@@ -10,18 +10,11 @@ public class SoundManager : MonoBehaviour
 	public static SoundManager _instance;
 
 	public bool isMute;
-	public string musicPath = "Sounds/music";
 
 	private AudioSource musicSource;
 
 	void Awake()
 	{
-		// The first instance is kept; a later one removes itself.
-		if (_instance != null && _instance != this)
-		{
-			Destroy(this);
-			return;
-		}
 		_instance = this;
 		musicSource = gameObject.AddComponent<AudioSource>();
 		isMute = PlayerPrefManager.GetInt(PlayerVariable.MusicMute) == 1;
@@ -29,7 +22,7 @@ public class SoundManager : MonoBehaviour
 
 	void Start()
 	{
-		musicSource.clip = Resources.Load(musicPath) as AudioClip;
+		musicSource.clip = Resources.Load("Sounds/music") as AudioClip;
 		musicSource.loop = true;
 		if (!isMute)
 			musicSource.Play();
@@ -45,9 +38,6 @@ public class SoundManager : MonoBehaviour
 			musicSource.Play();
 	}
 
-	/// <summary>
-	/// Lowered during the boss intro and set back to 1 after it.
-	/// </summary>
 	public void SetMusicVolume(float volume)
 	{
 		musicSource.volume = volume;

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Example
@@ -62,10 +61,6 @@ namespace Example
 		{
 			Obj(null, "GameManager", typeof(GameManager));
 			LevelManagers();
-			// Kept from the menu; made here for a level started on its own. C3_SaveVillagers holds a
-			// copy anyway, which BonusLevelManager.Awake removes when one is kept.
-			if(BonusLevelManager.Instance == null || bonus == BonusLevelType.C3_SaveVillagers)
-				Obj(null, "BonusLevelManager", typeof(BonusLevelManager));
 			bool heroine = (int)bonus % 2 == 0;
 
 			Transform root = Obj(null, "Bonus").transform;
@@ -91,11 +86,7 @@ namespace Example
 				coin.transform.GetChild(0).GetComponent<Collectables>().collectableCoins = 10;
 			}
 
-			GameObject cam = Obj(null, "Main Camera", typeof(Camera), typeof(BonusCamera));
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0f, 3f, -10f);
-			cam.GetComponent<Camera>().orthographic = true;
-			cam.GetComponent<Camera>().orthographicSize = 5f;
+			GameObject cam = BuildCamera(3f, typeof(BonusCamera));
 			cam.GetComponent<BonusCamera>().moveSpeed = 0.5f;
 			if(!heroine)
 			{
@@ -105,40 +96,9 @@ namespace Example
 				follow.camSpeed = 0f;
 				follow.cameraOffsetY = 3f;
 			}
-			BonusScreens(cam.transform);
-
-			MonoBehaviour spawner = (MonoBehaviour)Obj(root, "AISpawner", heroine ? typeof(BonusLevelAISpawner) : typeof(AISpawnManager))
-				.GetComponent(heroine ? typeof(BonusLevelAISpawner) : typeof(AISpawnManager));
-			// Both spawners have the same inspector fields, set by name as a scene's data sets them.
-			Type t = spawner.GetType();
-			foreach(string path in enemyPaths)
-				t.GetField("enemyPrefab" + path.Substring("Prefabs/AI/Enemy".Length)).SetValue(spawner, Resources.Load(BonusPath(path)));
-			t.GetField("collectablePrefab").SetValue(spawner, Resources.Load("Prefabs/Collectables/collectable"));
-			t.GetField("isBonusLevel").SetValue(spawner, true);
-			((List<AI.AIType>)t.GetField("enemiesList").GetValue(spawner)).AddRange(bonusEnemies[(int)bonus]);
-		}
-
-		// The HUD (the story one; with Basanti only its places are read), the BonusHUD, and the
-		// pause, end and game over screens on the camera, each with a way back to the map only.
-		static void BonusScreens(Transform camera)
-		{
-			Obj(null, "HUD", typeof(HUD));
-			Obj(null, "BonusHUD", typeof(BonusHUD));
-
-			Transform pause = Screen3D(camera, "Pause");
-			Text(pause, "title", "PAUSED", 0f, 2f);
-			Button(pause, "resumeBtn", "Pause_Resume", 0f, 0.5f);
-			Button(pause, "menuBtn", "Pause_Menu", 0f, -0.5f);
-
-			Transform complete = Screen3D(camera, "LevelComplete");
-			Text(complete, "title", "TIME UP", 0f, 2f);
-			Text(complete, "scoreText", "0", 1f, 1f);
-			Text(complete, "coinsText", "0", 1f, 0f);
-			Button(complete, "nextBtn", "LevelComplete_Next", 0f, -1.5f);
-
-			Transform over = Screen3D(camera, "GameOver");
-			Text(over, "title", "GAME OVER", 0f, 2f);
-			Button(over, "menuBtn", "GameOver_Menu", 0f, -1.5f);
+			LevelScreens(cam.transform, true);
+			SpawnerFields(Obj(root, "AISpawner", heroine ? typeof(BonusLevelAISpawner) : typeof(AISpawnManager)).GetComponent<MonoBehaviour>(),
+				true, bonusEnemies[(int)bonus]);
 		}
 
 		// Basanti faces +x like the heroes: the controller and the keys and touch buttons on the
@@ -149,23 +109,14 @@ namespace Example
 		// her too.
 		static GameObject Heroine()
 		{
-			GameObject hero = new GameObject("Player_Basanti");
-			hero.tag = "Player";
-			CharacterController body = hero.AddComponent<CharacterController>();
-			body.center = new Vector3(0f, 1f, 0f);
-			body.radius = 0.5f;
-			body.height = 2f;
+			GameObject hero = HeroRoot("Player_Basanti");
 			BasantiController control = hero.AddComponent<BasantiController>();
 			BasantiInput input = hero.AddComponent<BasantiInput>();
 			input.buttonSize = new Vector2(100f, 100f);
-			input.leftNormalTexture = Art("leftN");
-			input.leftTouchTexture = Art("leftH");
-			input.rightNormalTexture = Art("rightN");
-			input.rightTouchTexture = Art("rightH");
-			input.jumpNormalTexture = Art("jumpN");
-			input.jumpTouchTexture = Art("jumpH");
-			input.whipNormalTexture = Art("whipN");
-			input.whipTouchTexture = Art("whipH");
+			ButtonArt("left", out input.leftNormalTexture, out input.leftTouchTexture);
+			ButtonArt("right", out input.rightNormalTexture, out input.rightTouchTexture);
+			ButtonArt("jump", out input.jumpNormalTexture, out input.jumpTouchTexture);
+			ButtonArt("whip", out input.whipNormalTexture, out input.whipTouchTexture);
 
 			GameObject model = Obj(hero.transform, "Basanti", typeof(SkinnedMeshRenderer), typeof(BasantiEventHandler));
 			model.transform.localPosition = new Vector3(0f, 1f, 0f);

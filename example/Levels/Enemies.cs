@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Example
@@ -60,23 +62,24 @@ namespace Example
 		// Its Awake spawns the hero at SpawnPointStart; its Start sets the spawn timers of the level.
 		static void PlaceSpawnManager(Transform levelRoot, int level)
 		{
-			AISpawnManager manager = Obj(levelRoot, "AISpawnManager", typeof(AISpawnManager)).GetComponent<AISpawnManager>();
-			manager.enemyPrefab1_1 = Resources.Load(enemyPaths[0]) as GameObject;
-			manager.enemyPrefab1_2 = Resources.Load(enemyPaths[1]) as GameObject;
-			manager.enemyPrefab2 = Resources.Load(enemyPaths[2]) as GameObject;
-			manager.enemyPrefab3_1 = Resources.Load(enemyPaths[3]) as GameObject;
-			manager.enemyPrefab3_2 = Resources.Load(enemyPaths[4]) as GameObject;
-			manager.enemyPrefab3_3 = Resources.Load(enemyPaths[5]) as GameObject;
-			manager.enemyPrefab4_1 = Resources.Load(enemyPaths[6]) as GameObject;
-			manager.enemyPrefab4_2 = Resources.Load(enemyPaths[7]) as GameObject;
-			manager.enemyPrefab4_3 = Resources.Load(enemyPaths[8]) as GameObject;
-			manager.collectablePrefab = Resources.Load("Prefabs/Collectables/collectable") as GameObject;
 			// The first level of a chapter lets in two of its types, the second three, the third all
 			// four; the spawn timers cycle through as many entries as the list holds.
 			int chapter = Mathf.Clamp((level - 1) / 3, 0, 3);
 			int count = 2 + (level - 1) % 3;
-			for(int i = 0; i < count; i++)
-				manager.enemiesList.Add(chapterEnemies[chapter][i]);
+			SpawnerFields(Obj(levelRoot, "AISpawnManager", typeof(AISpawnManager)).GetComponent<AISpawnManager>(), false, chapterEnemies[chapter].Take(count));
+		}
+
+		// AISpawnManager and BonusLevelAISpawner have the same inspector fields, set here by name as
+		// a scene's data sets them: the enemy prefabs (the bonus ones see across the arena), the
+		// drop, isBonusLevel and the types let in.
+		static void SpawnerFields(MonoBehaviour spawner, bool bonus, IEnumerable<AI.AIType> types)
+		{
+			Type t = spawner.GetType();
+			foreach(string path in enemyPaths)
+				t.GetField("enemyPrefab" + path.Substring("Prefabs/AI/Enemy".Length)).SetValue(spawner, Resources.Load(bonus ? BonusPath(path) : path));
+			t.GetField("collectablePrefab").SetValue(spawner, Resources.Load("Prefabs/Collectables/collectable"));
+			t.GetField("isBonusLevel").SetValue(spawner, bonus);
+			((List<AI.AIType>)t.GetField("enemiesList").GetValue(spawner)).AddRange(types);
 		}
 
 		static GameObject EnemyPrefab(string name, float meleeRange, bool shadowMesh, string weapon, string[] melee, string attack)
@@ -94,8 +97,6 @@ namespace Example
 			ai.range = 30f;
 			ai.meeleNPlayerAttackRange = meleeRange;
 			ai.rangeAI_AttackRange = 7f;
-			ai.speed = 3f;
-			ai.health = 100f;
 			ai.bulletsFireCount = 3;
 			ai.bulletFireDelay = 0.3f;
 			ai.reloadDelay = 1.5f;
@@ -110,7 +111,6 @@ namespace Example
 			// Runs up to the hero and shoots the enemies within meeleNPlayerAttackRange of itself.
 			ai.range = 4f;
 			ai.meeleNPlayerAttackRange = 9f;
-			ai.speed = 3f;
 			ai.health = 100f;
 			return root;
 		}
@@ -200,11 +200,9 @@ namespace Example
 
 		static void AIClip(Animation anim, string name, float length, bool loop, string eventName = null, float eventTime = 0f)
 		{
-			AnimationClip clip = new AnimationClip(name, length);
-			clip.wrapMode = loop ? WrapMode.Loop : WrapMode.Once;
+			anim.AddClip(new AnimationClip(name, length) { wrapMode = loop ? WrapMode.Loop : WrapMode.Once }, name);
 			if(eventName != null)
-				clip.AddEvent(new AnimationEvent { functionName = eventName, time = eventTime });
-			anim.AddClip(clip, name);
+				Event(anim, name, eventTime, eventName);
 		}
 
 		// The points an enemy's death is worth, rising over the body.

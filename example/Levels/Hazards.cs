@@ -250,7 +250,7 @@ namespace Example
 			{
 				GameObject wheel = Obj(wagon.transform, "Wheel" + (i + 1), i == 0 ? -1f : 1f, 0.5f, typeof(MeshRenderer), typeof(WheelAnimator));
 				Animation spin = wheel.animation;
-				AIClip(spin, "Wheel_Spin", 1f, true);
+				Loop(spin, "Wheel_Spin");
 				spin.clip = spin.GetClip("Wheel_Spin");
 				spin.playAutomatically = false;
 			}

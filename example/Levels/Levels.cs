@@ -48,14 +48,12 @@ namespace Example
 			Transform root = Obj(null, "Level").transform;
 			Transform spawn = Obj(root, "SpawnPointStart", 0f, 0.05f).transform;
 
-			GameObject cam = Obj(null, "Main Camera", typeof(Camera), typeof(CameraFollow));
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0f, 2.35f, -10f);
+			GameObject cam = BuildCamera(2.35f, typeof(CameraFollow));
 			CameraFollow follow = cam.GetComponent<CameraFollow>();
 			follow.target = spawn;
 			follow.camSpeed = 10f;
 			follow.cameraOffsetY = 2.35f;
-			LevelScreens(cam.transform);
+			LevelScreens(cam.transform, false);
 
 			// The first ground reaches far back and the last runs on past the end wall, so enemies
 			// dropped in off screen land on it; "jump1" boxes at the gaps' edges make them leap.
@@ -102,8 +100,7 @@ namespace Example
 			WeaponManager weapons = WeaponManager.GetInstance();
 			if(weapons == null)
 			{
-				BuildWeaponManager();
-				weapons = Object.FindObjectOfType<WeaponManager>();
+				weapons = BuildWeaponManager();
 				weapons.GetUnlockStatus();
 				weapons.SetWeapons();
 			}

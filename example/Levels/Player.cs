@@ -18,14 +18,9 @@ namespace Example
 
 		static GameObject Hero(string name)
 		{
-			GameObject hero = new GameObject(name);
-			hero.tag = "Player";
+			GameObject hero = HeroRoot(name);
 			hero.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 			HeroClips(hero);
-			CharacterController body = hero.AddComponent<CharacterController>();
-			body.center = new Vector3(0f, 1f, 0f);
-			body.radius = 0.5f;
-			body.height = 2f;
 
 			PlayerController control = hero.AddComponent<PlayerController>();
 			control.moveSpeed = 6f;
@@ -79,6 +74,18 @@ namespace Example
 			return hero;
 		}
 
+		// A hero's root: tagged Player, a capsule two units tall standing on its origin.
+		static GameObject HeroRoot(string name)
+		{
+			GameObject hero = new GameObject(name);
+			hero.tag = "Player";
+			CharacterController body = hero.AddComponent<CharacterController>();
+			body.center = new Vector3(0f, 1f, 0f);
+			body.radius = 0.5f;
+			body.height = 2f;
+			return hero;
+		}
+
 		// A melee hit box ahead of the hero (forward is local z), tagged for the enemies to notice.
 		static GameObject HitBox(Transform hero, string name, float ahead, float size)
 		{
@@ -92,27 +99,14 @@ namespace Example
 
 		static void ControlTextures(InputController input)
 		{
-			input.leftNormalTexture = Art("leftN");
-			input.leftTouchTexture = Art("leftH");
-			input.rightNormalTexture = Art("rightN");
-			input.rightTouchTexture = Art("rightH");
-			input.jumpNormalTexture = Art("jumpN");
-			input.jumpTouchTexture = Art("jumpH");
-			input.shootNormalTexture = Art("shootN");
-			input.shootTouchTexture = Art("shootH");
-			input.throwNormalTexture = Art("throwN");
-			input.throwTouchTexture = Art("throwH");
-			input.switchNormalTexture = Art("switch_NoneN");
-			input.switchTouchTexture = Art("switch_NoneH");
-			input.punchNormalTexture = Art("punchN");
-			input.punchTouchTexture = Art("punchH");
-			input.kickNormalTexture = Art("kickN");
-			input.kickTouchTexture = Art("kickH");
-		}
-
-		static Texture2D Art(string name)
-		{
-			return Resources.Load("Textures/UI/" + name) as Texture2D;
+			ButtonArt("left", out input.leftNormalTexture, out input.leftTouchTexture);
+			ButtonArt("right", out input.rightNormalTexture, out input.rightTouchTexture);
+			ButtonArt("jump", out input.jumpNormalTexture, out input.jumpTouchTexture);
+			ButtonArt("shoot", out input.shootNormalTexture, out input.shootTouchTexture);
+			ButtonArt("throw", out input.throwNormalTexture, out input.throwTouchTexture);
+			ButtonArt("switch_None", out input.switchNormalTexture, out input.switchTouchTexture);
+			ButtonArt("punch", out input.punchNormalTexture, out input.punchTouchTexture);
+			ButtonArt("kick", out input.kickNormalTexture, out input.kickTouchTexture);
 		}
 
 		// Clip lengths in seconds; the events call the hero's scripts by name, as the model's clips
@@ -143,27 +137,6 @@ namespace Example
 			Event(anim, "Player_KickNormal", 0.2f, "ApplyForwardDamage");
 			Once(anim, 3f, "Jai_SpecialIdle");
 			Event(anim, "Jai_SpecialIdle", 3f, "EndReact");
-		}
-
-		static void Loop(Animation anim, params string[] names)
-		{
-			foreach(string name in names)
-				anim.AddClip(new AnimationClip(name, 1f) { wrapMode = WrapMode.Loop }, name);
-		}
-
-		static void Once(Animation anim, float length, params string[] names)
-		{
-			foreach(string name in names)
-				anim.AddClip(new AnimationClip(name, length) { wrapMode = WrapMode.Once }, name);
-		}
-
-		static void Event(Animation anim, string clip, float time, string function, string parameter = "")
-		{
-			AnimationEvent e = new AnimationEvent();
-			e.time = time;
-			e.functionName = function;
-			e.stringParameter = parameter;
-			anim.GetClip(clip).AddEvent(e);
 		}
 	}
 }

@@ -92,8 +92,7 @@ namespace Example
 		static void Equip(Weapon weapon, float bulletSpeed)
 		{
 			weapon.bulletSpeed = bulletSpeed;
-			weapon.weaponNormalTexture = Art("switch_" + weapon.weaponType + "N");
-			weapon.weaponTouchTexture = Art("switch_" + weapon.weaponType + "H");
+			ButtonArt("switch_" + weapon.weaponType, out weapon.weaponNormalTexture, out weapon.weaponTouchTexture);
 		}
 	}
 }

@@ -6,10 +6,9 @@ namespace Example
 	{
 		// Achievements (ACHIEVEMENTS), filled by GameManager: List/Item0..19 with desc, percent and
 		// the redeem button it names redeem_N; Back returns to the menu.
-		public static GameObject BuildAchievements()
+		static void BuildAchievements()
 		{
 			GameObject root = Obj(null, "Achievements");
-			Picture(root.transform, "achievements_bg");
 			Transform list = Obj(root.transform, "List").transform;
 			for(int i = 0; i < 20; i++)
 			{
@@ -19,7 +18,6 @@ namespace Example
 				Button(item, "redeem", "redeem", 2.8f, 0f);
 			}
 			Button(root.transform, "backBtn", "Back", -7.5f, 4.2f);
-			return root;
 		}
 	}
 }

@@ -3,8 +3,9 @@ using UnityEngine;
 
 namespace Example
 {
-	// Small helpers the scene builders share: plain objects, 3D buttons and text labels placed
-	// where the menu camera (orthographic, looking along +z) sees them.
+	// Small helpers the scene builders share: plain objects, 3D buttons, text labels and pictures
+	// placed where the menu camera (orthographic, looking along +z) sees them; animation clips and
+	// their events; art.
 	public static partial class Scenes
 	{
 		public static GameObject Obj(Transform parent, string name, params Type[] components)
@@ -24,7 +25,7 @@ namespace Example
 		}
 
 		// A 3D button: a box the camera's ray hits, a texture and the name it reports when clicked.
-		public static ButtonComponent3D Button(Transform parent, string name, string buttonName, float x, float y)
+		static ButtonComponent3D Button(Transform parent, string name, string buttonName, float x, float y)
 		{
 			GameObject go = Obj(parent, name, x, y, typeof(MeshRenderer), typeof(ButtonComponent3D));
 			go.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.4f, 0.2f);
@@ -34,7 +35,7 @@ namespace Example
 			return button;
 		}
 
-		public static TextMesh Text(Transform parent, string name, string text, float x = 0f, float y = 0f)
+		static TextMesh Text(Transform parent, string name, string text, float x = 0f, float y = 0f)
 		{
 			GameObject go = Obj(parent, name, x, y, typeof(MeshRenderer), typeof(TextMesh));
 			TextMesh mesh = go.GetComponent<TextMesh>();
@@ -42,8 +43,8 @@ namespace Example
 			return mesh;
 		}
 
-		// A plain textured quad, as the scenes' backgrounds and icons are.
-		public static TextureComponent3D Picture(Transform parent, string name, float x = 0f, float y = 0f)
+		// A plain textured quad, as the scenes' panels and icons are.
+		static TextureComponent3D Picture(Transform parent, string name, float x = 0f, float y = 0f)
 		{
 			GameObject go = Obj(parent, name, x, y, typeof(MeshRenderer), typeof(TextureComponent3D));
 			TextureComponent3D tex = go.GetComponent<TextureComponent3D>();
@@ -52,7 +53,7 @@ namespace Example
 		}
 
 		// A character model: the first clip loops and plays by itself, the others play once.
-		public static Animation Model(Transform parent, string name, float x, float y, float length, params string[] clips)
+		static Animation Model(Transform parent, string name, float x, float y, float length, params string[] clips)
 		{
 			GameObject go = Obj(parent, name, x, y, typeof(SkinnedMeshRenderer));
 			Animation anim = Clips(go, length, clips);
@@ -61,18 +62,54 @@ namespace Example
 			return anim;
 		}
 
-		// An Animation with the named clips, each `length` seconds.
-		public static Animation Clips(GameObject go, float length, params string[] names)
+		// A new Animation with the named clips, each `length` seconds, played once.
+		static Animation Clips(GameObject go, float length, params string[] names)
 		{
-			Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-			foreach(string n in names)
-			{
-				AnimationClip clip = new AnimationClip();
-				clip.name = n;
-				clip.length = length;
-				anim.AddClip(clip, n);
-			}
+			Animation anim = go.AddComponent<Animation>();
+			Once(anim, length, names);
 			return anim;
+		}
+
+		static void Loop(Animation anim, params string[] names)
+		{
+			foreach(string name in names)
+				anim.AddClip(new AnimationClip(name, 1f) { wrapMode = WrapMode.Loop }, name);
+		}
+
+		static void Once(Animation anim, float length, params string[] names)
+		{
+			foreach(string name in names)
+				anim.AddClip(new AnimationClip(name, length) { wrapMode = WrapMode.Once }, name);
+		}
+
+		static void Event(Animation anim, string clip, float time, string function, string parameter = "")
+		{
+			AnimationEvent e = new AnimationEvent();
+			e.time = time;
+			e.functionName = function;
+			e.stringParameter = parameter;
+			anim.GetClip(clip).AddEvent(e);
+		}
+
+		static Texture2D Art(string name)
+		{
+			return Resources.Load("Textures/UI/" + name) as Texture2D;
+		}
+
+		// A touch button's art: "<name>N" when up, "<name>H" while held.
+		static void ButtonArt(string name, out Texture2D normal, out Texture2D touch)
+		{
+			normal = Art(name + "N");
+			touch = Art(name + "H");
+		}
+
+		// Gives the art as the texture itself rather than as a path, which Start would load over
+		// the texture a script set first (SetMainTexture in an OnEnable).
+		static TextureComponent3D Fixed(TextureComponent3D picture)
+		{
+			picture.texture = Resources.Load(picture._texture) as Texture2D;
+			picture._texture = string.Empty;
+			return picture;
 		}
 	}
 }

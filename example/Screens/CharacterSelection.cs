@@ -6,10 +6,9 @@ namespace Example
 	{
 		// Character selection (CHAR_SELECT): CharacterSelection on a child finds the two heroes and
 		// the arrows beside it; UI_Jai and UI_Veeru play their idles with MainMenuPlayerAnimator.
-		public static GameObject BuildCharacterSelection()
+		static void BuildCharacterSelection()
 		{
 			GameObject root = Obj(null, "CharacterSelection");
-			Picture(root.transform, "charselect_bg");
 			Model(root.transform, "UI_Jai", 0f, -0.5f, 2f, "UI_Jai_Idle1", "UI_Jai_Idle2", "UI_Jai_IdleVariation2").gameObject.AddComponent<MainMenuPlayerAnimator>();
 			Model(root.transform, "UI_Veeru", 0f, -0.5f, 2f, "UI_Veeru_Idle1", "UI_Veeru_Idle2", "UI_Veeru_CapVariation").gameObject.AddComponent<MainMenuPlayerAnimator>();
 			Button(root.transform, "leftArrow", "CS_Left", -3f, 0f);
@@ -17,7 +16,6 @@ namespace Example
 			Button(root.transform, "selectBtn", "CS_Select", 0f, -4f);
 			Button(root.transform, "backBtn", "Back", -7.5f, 4.2f);
 			Obj(root.transform, "Selector", typeof(CharacterSelection));
-			return root;
 		}
 	}
 }

@@ -10,7 +10,6 @@ namespace Example
 		{
 			GameObject root = Obj(null, "Comic", typeof(ComicScreenController));
 			root.transform.localPosition = new Vector3(0f, 0f, -2f);
-			Picture(root.transform, "comic_strip");
 			Animation anim = Clips(root, 10f, "Take001");
 			anim.clip = anim.GetClip("Take001");
 			ComicScreenController comic = root.GetComponent<ComicScreenController>();

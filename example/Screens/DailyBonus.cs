@@ -6,11 +6,11 @@ namespace Example
 	{
 		// The daily bonus (DAILY_CLAIM): DailyBonus marks slot WebLogin.claimAmount (consecutive
 		// days, 0..4) of "Days"; each slot's TextMesh holds its coins, which DailyBonus_Claim pays.
-		public static GameObject BuildDailyBonus()
+		static void BuildDailyBonus()
 		{
 			GameObject root = Obj(null, "DailyBonus", typeof(DailyBonus));
 			DailyBonus bonus = root.GetComponent<DailyBonus>();
-			bonus.activeTexture = MenuTexture("dailyBonus_today");
+			bonus.activeTexture = Art("dailyBonus_today");
 			bonus.claimContainer = Obj(root.transform, "Days").transform;
 			for(int day = 0; day < 5; day++)
 			{
@@ -18,7 +18,6 @@ namespace Example
 				Text(slot.transform, "coins", (100 * (day + 1)).ToString(), 0f, -0.6f);
 			}
 			Button(root.transform, "claimBtn", "DailyBonus_Claim", 0f, -2.5f);
-			return root;
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace Example
 		// The loadout (INVENTORY): "RemoveAds" beside the child "Loadout" that carries Inventory,
 		// whose weapon panels hold AmmoText, the panelDisable cover and, for weapons bought in the
 		// store, the panelLock cover.
-		public static GameObject BuildInventory()
+		static void BuildInventory()
 		{
 			GameObject root = Obj(null, "Inventory");
 			Button(root.transform, "RemoveAds", "Remove_ADS", 6.5f, 4.3f);
@@ -22,7 +22,6 @@ namespace Example
 			Button(root.transform, "backBtn", "Back", -7.5f, 4.3f);
 			Button(root.transform, "storeBtn", "store", -2f, -3.5f);
 			Button(root.transform, "startBtn", "startGame", 2f, -3.5f);
-			return root;
 		}
 
 		static GameObject WeaponPanel(Transform parent, string name, float x, bool lockable)

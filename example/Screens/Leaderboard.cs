@@ -7,7 +7,7 @@ namespace Example
 		// The leaderboard (LEADERBOARD): "PlayerEntry" (the player's pinned row) beside the child
 		// "Board" that carries Leaderboard and the ScrollableList moving "Entries", where the rows of
 		// Prefabs/UI/LeaderBoardEntry go; the tabs LB_Tab_Friends and LB_Tab_Global; CloseLeaderboard.
-		public static GameObject BuildLeaderboard()
+		static void BuildLeaderboard()
 		{
 			Host.RegisterPrefab("Prefabs/UI/LeaderBoardEntry", () => ScoreRow(null, "LeaderBoardEntry", 0f));
 			GameObject root = Obj(null, "Leaderboard");
@@ -18,10 +18,9 @@ namespace Example
 			board.GetComponent<ScrollableList>().listContainer = leaderboard.tr_leaderboardContainer;
 			leaderboard.re_button_Friends = Button(root.transform, "tabFriends", "LB_Tab_Friends", -2f, 4.3f).renderer;
 			leaderboard.re_button_Global = Button(root.transform, "tabGlobal", "LB_Tab_Global", 2f, 4.3f).renderer;
-			leaderboard.tex_FriendsSecondary = MenuTexture("tabFriends_2");
-			leaderboard.tex_GlobalSecondary = MenuTexture("tabGlobal_2");
+			leaderboard.tex_FriendsSecondary = Art("tabFriends_2");
+			leaderboard.tex_GlobalSecondary = Art("tabGlobal_2");
 			Button(root.transform, "closeBtn", "CloseLeaderboard", 7.5f, 4.3f);
-			return root;
 		}
 
 		// A row: picture, name, score and rank.

@@ -11,7 +11,7 @@ namespace Example
 		// BonusLevelSelector; the script finds "BG" (the map: LevelIcons, HighScoreLabels, ScoreLabel)
 		// from the root and "backBtn" beside it. Levels are "level0".."level11", bonus levels
 		// "bonus0".."bonus5".
-		public static GameObject BuildLevelSelection()
+		static void BuildLevelSelection()
 		{
 			GameObject root = Obj(null, "LevelSelection");
 			TextureComponent3D bg = Picture(root.transform, "BG");
@@ -35,15 +35,14 @@ namespace Example
 			Button(root.transform, "backBtn", "Back", -7.5f, 4.3f);
 			GameObject selector = Obj(root.transform, "Selector", typeof(LevelSelection), typeof(BonusLevelSelector));
 			LevelSelection selection = selector.GetComponent<LevelSelection>();
-			selection.lockTexture_N = MenuTexture("level_lock_N");
-			selection.lockTexture_H = MenuTexture("level_lock_H");
-			selection.unLockTexture_N = MenuTexture("level_unlock_N");
-			selection.unLockTexture_H = MenuTexture("level_unlock_H");
-			selection.lockNextLevel_H = MenuTexture("level_lockNext_H");
+			selection.lockTexture_N = Art("level_lock_N");
+			selection.lockTexture_H = Art("level_lock_H");
+			selection.unLockTexture_N = Art("level_unlock_N");
+			selection.unLockTexture_H = Art("level_unlock_H");
+			selection.lockNextLevel_H = Art("level_lockNext_H");
 			selection.scoreText = Text(root.transform, "scoreText", "0", 3f, 4.5f);
 			selection.coinText = Text(root.transform, "coinText", "0", 6.5f, 4.5f);
 			selection.highlight = highlight.transform;
-			return root;
 		}
 
 		// A container on the map whose children are placed and sized in world units, whatever the
@@ -53,20 +52,6 @@ namespace Example
 			GameObject layer = Obj(map, name);
 			layer.transform.localScale = new Vector3(1f / MapWidth, 1f / MapHeight, 1f);
 			return layer.transform;
-		}
-
-		// Gives the art as the texture itself rather than as a path, which Start would load over
-		// the texture a script set first (SetMainTexture in an OnEnable).
-		static TextureComponent3D Fixed(TextureComponent3D picture)
-		{
-			picture.texture = Resources.Load(picture._texture) as Texture2D;
-			picture._texture = string.Empty;
-			return picture;
-		}
-
-		static Texture2D MenuTexture(string name)
-		{
-			return Resources.Load("Textures/UI/" + name) as Texture2D;
 		}
 	}
 }

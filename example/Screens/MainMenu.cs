@@ -8,10 +8,9 @@ namespace Example
 		// (the intro, swapped at once for menuButtonsOpen) and menuButtonsOpen, whose first child plays
 		// MainMenu_01_ButtonsOpen forward to open the menu and backward to close it. The menu's
 		// tutorial panel shows over it until its ok button.
-		public static GameObject BuildMainMenu()
+		static void BuildMainMenu()
 		{
 			GameObject root = Obj(null, "MainMenu", typeof(MainMenu));
-			Picture(root.transform, "mainmenu_bg");
 
 			// Both idles loop; MainMenu swaps them every few seconds.
 			Model(Obj(root.transform, "Player_Jai", -5f, -1f).transform, "Jai", 0f, 0f, 2f, "Jai_UI", "Jai_Main_menu_Idle_B")["Jai_Main_menu_Idle_B"].wrapMode = WrapMode.Loop;
@@ -34,7 +33,6 @@ namespace Example
 			Button(root.transform, "giftsBtn_New", "Mainmenu_gifts", -7.5f, 3.5f);
 
 			BuildTutorial(root.transform, Application.isWebPlayer).transform.localPosition = new Vector3(0f, 0f, -1f);
-			return root;
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace Example
 		static GameObject BuildSettings()
 		{
 			GameObject root = Obj(null, "Settings", typeof(Settings));
-			Picture(root.transform, "settings_bg");
 			Button(root.transform, "musicBtn_on", "Settings_musicOn", -1.5f, 0.8f);
 			Button(root.transform, "musicBtn_off", "Settings_musicOff", -1.5f, 0.8f);
 			Button(root.transform, "sfxBtn_on", "Settings_sfxOn", 1.5f, 0.8f);

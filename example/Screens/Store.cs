@@ -8,7 +8,7 @@ namespace Example
 		// Item0..Item4 (revolver, rifle, shotgun, SMG, dynamite). A weapon row has "price" and the
 		// "buy" button (store_purchaseN, its label first); every row has ammo packs "Ammo1" and
 		// "Ammo2" (buttons "N_1", "N_2") with "price" and "bulletsCount". Prices are the row texts.
-		public static GameObject BuildStore()
+		static void BuildStore()
 		{
 			GameObject root = Obj(null, "Store");
 			GameObject coins = Picture(root.transform, "totalCoins", 6f, 4.5f).gameObject;
@@ -20,14 +20,12 @@ namespace Example
 			Store store = list.GetComponent<Store>();
 			store.itemsCount = 5;
 			store.scrollEndPos = 2f;
-			string[] names = { "Revolver", "Rifle", "Shotgun", "SMG", "Dynamite" };
 			int[] weaponPrices = { 0, 1000, 2000, 3000, 0 };
 			int[,] packs = { { 25, 100, 50, 180 }, { 25, 150, 50, 280 }, { 25, 200, 50, 380 }, { 50, 250, 100, 450 }, { 3, 300, 6, 550 } };
 			TextMesh[] ammoLabels = new TextMesh[5];
 			for(int i = 0; i < 5; i++)
 			{
 				Transform item = Obj(list.transform, "Item" + i, 0f, 3.2f - 1.8f * i).transform;
-				Picture(item, "icon" + names[i], -6.5f, 0f);
 				ammoLabels[i] = Text(item, "ammo", "0", -5f, 0f);
 				if(weaponPrices[i] > 0)
 				{
@@ -47,7 +45,6 @@ namespace Example
 			store.shotgun = ammoLabels[2];
 			store.smg = ammoLabels[3];
 			store.dynamite = ammoLabels[4];
-			return root;
 		}
 	}
 }

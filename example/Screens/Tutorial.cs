@@ -9,7 +9,6 @@ namespace Example
 		public static GameObject BuildTutorial(Transform parent, bool web)
 		{
 			GameObject panel = Obj(parent, "TutorialPanel");
-			Picture(panel.transform, "tutorial_bg");
 			GameObject pages = Obj(panel.transform, "Pages", web ? typeof(TutorialWeb) : typeof(Tutorial));
 			Transform page1 = Picture(pages.transform, "tutorial_page1").transform;
 			// Only the first page shows at the start.

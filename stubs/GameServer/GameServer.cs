@@ -25,9 +25,9 @@ public static class GameServer
 	public static ServerStore Store { get; private set; } = new ServerStore();
 	public static string BaseUrl { get; private set; }
 
-	// Starts on 127.0.0.1 (port 0: a free one) with the store read from storeFile when it exists,
-	// empty otherwise; returns the base URL.
-	public static string Start(int port = 0, string storeFile = null)
+	// Starts on a free port of 127.0.0.1 with the store read from storeFile when it exists, empty
+	// otherwise; returns the base URL.
+	public static string Start(string storeFile = null)
 	{
 		Stop();
 		lock(gate)
@@ -35,13 +35,10 @@ public static class GameServer
 			GameServer.storeFile = storeFile;
 			Store = storeFile != null && File.Exists(storeFile) ? JsonSerializer.Deserialize<ServerStore>(File.ReadAllText(storeFile), ServerStore.Options) : new ServerStore();
 		}
-		if(port == 0)
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-		}
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
 		listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
@@ -128,7 +125,7 @@ public static class GameServer
 				if(value == null)
 					break;
 				JsonObject data = Store.Player(game, fbid).data;
-				foreach(KeyValuePair<string, JsonNode> field in value.ToList())
+				foreach(KeyValuePair<string, JsonNode> field in value)
 					data[field.Key] = field.Value == null ? null : field.Value.DeepClone();
 				reply = Json(new { status = "OK" });
 				Keep();
@@ -227,6 +224,7 @@ public static class GameServer
 
 	/***** Seeding: users, friends, scores, saved data, logins, gifts, credits *****/
 
+	// Also the web page's login, which makes the user known; friends already named are kept.
 	public static void AddUser(string fbid, string name, string email = "", params string[] friends)
 	{
 		Change(s =>
@@ -274,17 +272,6 @@ public static class GameServer
 	}
 
 	/***** The social side, as the web page stand-in reaches it *****/
-
-	// Logging in makes the user known; friends are kept.
-	public static void MeetUser(string fbid, string name, string email)
-	{
-		Change(s =>
-		{
-			ServerUser user = s.User(fbid);
-			user.name = name;
-			user.email = email;
-		});
-	}
 
 	// (id, name) of each friend.
 	public static List<KeyValuePair<string, string>> Friends(string fbid)

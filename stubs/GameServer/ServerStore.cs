@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 public class ServerStore
 {
 	// Slots of the daily bonus: the claim index runs 0 .. DAILY_SLOTS - 1.
-	public const int DAILY_SLOTS = 5;
+	const int DAILY_SLOTS = 5;
 	// The game key whose players every other game starts with (the seed).
 	public const string ANY_GAME = "*";
 
@@ -79,12 +79,13 @@ public class ServerStore
 		return date.ToString("yyyy-MM-dd");
 	}
 
-	// Players with a score, best first, then those without; equal scores share a rank.
+	// Players with a score, best first, then those without.
 	public List<KeyValuePair<string, ServerPlayer>> Board(string key)
 	{
 		return Game(key).players.OrderByDescending(p => p.Value.score.HasValue).ThenByDescending(p => p.Value.score ?? 0).ToList();
 	}
 
+	// One more than the better scores: equal scores share a rank.
 	public int Rank(string key, int score)
 	{
 		return 1 + Game(key).players.Values.Count(p => p.score > score);

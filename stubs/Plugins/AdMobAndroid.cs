@@ -8,18 +8,18 @@ public enum AdMobAndroidAd
 
 public static class AdMobAndroid
 {
-	public static string PublisherId { get; private set; }
 	public static bool BannerExists { get; private set; }
 	public static bool BannerVisible { get; private set; }
-	public static bool InterstitialReady { get; private set; }
 	public static int InterstitialsShown { get; private set; }
+
+	static bool interstitialReady;
 
 	public static void init(string publisherId)
 	{
-		PublisherId = publisherId;
 		Debug.Log("AdMob: init " + publisherId);
 	}
 
+	// The stand-in device has the baseline density.
 	public static float getScreenDensity()
 	{
 		return 1f;
@@ -34,7 +34,7 @@ public static class AdMobAndroid
 
 	public static void hideBanner(bool hide)
 	{
-		if (!BannerExists)
+		if(!BannerExists)
 		{
 			Debug.Log("AdMob: no banner to " + (hide ? "hide" : "show"));
 			return;
@@ -52,23 +52,23 @@ public static class AdMobAndroid
 
 	public static void requestInterstital(string unitId)
 	{
-		InterstitialReady = true;
+		interstitialReady = true;
 		Debug.Log("AdMob: interstitial requested (" + unitId + "), ready");
 	}
 
 	public static bool isInterstitalReady()
 	{
-		return InterstitialReady;
+		return interstitialReady;
 	}
 
 	public static void displayInterstital()
 	{
-		if (!InterstitialReady)
+		if(!interstitialReady)
 		{
 			Debug.Log("AdMob: no interstitial ready to display");
 			return;
 		}
-		InterstitialReady = false;
+		interstitialReady = false;
 		InterstitialsShown++;
 		Debug.Log("AdMob: interstitial displayed, not ready");
 	}

@@ -10,10 +10,8 @@ public class JSONObject
 {
 	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
 
-	public Type type;
 	// Values of an ARRAY, or of an OBJECT (then keys holds the names, same order); null for other types.
 	public List<JSONObject> list;
-	public List<string> keys;
 	// The text of a STRING (null for other types).
 	public string str;
 	// The value of a NUMBER (0 for other types).
@@ -21,19 +19,17 @@ public class JSONObject
 	// The value of a BOOL (false for other types).
 	public bool b;
 
+	Type type;
+	List<string> keys;
 	double number;
 
 	public JSONObject(Type t)
 	{
 		type = t;
-		if (t == Type.OBJECT || t == Type.ARRAY)
-		{
+		if(t == Type.OBJECT || t == Type.ARRAY)
 			list = new List<JSONObject>();
-		}
-		if (t == Type.OBJECT)
-		{
+		if(t == Type.OBJECT)
 			keys = new List<string>();
-		}
 	}
 
 	// Text that is not JSON gives a NULL object (logged).
@@ -47,14 +43,14 @@ public class JSONObject
 		JsonDocument doc;
 		try
 		{
-			doc = JsonDocument.Parse(text ?? "", new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
+			doc = JsonDocument.Parse(text ?? "");
 		}
-		catch (JsonException e)
+		catch(JsonException e)
 		{
 			Debug.Log("JSONObject: not JSON (" + e.Message + "): " + text);
 			return;
 		}
-		using (doc)
+		using(doc)
 		{
 			Read(doc.RootElement);
 		}
@@ -67,13 +63,13 @@ public class JSONObject
 
 	void Read(JsonElement e)
 	{
-		switch (e.ValueKind)
+		switch(e.ValueKind)
 		{
 			case JsonValueKind.Object:
 				type = Type.OBJECT;
 				list = new List<JSONObject>();
 				keys = new List<string>();
-				foreach (JsonProperty p in e.EnumerateObject())
+				foreach(JsonProperty p in e.EnumerateObject())
 				{
 					keys.Add(p.Name);
 					list.Add(new JSONObject(p.Value));
@@ -82,10 +78,8 @@ public class JSONObject
 			case JsonValueKind.Array:
 				type = Type.ARRAY;
 				list = new List<JSONObject>();
-				foreach (JsonElement item in e.EnumerateArray())
-				{
+				foreach(JsonElement item in e.EnumerateArray())
 					list.Add(new JSONObject(item));
-				}
 				break;
 			case JsonValueKind.String:
 				type = Type.STRING;
@@ -110,14 +104,9 @@ public class JSONObject
 		return i < 0 ? null : list[i];
 	}
 
+	// On an OBJECT.
 	public void AddField(string name, int value)
 	{
-		if (type != Type.OBJECT)
-		{
-			type = Type.OBJECT;
-			list = new List<JSONObject>();
-			keys = new List<string>();
-		}
 		JSONObject v = new JSONObject(Type.NUMBER);
 		v.number = value;
 		keys.Add(name);
@@ -126,23 +115,21 @@ public class JSONObject
 
 	public string print(bool pretty)
 	{
-		using (MemoryStream ms = new MemoryStream())
+		using(MemoryStream ms = new MemoryStream())
 		{
-			using (Utf8JsonWriter w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = pretty, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-			{
+			using(Utf8JsonWriter w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = pretty, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
 				Write(w);
-			}
 			return Encoding.UTF8.GetString(ms.ToArray());
 		}
 	}
 
 	void Write(Utf8JsonWriter w)
 	{
-		switch (type)
+		switch(type)
 		{
 			case Type.OBJECT:
 				w.WriteStartObject();
-				for (int i = 0; i < list.Count; i++)
+				for(int i = 0; i < list.Count; i++)
 				{
 					w.WritePropertyName(keys[i]);
 					list[i].Write(w);
@@ -151,16 +138,22 @@ public class JSONObject
 				break;
 			case Type.ARRAY:
 				w.WriteStartArray();
-				foreach (JSONObject item in list)
-				{
+				foreach(JSONObject item in list)
 					item.Write(w);
-				}
 				w.WriteEndArray();
 				break;
-			case Type.STRING: w.WriteStringValue(str); break;
-			case Type.NUMBER: w.WriteNumberValue(number); break;
-			case Type.BOOL: w.WriteBooleanValue(b); break;
-			default: w.WriteNullValue(); break;
+			case Type.STRING:
+				w.WriteStringValue(str);
+				break;
+			case Type.NUMBER:
+				w.WriteNumberValue(number);
+				break;
+			case Type.BOOL:
+				w.WriteBooleanValue(b);
+				break;
+			default:
+				w.WriteNullValue();
+				break;
 		}
 	}
 

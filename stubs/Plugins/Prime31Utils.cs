@@ -9,20 +9,16 @@ namespace Prime31
 		public static void logObject(object obj)
 		{
 			IEnumerable items = obj as IEnumerable;
-			if (items == null || obj is string)
+			if(items == null || obj is string)
 			{
 				Debug.Log(obj == null ? "null" : obj.ToString());
 				return;
 			}
 			int count = 0;
-			foreach (object item in items)
-			{
+			foreach(object item in items)
 				Debug.Log("[" + count++ + "] " + (item == null ? "null" : item.ToString()));
-			}
-			if (count == 0)
-			{
+			if(count == 0)
 				Debug.Log("(empty)");
-			}
 		}
 	}
 }

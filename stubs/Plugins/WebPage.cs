@@ -15,8 +15,7 @@ public class WebPage : MonoBehaviour
 	// Each call that reached the page: the function's name, then its arguments.
 	public List<string> calls = new List<string>();
 	// The user logged in on the page (id, name, email); null before a login.
-	public string[] user { get; private set; }
-
+	string[] user;
 	// Each answer with the frame it was made in: it goes out on a later frame.
 	List<KeyValuePair<int, string[]>> answers = new List<KeyValuePair<int, string[]>>();
 
@@ -25,7 +24,7 @@ public class WebPage : MonoBehaviour
 	public static void Open()
 	{
 		if(string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start(0, Environment.GetEnvironmentVariable("GAME_SERVER_STORE")));
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start(Environment.GetEnvironmentVariable("GAME_SERVER_STORE")));
 		Install();
 	}
 
@@ -63,14 +62,14 @@ public class WebPage : MonoBehaviour
 		}
 		if(function == "Login")
 		{
-			string named = Environment.GetEnvironmentVariable("FACEBOOK_USER");
-			p.user = string.IsNullOrEmpty(named) || named.Split(';').Length < 3 ? null : named.Split(';');
+			string named = Environment.GetEnvironmentVariable("FACEBOOK_USER") ?? string.Empty;
+			p.user = named.Split(';').Length < 3 ? null : named.Split(';');
 			if(p.user == null)
 			{
 				Debug.Log("Page: Login: no user (FACEBOOK_USER is not set), no answer");
 				return;
 			}
-			GameServer.MeetUser(p.user[0], p.user[1], p.user[2]);
+			GameServer.AddUser(p.user[0], p.user[1], p.user[2]);
 			p.Answer("LoginSuccess", named);
 			return;
 		}

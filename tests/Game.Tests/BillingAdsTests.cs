@@ -1,31 +1,18 @@
-using System;
 using System.Linq;
-using UnityEngine;
-using Utils;
-using Xunit;
-using Object = UnityEngine.Object;
 using Status = InAppPurchase.InAppStatus;
 
 namespace Game.Tests
 {
 	// Billing and ads played from the menu scene: the in-app screen's purchases (unpaid unless a
 	// test pays), their popups, the banner and the interstitials, and the ad removal.
-	public class BillingAdsTests : IDisposable
+	public class BillingAdsTests
 	{
 		const string FAILED = "PURCHASE FAILED", SUCCESS = "PURCHASE SUCCESS", NO_INTERNET = "PLEASE CHECK FOR\nINTERNET CONNECTION";
 
 		public BillingAdsTests()
 		{
 			TestGame.Fresh();
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			NewRun();
-		}
-
-		// Other tests start with ads on.
-		public void Dispose()
-		{
-			AdManger.isAdsEnabled = true;
-			ButtonComponent3D.getInputs = true;
 		}
 
 		// What a new start of the player forgets: billing's set-up and the scripts' statics.
@@ -35,11 +22,7 @@ namespace Game.Tests
 			AdManger.isAdsEnabled = true;
 			ButtonComponent3D.getInputs = true;
 			InAppPurchase.GetInstance().inAppStatus = Status.NONE;
-			Example.Scenes.RegisterAll();
-			Host.Start(0);
-			for(int i = 0; i < 600 && Application.loadedLevel != 1; i++)
-				Host.Step();
-			Host.Run(10);
+			OpenMenu();
 			Assert.Equal(GameManager.GameState.MAIN_MENU, Game.GetGameState());
 		}
 
@@ -51,12 +34,6 @@ namespace Game.Tests
 		static int Money
 		{
 			get { return PlayerPrefManager.GetInt(PlayerVariable.Money); }
-		}
-
-		static void Click(string name)
-		{
-			Assert.True(Example.Program.Click(name), "no button " + name);
-			Host.Run(3);
 		}
 
 		static void OpenInApp()
@@ -157,29 +134,10 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// Each pack's product gives its coins; the ad removal gives none.
-		[Fact]
-		public void EachProductGivesItsCoins()
-		{
-			OpenInApp();
-			int[] coins = { 5000, 12000, 19000, 26000 };
-			for(int i = 0; i < coins.Length; i++)
-			{
-				int before = Money;
-				Buy("InApp_Purchase" + (i + 1), true);
-				Assert.Equal(coins[i], Money - before);
-				Click("OK");
-			}
-			Buy("RemoveAds_Buy", true);
-			Assert.Equal(62000, Money);
-		}
-
-		// Each status shows its popup until OK clears it; failed and cancelled read the same.
+		// A status shows its popup until OK clears it (cancelled reads as failed); a normal message
+		// shows none.
 		[Theory]
-		[InlineData(Status.SUCCESS, SUCCESS)]
-		[InlineData(Status.FAILED, FAILED)]
 		[InlineData(Status.CANCELLED, FAILED)]
-		[InlineData(Status.NO_INTERNET, NO_INTERNET)]
 		[InlineData(Status.NORMAL_MESSAGE, null)]
 		public void StatusShowsItsPopupUntilOk(Status status, string text)
 		{

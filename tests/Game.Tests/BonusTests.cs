@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Example;
-using UnityEngine;
-using Utils;
-using Xunit;
-using Object = UnityEngine.Object;
-using State = GameManager.GameState;
 
 namespace Game.Tests
 {
@@ -18,28 +13,12 @@ namespace Game.Tests
 		{
 			TestGame.Fresh();
 			UnityEngine.Random.seed = 3;
-			Scenes.RegisterAll();
 		}
 
 		static GameManager Game { get { return GameManager.GetInstance(); } }
 		static PlayerManager Player { get { return PlayerManager.GetInstance(); } }
 		static BasantiController Basanti { get { return Player.basantiControl; } }
 		static float Timer { get { return BonusLevelManager.Instance.GetTimer(); } }
-
-		static void OpenMap()
-		{
-			Host.Start(Scenes.SplashScene);
-			for(int i = 0; i < 600 && Application.loadedLevel != Scenes.MenuScene; i++)
-				Host.Step();
-			Host.Run(5);
-			Click("MainMenu_Play");
-		}
-
-		static void Click(string name)
-		{
-			Assert.True(Program.Click(name), name);
-			Host.Run(3);
-		}
 
 		static void Start(BonusLevelType bonus)
 		{
@@ -61,11 +40,6 @@ namespace Game.Tests
 			Host.Step();
 			Host.KeyUp(KeyCode.Space);
 			Host.RunSeconds(0.8f);
-		}
-
-		static bool Popup(string text)
-		{
-			return Game.IsPopupShown() && GUI.FrameDraws.Any(d => d.kind == "Label" && d.text.Contains(text));
 		}
 
 		[Fact]
@@ -94,11 +68,11 @@ namespace Game.Tests
 			Assert.True(Player.GetKilledEnemies() > 0 && Player.playerHealth > 0);
 			Assert.Empty(Object.FindObjectsOfType<AI>());
 			int coins = Player.levelCoins;
-			Assert.Equal(coins.ToString(), GameObject.Find("LevelComplete/coinsText").GetComponent<TextMesh>().text);
+			Assert.Equal(coins.ToString(), Text("LevelComplete/coinsText"));
 
 			Click("LevelComplete_Next");
 			Assert.Equal(State.LEVEL_SELECTION, Game.GetGameState());
-			Assert.Equal(coins.ToString(), GameObject.Find("LevelSelection/coinText").GetComponent<TextMesh>().text);
+			Assert.Equal(coins.ToString(), Text("LevelSelection/coinText"));
 			Assert.Equal("Player_Jai", Game.selectedChar.name);
 		}
 

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Example;
-using UnityEngine;
-using Utils;
-using Xunit;
-using State = GameManager.GameState;
 
 namespace Game.Tests
 {
@@ -15,7 +11,6 @@ namespace Game.Tests
 		public BossTests()
 		{
 			TestGame.Fresh();
-			Scenes.RegisterAll();
 			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
 			Random.seed = 29;
 		}
@@ -38,16 +33,10 @@ namespace Game.Tests
 			Host.Run(3);
 			Hero.position = new Vector3(Scenes.LevelEndX(level) - 6f, 0.05f, 0f);
 			Host.KeyDown(KeyCode.RightArrow);
-			Steps(400, () => Fight.GetSequenceState() == until);
+			RunUntil(() => Fight.GetSequenceState() == until, 14f);
 			Host.KeyUp(KeyCode.RightArrow);
 			Assert.Equal(until, Fight.GetSequenceState());
 			return Object.FindObjectOfType<BossAI>();
-		}
-
-		static void Steps(int most, System.Func<bool> done)
-		{
-			for(int i = 0; i < most && !done(); i++)
-				Host.Step();
 		}
 
 		static string Clip(BossAI boss)
@@ -78,7 +67,7 @@ namespace Game.Tests
 			float health = PlayerManager.GetInstance().playerHealth;
 
 			// The taunt's stray stomp event hurts nobody; the camera zooms back, the hero walks in.
-			Steps(300, () => Fight.GetSequenceState() == BossSequenceState.Done);
+			RunUntil(() => Fight.GetSequenceState() == BossSequenceState.Done, 10f);
 			float done = Time.time;
 			Host.Step();
 			Assert.Equal(health, PlayerManager.GetInstance().playerHealth);
@@ -92,10 +81,7 @@ namespace Game.Tests
 			Assert.NotNull(BarFill());
 
 			// Revolver out, close in, shoot and kick until he gives up.
-			Host.KeyDown(KeyCode.LeftControl);
-			Host.Step();
-			Host.KeyUp(KeyCode.LeftControl);
-			Host.Step();
+			Press(KeyCode.LeftControl);
 			for(int i = 0; i < 900 && gabbar.health > 0; i++)
 			{
 				if(gabbar.transform.position.x - Hero.position.x > 1.8f)
@@ -127,11 +113,10 @@ namespace Game.Tests
 			Host.RunSeconds(done + 15.5f - Time.time);
 			Assert.Empty(Object.FindObjectsOfType<AI>());
 
-			Assert.True(Program.Click("LevelComplete_Next"));
-			Host.Run(5);
+			Click("LevelComplete_Next");
 			Assert.Equal(State.LEVEL_SELECTION, GameManager.GetInstance().GetGameState());
-			Assert.Equal(score.ToString(), GameObject.Find("BG/ScoreLabel/score2").GetComponent<TextMesh>().text);
-			Assert.Equal(score.ToString(), GameObject.Find("LevelSelection/scoreText").GetComponent<TextMesh>().text);
+			Assert.Equal(score.ToString(), Text("BG/ScoreLabel/score2"));
+			Assert.Equal(score.ToString(), Text("LevelSelection/scoreText"));
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -143,8 +128,8 @@ namespace Game.Tests
 			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
 			BossAI kalia = Start(9, BossSequenceState.PlayerMoveIn);
 			kalia.transform.position = new Vector3(Scenes.LevelEndX(9) + 3f + distance, 0.05f, 0f);
-			Steps(200, () => Fight.GetSequenceState() == BossSequenceState.Done);
-			Steps(60, () => Clip(kalia) != "" && Clip(kalia) != "AI_Idle");
+			RunUntil(() => Fight.GetSequenceState() == BossSequenceState.Done, 7f);
+			RunUntil(() => Clip(kalia) != "" && Clip(kalia) != "AI_Idle", 2f);
 			return Clip(kalia);
 		}
 
@@ -183,7 +168,7 @@ namespace Game.Tests
 
 			foreach(AI ai in Object.FindObjectsOfType<AI>())
 				Object.Destroy(ai.gameObject);
-			Steps(60, () => Clip(samba) != "AI_Idle");
+			RunUntil(() => Clip(samba) != "AI_Idle", 2f);
 			Assert.Equal("AI_Run", Clip(samba));
 			float x0 = samba.transform.position.x;
 			Host.RunSeconds(1f);
@@ -200,15 +185,12 @@ namespace Game.Tests
 
 			// A kick at close range takes 50 of Kalia's 200.
 			PlayerManager.GetInstance().playerHealth = 100000f;
-			Host.KeyDown(KeyCode.LeftControl);
-			Host.Step();
-			Host.KeyUp(KeyCode.LeftControl);
-			Host.Step();
+			Press(KeyCode.LeftControl);
 			Hero.position = new Vector3(kalia.transform.position.x - 1.5f, Hero.position.y, 0f);
 			Host.KeyDown(KeyCode.Space);
 			Host.Step();
 			Host.KeyUp(KeyCode.Space);
-			Steps(30, () => kalia.health < 200f);
+			RunUntil(() => kalia.health < 200f, 1f);
 			Assert.Equal(150f, kalia.health);
 			Host.RunSeconds(0.5f);
 			Assert.Equal(full * 0.75f, BarFill().rect.width, 1);

@@ -1,10 +1,5 @@
 using System;
 using System.Linq;
-using Example;
-using UnityEngine;
-using Utils;
-using Xunit;
-using State = GameManager.GameState;
 
 namespace Game.Tests
 {
@@ -15,9 +10,6 @@ namespace Game.Tests
 		public MapAndShopTests()
 		{
 			TestGame.Fresh();
-			// As at launch: no purchase result left over for the in-app screen.
-			InAppPurchase.GetInstance().inAppStatus = InAppPurchase.InAppStatus.NONE;
-			Scenes.RegisterAll();
 		}
 
 		static GameManager Game
@@ -25,31 +17,12 @@ namespace Game.Tests
 			get { return GameManager.GetInstance(); }
 		}
 
-		// From the splash through the main menu's Play to the level map.
-		static void OpenMap()
+		// A click answered by a popup with `text`, closed by its OK.
+		static void ClickToPopup(string button, string text)
 		{
-			Host.Start(Scenes.SplashScene);
-			for(int i = 0; i < 600 && Application.loadedLevel != Scenes.MenuScene; i++)
-				Host.Step();
-			Host.Run(5);
-			Click("MainMenu_Play");
-			Assert.Equal(State.LEVEL_SELECTION, Game.GetGameState());
-		}
-
-		static void Click(string name)
-		{
-			Assert.True(Program.Click(name), name);
-			Host.Run(3);
-		}
-
-		static bool Popup(string text)
-		{
-			return Game.IsPopupShown() && GUI.FrameDraws.Any(d => d.kind == "Label" && d.text.Contains(text));
-		}
-
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<TextMesh>().text;
+			Click(button);
+			Assert.True(Popup(text));
+			Click("OK");
 		}
 
 		static string Look(int level)
@@ -71,14 +44,10 @@ namespace Game.Tests
 				Assert.Equal(new[] { "level_unlock_N", "level_lockNext_H", "level_lock_N" }, new[] { Look(0), Look(1), Look(2) });
 				Assert.Null(GameObject.Find("score1"));
 
-				Click("level2");
-				Assert.True(Popup("Unlock previous level"));
-				Click("OK");
+				ClickToPopup("level2", "Unlock previous level");
 				Click("level1");
 				Assert.True(Popup("600 COINS"));
-				Click("UNLOCK");
-				Assert.True(Popup("ENOUGH COINS"));
-				Click("OK");
+				ClickToPopup("UNLOCK", "ENOUGH COINS");
 				Assert.Equal(0, PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel));
 
 				PlayerPrefManager.SetInt(PlayerVariable.Money, 601);
@@ -125,12 +94,8 @@ namespace Game.Tests
 			PlayerPrefs.SetString(BonusLevelType.C2_SaveResources.ToString(), DateTime.Now.AddHours(-25).ToString());
 			OpenMap();
 
-			Click("bonus2");
-			Assert.True(Popup("story to unlock"));
-			Click("OK");
-			Click("bonus0");
-			Assert.True(Popup("Come back tomorrow"));
-			Click("OK");
+			ClickToPopup("bonus2", "story to unlock");
+			ClickToPopup("bonus0", "Come back tomorrow");
 
 			Click("bonus1");
 			Assert.Equal(State.INVENTORY, Game.GetGameState());
@@ -182,25 +147,17 @@ namespace Game.Tests
 			Click("level0");
 			Click("store");
 
-			Click("store_purchase2");
-			Assert.True(Popup("ENOUGH COINS"));
-			Click("OK");
-			Click("1_1");
-			Assert.True(Popup("PURCHASE THE WEAPON"));
-			Click("OK");
+			ClickToPopup("store_purchase2", "ENOUGH COINS");
+			ClickToPopup("1_1", "PURCHASE THE WEAPON");
 			Assert.Equal(1500, PlayerPrefManager.GetInt(PlayerVariable.Money));
 
-			Click("store_purchase1");
-			Assert.True(Popup("PURCHASE SUCCESSFULL"));
-			Click("OK");
+			ClickToPopup("store_purchase1", "PURCHASE SUCCESSFULL");
 			Click("1_1");
 			Click("OK");
 			Click("4_1");
 			Click("OK");
 			Assert.Equal(new[] { "50", "Equipped", "3", "50" }, new[] { Text("Store/List/Item1/ammo"), Text("Store/List/Item1/buy/label"), Text("Store/List/Item4/ammo"), Text("Store/totalCoins/coinsText") });
-			Click("4_1");
-			Assert.True(Popup("ENOUGH COINS"));
-			Click("OK");
+			ClickToPopup("4_1", "ENOUGH COINS");
 
 			Click("Store_Back");
 			Assert.Equal(State.INVENTORY, Game.GetGameState());

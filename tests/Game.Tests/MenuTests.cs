@@ -1,12 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Example;
-using UnityEngine;
-using Utils;
-using Xunit;
-using State = GameManager.GameState;
 
 namespace Game.Tests
 {
@@ -19,11 +14,6 @@ namespace Game.Tests
 		public MenuTests()
 		{
 			TestGame.Fresh();
-			// Statics a new run starts with.
-			ButtonComponent3D.getInputs = true;
-			AdManger.isAdsEnabled = true;
-			GameManager.clickedButton = string.Empty;
-			Scenes.RegisterAll();
 		}
 
 		static GameManager Game
@@ -31,26 +21,9 @@ namespace Game.Tests
 			get { return GameManager.GetInstance(); }
 		}
 
-		static void OpenMenu()
-		{
-			Host.Start(Scenes.MenuScene);
-			Host.Run(5);
-		}
-
-		static void Click(string name)
-		{
-			Assert.True(Program.Click(name), name);
-			Host.Run(3);
-		}
-
 		static bool Shown(string name)
 		{
 			return GameObject.Find(name) != null;
-		}
-
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<TextMesh>().text;
 		}
 
 		// What the game logs while `act` runs.
@@ -179,25 +152,13 @@ namespace Game.Tests
 		public void CreditsLayTheBundledNamesOutAndCloseToTheMenu()
 		{
 			// No server answers: the bundled file.
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
-			try
-			{
-				OpenMenu();
-				Click("Mainmenu_credits");
-				for(int i = 0; i < 500 && Text("Credits/Container/names") == string.Empty; i++)
-				{
-					Host.Step();
-					Thread.Sleep(5);
-				}
-				Assert.Equal("Game\n\nThe development team\n\n\n\nThanks\n\nOur players\n\n\n\n", Text("Credits/Container/names"));
-				Click("Close_Credits");
-				Assert.Equal(State.MAIN_MENU, Game.GetGameState());
-				Assert.True(Shown("MainMenu") && !Shown("Credits"));
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-			}
+			OpenMenu();
+			Click("Mainmenu_credits");
+			WaitFor(() => Text("Credits/Container/names") != string.Empty);
+			Assert.Equal("Game\n\nThe development team\n\n\n\nThanks\n\nOur players\n\n\n\n", Text("Credits/Container/names"));
+			Click("Close_Credits");
+			Assert.Equal(State.MAIN_MENU, Game.GetGameState());
+			Assert.True(Shown("MainMenu") && !Shown("Credits"));
 		}
 
 		[Fact]
@@ -308,10 +269,10 @@ namespace Game.Tests
 			Host.Run(3);
 			Assert.Equal(State.CHAR_SELECT, Game.GetGameState());
 			Assert.True(Shown("CharacterSelection") && GameObject.Find("CharacterSelection") != before && !Shown("MainMenu"));
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<GameManager>());
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<AchievementsManager>());
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<WeaponManager>());
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<WebLogin>());
+			Assert.Single(Object.FindObjectsOfType<GameManager>());
+			Assert.Single(Object.FindObjectsOfType<AchievementsManager>());
+			Assert.Single(Object.FindObjectsOfType<WeaponManager>());
+			Assert.Single(Object.FindObjectsOfType<WebLogin>());
 			Click("Back");
 			Assert.True(Shown("MainMenu") && !Shown("CharacterSelection"));
 		}

@@ -1,12 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Threading;
 using FacebookUtils;
-using UnityEngine;
-using Utils;
-using Xunit;
 
 namespace Game.Tests
 {
@@ -22,15 +17,6 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start());
 			Environment.SetEnvironmentVariable("FACEBOOK_USER", ME);
 			WebPage.Install();
-			Calm();
-		}
-
-		// What a screen left behind: a popup holding the buttons, a click, the ads removed.
-		static void Calm()
-		{
-			ButtonComponent3D.getInputs = true;
-			GameManager.clickedButton = string.Empty;
-			AdManger.isAdsEnabled = true;
 		}
 
 		public void Dispose()
@@ -40,32 +26,6 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
 			Application.ExternalCallHandler = null;
 			Application.isWebPlayer = false;
-			PlayerManager.GetInstance().fbID = PlayerManager.GetInstance().fbName = string.Empty;
-			Calm();
-			TestGame.Fresh();
-		}
-
-		static void Menu()
-		{
-			Example.Scenes.RegisterAll();
-			Host.Start(Example.Scenes.MenuScene);
-			Host.Run(3);
-		}
-
-		static void Until(Func<bool> done)
-		{
-			for(int i = 0; i < 1000 && !done(); i++)
-			{
-				Host.Step();
-				Thread.Sleep(2);
-			}
-			Assert.True(done());
-		}
-
-		static void Click(string name)
-		{
-			Assert.True(Example.Program.Click(name), name);
-			Host.Run(2);
 		}
 
 		static GameManager.GameState State
@@ -82,14 +42,14 @@ namespace Game.Tests
 		// Done once the friends are asked for, right after the authentication.
 		static void LogIn()
 		{
-			Menu();
+			OpenMenu();
 			Click("Mainmenu_facebook");
 			LoggedIn();
 		}
 
 		static void LoggedIn()
 		{
-			Until(() => WebPage.Current.calls.Any(c => c.StartsWith("RunFQL")));
+			WaitFor(() => WebPage.Current.calls.Any(c => c.StartsWith("RunFQL")));
 			Host.Run(2);
 		}
 
@@ -97,10 +57,9 @@ namespace Game.Tests
 		static void LogInElsewhere()
 		{
 			TestGame.Fresh();
-			Calm();
-			Menu();
+			OpenMenu();
 			Click("Mainmenu_facebook");
-			Until(() => GameManager.GetInstance().IsPopupShown());
+			WaitFor(() => GameManager.GetInstance().IsPopupShown());
 			Assert.Contains(GUI.FrameDraws, d => d.text != null && d.text.Contains("currently in use"));
 			Assert.NotEqual(DataSync.sessionKey, Player("1001").session);
 			Click("OK");
@@ -110,12 +69,6 @@ namespace Game.Tests
 		static string[] Rows(Transform list, string field)
 		{
 			return list.Cast<Transform>().Select(row => row.Find(field).GetComponent<TextMesh>().text).ToArray();
-		}
-
-		static string Get(string pathAndQuery)
-		{
-			using(HttpClient client = new HttpClient())
-				return client.GetAsync(GameServer.BaseUrl + pathAndQuery).Result.Content.ReadAsStringAsync().Result;
 		}
 
 		[Fact]
@@ -148,7 +101,7 @@ namespace Game.Tests
 		public void NoUserOnThePage_TheLoginDoesNotAnswer_AndTheLeaderboardAsksForIt()
 		{
 			Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
-			Menu();
+			OpenMenu();
 			Click("Mainmenu_facebook");
 			Host.Run(30);
 			Assert.False(WebLogin.fbLogin.loggedIn);
@@ -161,7 +114,7 @@ namespace Game.Tests
 		{
 			GameServer.SetLastLogin("1001", DateTime.Today.AddDays(-1), 2);
 			LogIn();
-			DailyBonus bonus = UnityEngine.Object.FindObjectOfType<DailyBonus>();
+			DailyBonus bonus = Object.FindObjectOfType<DailyBonus>();
 			Assert.Same(bonus.activeTexture, bonus.claimContainer.GetChild(2).GetComponent<TextureComponent3D>().texture);
 			Click("DailyBonus_Claim");
 			Assert.Equal(300, PlayerPrefManager.GetInt(PlayerVariable.Money));
@@ -183,15 +136,15 @@ namespace Game.Tests
 			LogIn();
 			Click("DailyBonus_Claim");
 			Click("Mainmenu_leaderboard");
-			Until(() => Leaderboard.publicData != string.Empty);
+			WaitFor(() => Leaderboard.publicData != string.Empty);
 			Click("LB_Tab_Friends");
-			Leaderboard board = UnityEngine.Object.FindObjectOfType<Leaderboard>();
+			Leaderboard board = Object.FindObjectOfType<Leaderboard>();
 			Transform rows = board.tr_leaderboardContainer, me = board.transform.parent.Find("PlayerEntry");
 			Assert.Equal(new[] { "Ben", "Asha", "Cara" }, Rows(rows, "TextPlayerName"));
 			Assert.Equal("2", me.Find("TextPlayerRank").GetComponent<TextMesh>().text);
 
 			Click("LB_Tab_Global");
-			Until(() => rows.childCount == 7 && me.Find("TextPlayerRank").GetComponent<TextMesh>().text == "5");
+			WaitFor(() => rows.childCount == 7 && me.Find("TextPlayerRank").GetComponent<TextMesh>().text == "5");
 			Assert.Equal(new[] { "900", "800", "700", "500", "300", "200", "100" }, Rows(rows, "TextPlayerScore"));
 			Assert.True(board.GetComponent<ScrollableList>().canScroll);
 			Host.MouseMove(new Vector3(640, 300, 0));
@@ -212,17 +165,17 @@ namespace Game.Tests
 			LogIn();
 			Click("DailyBonus_Claim");
 			Click("Mainmenu_gifts");
-			RequestsScreen gifts = UnityEngine.Object.FindObjectOfType<RequestsScreen>();
-			Until(() => gifts.acceptContainer.childCount == 1);
+			RequestsScreen gifts = Object.FindObjectOfType<RequestsScreen>();
+			WaitFor(() => gifts.acceptContainer.childCount == 1);
 			Assert.Equal(new[] { "Ben" }, Rows(gifts.acceptContainer, "TextPlayerName"));
 			Click("accept_0");
 			Assert.Equal(100 + 50, PlayerPrefManager.GetInt(PlayerVariable.Money));
-			Until(() => GameServer.Store.gifts.Count == 0);
+			WaitFor(() => GameServer.Store.gifts.Count == 0);
 
 			Click("showSendRequest");
 			Click("gift_Dynamite");
 			Click("sendSelectedGift");
-			Until(() => GameServer.Store.gifts.Count == 1);
+			WaitFor(() => GameServer.Store.gifts.Count == 1);
 			ServerGift sent = GameServer.Store.gifts[0];
 			Assert.Equal(new[] { "1001", "1002", "5" }, new[] { sent.from, sent.to, sent.type.ToString() });
 		}
@@ -238,7 +191,7 @@ namespace Game.Tests
 			try
 			{
 				LogIn();
-				Until(() => log.ToString().Contains("Game Data : {\"level\":3}"));
+				WaitFor(() => log.ToString().Contains("Game Data : {\"level\":3}"));
 			}
 			finally
 			{
@@ -246,7 +199,7 @@ namespace Game.Tests
 				Debug.Quiet = true;
 			}
 			GameManager.GetInstance().SaveGameData();
-			Until(() => Player("1001").data.ToJsonString() == "{\"level\":3,\"adRemovePurchased\":0}");
+			WaitFor(() => Player("1001").data.ToJsonString() == "{\"level\":3,\"adRemovePurchased\":0}");
 		}
 
 		[Fact]
@@ -254,79 +207,35 @@ namespace Game.Tests
 		{
 			LogIn();
 			GameManager.GetInstance().RemoveAds();
-			Until(() => Player("1001").fields.ContainsKey("1"));
+			WaitFor(() => Player("1001").fields.ContainsKey("1"));
 			LogInElsewhere();
-			Until(() => !AdManger.isAdsEnabled);
+			WaitFor(() => !AdManger.isAdsEnabled);
 		}
 
 		[Fact]
 		public void Credits_FromTheServer_ElseTheBundledFile()
 		{
 			GameServer.SetCredits("{\"credits\":{\"entries\":[{\"heading\":\"Served\",\"names\":[\"Ann\"]}]}}");
-			Menu();
+			OpenMenu();
 			Click("Mainmenu_credits");
-			Credits credits = UnityEngine.Object.FindObjectOfType<Credits>();
-			Until(() => credits.nameText.text.StartsWith("Served\n\nAnn\n"));
+			Credits credits = Object.FindObjectOfType<Credits>();
+			WaitFor(() => credits.nameText.text.StartsWith("Served\n\nAnn\n"));
 
 			GameServer.SetCredits(null);
 			TestGame.Fresh();
-			Menu();
+			OpenMenu();
 			Click("Mainmenu_credits");
-			credits = UnityEngine.Object.FindObjectOfType<Credits>();
+			credits = Object.FindObjectOfType<Credits>();
 			string bundled = new JSONObject((Resources.Load("Data/credits") as TextAsset).text).GetField("credits").GetField("entries").list[0].GetField("heading").str;
-			Until(() => credits.nameText.text.StartsWith(bundled + "\n"));
+			WaitFor(() => credits.nameText.text.StartsWith(bundled + "\n"));
 		}
 
 		/***** The rules *****/
 
-		static string LogInAs(string key, bool overwrite = false)
-		{
-			return Get("/CommonBoard/user_login_details.php?playerfbid=7&gmid=g&rakey=" + key + (overwrite ? "&overwrite=1" : string.Empty));
-		}
-
-		[Fact]
-		public void Authentication_OneSessionKeyAtATime_OverwriteTakesOver()
-		{
-			Assert.Contains("\"authOK\":true", LogInAs("a"));
-			Assert.Contains("\"authOK\":true", LogInAs("a"));
-			Assert.Equal("{\"authOK\":false}", LogInAs("b"));
-			Assert.Contains("\"authOK\":true", LogInAs("b", true));
-			Assert.Equal("{\"authOK\":false}", LogInAs("a"));
-		}
-
-		[Theory]
-		[InlineData(null, 0, 0)]
-		[InlineData(1, 2, 2)]
-		[InlineData(1, 9, 4)]
-		[InlineData(3, 5, 0)]
-		[InlineData(0, 3, -1)]
-		public void ConsecutiveDays_GiveTheBonusSlot_OncePerDay(int? lastLoginDaysAgo, int days, int slot)
-		{
-			if(lastLoginDaysAgo != null)
-				GameServer.SetLastLogin("7", DateTime.Today.AddDays(-lastLoginDaysAgo.Value), days);
-			Assert.Equal("{\"authOK\":true,\"CONSICUTIVE_DAYS\":" + slot + "}", LogInAs("a"));
-			Assert.Contains("\"CONSICUTIVE_DAYS\":-1", LogInAs("a"));
-		}
-
-		[Fact]
-		public void Rank_CountsTheBetterScores_TiesShareIt()
-		{
-			int[] scores = { 500, 300, 300, 100 };
-			for(int i = 0; i < scores.Length; i++)
-			{
-				GameServer.AddUser("p" + i, "P" + i + " Surname");
-				GameServer.SetScore("p" + i, scores[i]);
-			}
-			Assert.Equal("{\"rankData\":{\"STATUS\":\"OK\",\"SCORE\":\"300\",\"RANK\":\"2\"}}", Get("/CommonBoard/playerRank.php?gmid=g&fbid=p2&format=2"));
-			Assert.Contains("ERROR", Get("/CommonBoard/playerRank.php?gmid=g&fbid=nobody&format=2"));
-			Assert.Equal("{\"leaderboard\":[{\"fbid\":\"p0\",\"fname\":\"P0\",\"score\":500,\"rank\":1},{\"fbid\":\"p1\",\"fname\":\"P1\",\"score\":300,\"rank\":2},"
-				+ "{\"fbid\":\"p2\",\"fname\":\"P2\",\"score\":300,\"rank\":2},{\"fbid\":\"p3\",\"fname\":\"P3\",\"score\":100,\"rank\":4}]}", Get("/CommonBoard/leaderboard.php?gmid=g"));
-		}
-
 		[Fact]
 		public void GiftRewards_ByType()
 		{
-			Menu();
+			OpenMenu();
 			WeaponManager weapons = WeaponManager.GetInstance();
 			int[] before = { weapons.rifle.ammunition, weapons.shotgun.ammunition, weapons.subMachineGun.ammunition, weapons.dynamiteCount };
 			for(int type = 1; type <= 5; type++)

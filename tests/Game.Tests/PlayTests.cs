@@ -1,9 +1,5 @@
 using System;
 using System.Linq;
-using UnityEngine;
-using Utils;
-using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -16,7 +12,6 @@ namespace Game.Tests
 		{
 			TestGame.Fresh();
 			UnityEngine.Random.seed = 7;
-			Example.Scenes.RegisterAll();
 			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
 			if(saved != null)
 				saved();
@@ -29,21 +24,6 @@ namespace Game.Tests
 		static PlayerController Hero { get { return Player.pControl; } }
 		static WeaponManager Weapons { get { return WeaponManager.GetInstance(); } }
 		static float HeroX { get { return Hero.transform.position.x; } }
-
-		static bool RunUntil(Func<bool> done, float seconds)
-		{
-			for(float t = 0f; t < seconds && !done(); t += Host.FrameTime)
-				Host.Step();
-			return done();
-		}
-
-		static void Press(KeyCode key)
-		{
-			Host.KeyDown(key);
-			Host.Step();
-			Host.KeyUp(key);
-			Host.Step();
-		}
 
 		// A standing shot leaves a tenth of a second into its clip: the key is held past that.
 		static void Shoot()
@@ -81,13 +61,6 @@ namespace Game.Tests
 			Touch(texture, TouchPhase.Ended);
 		}
 
-		// A typed "click": the button, then a few frames for the game to answer.
-		static void Click(string button)
-		{
-			Assert.True(Example.Program.Click(button), button);
-			Host.Run(5);
-		}
-
 		static int Bullets { get { return Object.FindObjectsOfType<Bullet>().Length; } }
 
 		// A pickup a step ahead of the hero: coins (the kill count is even), or a boss fight kit.
@@ -108,9 +81,7 @@ namespace Game.Tests
 		public void Job28_FromTheLoadoutLevelOnePlaysToCompleteAndTheMapShowsWhatItSaved()
 		{
 			TestGame.Fresh();
-			Example.Scenes.RegisterAll();
-			Host.Start(0);
-			Host.RunSeconds(10f);
+			OpenMenu();
 			foreach(string button in new[] { "MainMenu_Play", "level0", "startGame" })
 				Click(button);
 			Host.RunSeconds(2.5f);
@@ -136,11 +107,11 @@ namespace Game.Tests
 			Assert.Equal(30, Player.GetTotalScore());
 			Assert.Equal(1, PlayerPrefManager.GetInt("chapter1Status"));
 			Assert.Equal(1, PlayerPrefManager.GetInt("coinBagsCollected"));
-			Assert.Equal("30", GameObject.Find("LevelComplete/scoreText").GetComponent<TextMesh>().text);
+			Assert.Equal("30", Text("LevelComplete/scoreText"));
 			Click("LevelComplete_Next");
 			Assert.Equal(GameManager.GameState.LEVEL_SELECTION, Game.GetGameState());
-			Assert.Equal("30", GameObject.Find("BG/ScoreLabel/score0").GetComponent<TextMesh>().text);
-			Assert.Equal("40", GameObject.Find("LevelSelection/coinText").GetComponent<TextMesh>().text);
+			Assert.Equal("30", Text("BG/ScoreLabel/score0"));
+			Assert.Equal("40", Text("LevelSelection/coinText"));
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -511,7 +482,7 @@ namespace Game.Tests
 				Assert.Equal(70 + score, Player.GetTotalScore());
 				Assert.Equal(1, PlayerPrefManager.GetInt(PlayerVariable.BonusUnlocks));
 				Assert.Equal(score == 20 ? 1 : 0, PlayerPrefManager.GetInt(PlayerVariable.Ach_LevelsCompletedWithFullHealth));
-				Assert.Equal("30", GameObject.Find("LevelComplete/coinsText").GetComponent<TextMesh>().text);
+				Assert.Equal("30", Text("LevelComplete/coinsText"));
 			}
 			Player.AddScore(-10);
 			Game.SetGameState(GameManager.GameState.LEVEL_COMPLETE);

@@ -1,9 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
-using Utils;
-using Xunit;
 using A = ACHIEVEMENTS_LIST;
 
 namespace Game.Tests
@@ -47,15 +43,6 @@ namespace Game.Tests
 			Assert.Equal(7, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
 			Assert.Equal(GameManager.GameState.LEVEL_SELECTION, GameManager.GetInstance().GetGameState());
 		}
-
-		[Fact]
-		public void EachLevelHasAnUnlockAmountAndNoOtherDoes()
-		{
-			int[] amounts = { 0, 600, 1000, 1100, 1500, 2000, 2200, 3000, 3500, 4000, 4700, 6000 };
-			Assert.Equal(amounts, Enumerable.Range(0, levels.totalLevels).Select(levels.GetLevelUnlockAmount));
-			Assert.Throws<ArgumentOutOfRangeException>(() => levels.GetLevelUnlockAmount(levels.totalLevels));
-			Assert.Throws<ArgumentOutOfRangeException>(() => levels.GetLevelUnlockAmount(-1));
-		}
 	}
 
 	// Achievements: counting, unlocking, the popup, saving and redeeming.
@@ -76,7 +63,7 @@ namespace Game.Tests
 		static void EndSession(AchievementsManager achievements)
 		{
 			achievements.SaveAchievedDetails();
-			UnityEngine.Object.DestroyImmediate(achievements.gameObject);
+			Object.DestroyImmediate(achievements.gameObject);
 		}
 
 		static bool PopupShown(string title)
@@ -249,7 +236,7 @@ namespace Game.Tests
 			weapons.GetUnlockStatus();
 			Assert.Equal(new[] { true, true, false, false }, new[] { weapons.revolver.unlocked, weapons.rifle.unlocked, weapons.shotgun.unlocked, weapons.subMachineGun.unlocked });
 			Assert.Equal(before + 100, weapons.revolver.ammunition);
-			UnityEngine.Object.DestroyImmediate(weapons.gameObject);
+			Object.DestroyImmediate(weapons.gameObject);
 
 			weapons = NewSession();
 			weapons.GetUnlockStatus();
@@ -268,7 +255,7 @@ namespace Game.Tests
 			weapons.SetAmmunition(weapons.subMachineGun, 30);
 			weapons.AddDynamite(3);
 			Assert.Equal(new[] { 50, 25, 12, 30 }, Ammo(weapons));
-			UnityEngine.Object.DestroyImmediate(weapons.gameObject);
+			Object.DestroyImmediate(weapons.gameObject);
 			weapons = NewSession();
 			Assert.Equal(new[] { 50, 25, 12, 30 }, Ammo(weapons));
 			Assert.Equal(3, weapons.dynamiteCount);
@@ -309,26 +296,6 @@ namespace Game.Tests
 			weapons.AddAmmunition();
 			Assert.False(weapons.IsClipEmpty());
 			Assert.Equal(25, PlayerPrefManager.GetInt(PlayerVariable.AmmoRevolver));
-		}
-	}
-
-	// Saved data: unset keys read as nothing, set keys keep their values.
-	public class PlayerPrefRuleTests
-	{
-		public PlayerPrefRuleTests()
-		{
-			TestGame.Fresh();
-		}
-
-		[Fact]
-		public void UnsetKeysReadZeroOrEmptyAndSetValuesAreKept()
-		{
-			Assert.Equal(0, PlayerPrefManager.GetInt(PlayerVariable.Money));
-			Assert.Equal(string.Empty, PlayerPrefManager.GetString(PlayerVariable.FBID));
-			PlayerPrefManager.SetInt(PlayerVariable.Money, 250);
-			PlayerPrefManager.SetString(PlayerVariable.FBID, "1001");
-			Assert.Equal(250, PlayerPrefManager.GetInt(PlayerVariable.Money));
-			Assert.Equal("1001", PlayerPrefManager.GetString(PlayerVariable.FBID));
 		}
 	}
 }

@@ -1,13 +1,15 @@
+using System;
+using System.Linq;
 using System.Reflection;
-using UnityEngine;
-using Xunit;
+using System.Threading;
+using Example;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Game.Tests
 {
 	// Starts each test from a clean world: no objects, no saved data, the game's statics as at
-	// launch, quiet log.
+	// launch, quiet log. The steps below are shared by the tests (a global using static).
 	public static class TestGame
 	{
 		public static void Fresh()
@@ -15,8 +17,8 @@ namespace Game.Tests
 			Debug.Quiet = true;
 			// Unless a test's server is up, web requests go to a loopback port nothing answers, never
 			// to the hosts the code names.
-			if(string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
-				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
+			if(string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+				Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
 			Host.Reset();
 			PlayerPrefs.DeleteAll();
 			GoogleIAB.ResetForTest();
@@ -27,6 +29,67 @@ namespace Game.Tests
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			typeof(LevelManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			typeof(PlayerManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Scenes.RegisterAll();
+		}
+
+		public static void OpenMenu()
+		{
+			Host.Start(Scenes.MenuScene);
+			Host.Run(5);
+		}
+
+		// From the main menu's Play to the level map.
+		public static void OpenMap()
+		{
+			OpenMenu();
+			Click("MainMenu_Play");
+			Assert.Equal(State.LEVEL_SELECTION, GameManager.GetInstance().GetGameState());
+		}
+
+		// A click on the named button, then a few frames for the game to answer.
+		public static void Click(string name)
+		{
+			Assert.True(Program.Click(name), name);
+			Host.Run(3);
+		}
+
+		public static void Press(KeyCode key)
+		{
+			Host.KeyDown(key);
+			Host.Step();
+			Host.KeyUp(key);
+			Host.Step();
+		}
+
+		// Runs frames until the condition holds; false when `seconds` pass first.
+		public static bool RunUntil(Func<bool> done, float seconds)
+		{
+			for(float t = 0f; t < seconds && !done(); t += Host.FrameTime)
+				Host.Step();
+			return done();
+		}
+
+		// Runs frames with real time between them, for web requests to answer, until the condition
+		// holds.
+		public static void WaitFor(Func<bool> done)
+		{
+			for(int i = 0; i < 1000 && !done(); i++)
+			{
+				Host.Step();
+				Thread.Sleep(2);
+			}
+			Assert.True(done());
+		}
+
+		public static string Text(string path)
+		{
+			return GameObject.Find(path).GetComponent<TextMesh>().text;
+		}
+
+		// A popup shows, with a label holding `text`.
+		public static bool Popup(string text)
+		{
+			return GameManager.GetInstance().IsPopupShown() && GUI.FrameDraws.Any(d => d.kind == "Label" && d.text.Contains(text));
 		}
 	}
 }

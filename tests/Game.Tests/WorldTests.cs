@@ -1,9 +1,5 @@
 using System;
 using System.Linq;
-using UnityEngine;
-using Utils;
-using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -15,7 +11,6 @@ namespace Game.Tests
 		static void Play(int level, Action before = null)
 		{
 			TestGame.Fresh();
-			Example.Scenes.RegisterAll();
 			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
 			Host.Start(Example.Scenes.FirstLevelScene + level - 1);
 			LevelManager.GetInstance().SetSelectedLevel(level - 1);
@@ -34,29 +29,9 @@ namespace Game.Tests
 			get { return PlayerManager.GetInstance().GetPlayerTransform().position.x; }
 		}
 
-		// Runs frames until the condition holds; false when `seconds` pass first.
-		static bool RunUntil(Func<bool> done, float seconds)
-		{
-			for(float t = 0f; t < seconds; t += Host.FrameTime)
-			{
-				if(done())
-					return true;
-				Host.Step();
-			}
-			return done();
-		}
-
 		static AI Spawn(AI.AIType type, float x)
 		{
 			return AISpawnManager.GetInstance().LoadAIPrefab(type, new Vector3(x, 0.1f, 0f)).GetComponent<AI>();
-		}
-
-		static void Press(KeyCode key)
-		{
-			Host.KeyDown(key);
-			Host.Step();
-			Host.KeyUp(key);
-			Host.Step();
 		}
 
 		[Fact]

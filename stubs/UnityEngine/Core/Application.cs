@@ -6,26 +6,19 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
-		public static string loadedLevelName { get; internal set; }
+		public static string loadedLevelName { get; internal set; } = string.Empty;
 
 		// Set by the host: what the page that hosts the web player answers to Application.ExternalCall.
 		public static Action<string, object[]> ExternalCallHandler;
 		public static bool isWebPlayer { get; set; }
 		public static bool isEditor { get { return false; } }
-		public static NetworkReachability internetReachability { get; set; }
-
-		static Application()
-		{
-			loadedLevelName = string.Empty;
-			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		}
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static void LoadLevel(int index)
 		{
@@ -52,11 +45,6 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Debug.Log("OpenURL " + url);
-		}
-
-		public static void Quit()
-		{
-			Debug.Log("Application.Quit");
 		}
 	}
 }

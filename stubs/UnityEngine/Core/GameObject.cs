@@ -15,11 +15,6 @@ namespace UnityEngine
 		internal bool activeSelfValue = true;
 
 		public string tag = "Untagged";
-		public int layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name, params Type[] components)
 		{
@@ -69,7 +64,6 @@ namespace UnityEngine
 
 		public bool active
 		{
-			get { return activeInHierarchy; }
 			set { SetActive(value); }
 		}
 
@@ -106,11 +100,6 @@ namespace UnityEngine
 				Collect(c, list);
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		internal void Attach(Component c)
 		{
 			c.go = this;
@@ -122,17 +111,11 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		public Component AddComponent(string className)
-		{
-			return AddComponent(Host.FindType(className));
-		}
-
 		public Component AddComponent(Type type)
 		{
 			foreach(RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach(Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if(t != null && GetComponent(t) == null)
-						AddComponent(t);
+				if(GetComponent(req.m_Type0) == null)
+					AddComponent(req.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Host.FillSerializedFields(c);
@@ -152,12 +135,6 @@ namespace UnityEngine
 		{
 			Component c = GetComponent(typeof(T));
 			return c == null ? default(T) : (T)(object)c;
-		}
-
-		public Component GetComponent(string type)
-		{
-			Type t = Host.FindType(type);
-			return t == null ? null : GetComponent(t);
 		}
 
 		public Component[] GetComponents(Type type)
@@ -234,12 +211,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach(GameObject g in Subtree())
-				g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
 		public static GameObject Find(string name)
 		{
 			string[] parts = name.Trim('/').Split('/');
@@ -260,27 +231,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectsWithTag(tag).FirstOrDefault();
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return All.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-		}
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 	}
 
 	public enum SendMessageOptions

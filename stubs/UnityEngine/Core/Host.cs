@@ -36,11 +36,6 @@ namespace UnityEngine
 			assets.Remove(path);
 		}
 
-		public static void RegisterAsset(string path, Object asset)
-		{
-			assets[path] = asset;
-		}
-
 		public static void SetScreen(int width, int height)
 		{
 			Screen.width = width;
@@ -236,8 +231,7 @@ namespace UnityEngine
 			pendingLevel = -1;
 			Application.loadedLevel = 0;
 			Application.loadedLevelName = string.Empty;
-			foreach(string path in prefabBuilders.Keys)
-				assets.Remove(path);
+			assets.Clear();
 			Exceptions.Clear();
 			Time.ResetClock();
 			Input.Reset();
@@ -491,7 +485,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.name);
 			copy.tag = source.tag;
-			copy.layer = source.layer;
 			copy.activeSelfValue = source.activeSelfValue;
 			copy.persistent = false;
 			map[source] = copy;
@@ -524,9 +517,7 @@ namespace UnityEngine
 
 		static bool IsSerialized(FieldInfo f)
 		{
-			if(f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
-				return false;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+			return f.IsPublic && !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized;
 		}
 
 		static IEnumerable<FieldInfo> OwnFields(Type type)
@@ -548,13 +539,13 @@ namespace UnityEngine
 					continue;
 				object value = f.GetValue(src);
 				bool copied;
-				object copy = CopyValue(value, f.FieldType, remap, engine, out copied);
+				object copy = CopyValue(value, remap, engine, out copied);
 				if(copied)
 					f.SetValue(dst, copy);
 			}
 		}
 
-		static object CopyValue(object value, Type type, Func<Object, Object> remap, bool engine, out bool copied)
+		static object CopyValue(object value, Func<Object, Object> remap, bool engine, out bool copied)
 		{
 			copied = true;
 			if(value == null || value is string || value.GetType().IsValueType)
@@ -569,7 +560,7 @@ namespace UnityEngine
 				for(int i = 0; i < src.Length; i++)
 				{
 					bool c;
-					arr.SetValue(CopyValue(src.GetValue(i), vt.GetElementType(), remap, engine, out c), i);
+					arr.SetValue(CopyValue(src.GetValue(i), remap, engine, out c), i);
 				}
 				return arr;
 			}
@@ -579,7 +570,7 @@ namespace UnityEngine
 				foreach(object item in (IList)value)
 				{
 					bool c;
-					list.Add(CopyValue(item, vt.GetGenericArguments()[0], remap, engine, out c));
+					list.Add(CopyValue(item, remap, engine, out c));
 				}
 				return list;
 			}

@@ -19,13 +19,6 @@ namespace UnityEngine
 			public float rate;
 		}
 
-		public bool useGUILayout = true;
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			invokes.Add(new Invocation { method = methodName, due = Time.time + time, rate = -1f });
@@ -46,19 +39,9 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.method == methodName);
 		}
 
-		public bool IsInvoking(string methodName)
-		{
-			return invokes.Any(i => i.method == methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return invokes.Count > 0;
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			Coroutine c = new Coroutine(this, routine, null);
+			Coroutine c = new Coroutine(this, routine);
 			coroutines.Add(c);
 			c.Advance();
 			return c;
@@ -66,45 +49,13 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
 			MethodInfo m = Host.FindMessage(GetType(), methodName);
 			if(m == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			object[] args = m.GetParameters().Length == 0 ? new object[0] : new[] { value };
-			Coroutine c = new Coroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
-			coroutines.Add(c);
-			c.Advance();
-			return c;
-		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
-		{
-			return StartCoroutine(routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach(Coroutine c in coroutines.Where(c => c.methodName == methodName).ToList())
-				c.Stop();
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach(Coroutine c in coroutines.Where(c => c.Runs(routine)).ToList())
-				c.Stop();
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if(routine != null)
-				routine.Stop();
+			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[1]));
 		}
 
 		public void StopAllCoroutines()

@@ -1,4 +1,4 @@
-// Engine stand-in: Unity's Resources -- registered assets, files under the game's Resources folder,
+// Engine stand-in: Unity's Resources -- registered prefabs, files under the game's Resources folder,
 // and blank placeholders for art (textures, fonts, sounds), as the folder's name tells.
 using System;
 using System.Collections.Generic;
@@ -9,38 +9,23 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		readonly string content;
-
 		public TextAsset(string text)
 		{
-			content = text;
+			this.text = text;
 		}
 
-		public string text
-		{
-			get { return content; }
-		}
-
-		public byte[] bytes
-		{
-			get { return System.Text.Encoding.UTF8.GetBytes(content); }
-		}
+		public string text { get; }
 	}
 
 	public static class Resources
 	{
 		// The game's Resources folder; the build copies src/Resources next to the program.
-		public static string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+		static readonly string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 		static readonly Dictionary<string, Object> placeholders = new Dictionary<string, Object>();
 
 		public static Object Load(string path)
 		{
 			return Load(path, typeof(Object));
-		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
 		}
 
 		public static Object Load(string path, Type systemTypeInstance)
@@ -83,10 +68,6 @@ namespace UnityEngine
 			blank.name = path.Split('/').Last();
 			placeholders[path] = blank;
 			return type.IsInstanceOfType(blank) ? blank : null;
-		}
-
-		public static void UnloadUnusedAssets()
-		{
 		}
 	}
 }

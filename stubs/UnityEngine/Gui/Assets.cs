@@ -11,10 +11,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() : this(64, 64)
-		{
-		}
-
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
@@ -24,14 +20,6 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		public Font()
-		{
-		}
-
-		public Font(string name)
-		{
-			this.name = name;
-		}
 	}
 
 	public class Material : Object
@@ -52,12 +40,6 @@ namespace UnityEngine
 			color = source.color;
 			foreach (KeyValuePair<string, Vector2> kv in source.offsets)
 				offsets[kv.Key] = kv.Value;
-		}
-
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset)

@@ -9,16 +9,10 @@ namespace UnityEngine
 	{
 		static readonly List<Event> pending = new List<Event>();
 
-		public static Event current { get; set; }
+		public static Event current { get; internal set; }
 
-		public EventType type { get; set; }
-		public Vector2 mousePosition { get; set; }
-		public KeyCode keyCode { get; set; }
-		public int button { get; set; }
-
-		public Event()
-		{
-		}
+		public EventType type { get; private set; }
+		public Vector2 mousePosition { get; private set; }
 
 		internal Event(EventType type)
 		{

@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4 }
 
 	public class GUIStyleState
 	{
@@ -53,7 +53,6 @@ namespace UnityEngine
 			public string texture;
 			public Rect texCoords;
 			public Color color;
-			public GUIStyle style;
 
 			public override string ToString()
 			{
@@ -75,7 +74,6 @@ namespace UnityEngine
 		public static IReadOnlyList<DrawCall> FrameDraws { get { return draws; } }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static Color color { get; set; } = Color.white;
-		public static int depth { get; set; }
 
 		internal static void BeginFrame()
 		{
@@ -86,7 +84,7 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
-			Record("Label", position, text, Background(position, style), style);
+			Record("Label", position, text, Background(position, style));
 		}
 
 		public static bool Button(Rect position, string text, GUIStyle style)
@@ -95,7 +93,7 @@ namespace UnityEngine
 			if (e == null)
 				return false;
 			if (e.type == EventType.Repaint)
-				Record("Button", position, text, Background(position, style), style);
+				Record("Button", position, text, Background(position, style));
 			else if ((e.type == EventType.MouseDown || e.type == EventType.MouseUp) && position.Contains(ToLocal(e.mousePosition)))
 			{
 				bool clicked = e.type == EventType.MouseUp;
@@ -107,13 +105,13 @@ namespace UnityEngine
 
 		public static string TextArea(Rect position, string text, GUIStyle style)
 		{
-			Record("TextArea", position, text, Background(position, style), style);
+			Record("TextArea", position, text, Background(position, style));
 			return text;
 		}
 
 		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style)
 		{
-			Record("PasswordField", position, new string(maskChar, password == null ? 0 : password.Length), Background(position, style), style);
+			Record("PasswordField", position, new string(maskChar, password == null ? 0 : password.Length), Background(position, style));
 			return password;
 		}
 
@@ -136,31 +134,27 @@ namespace UnityEngine
 				Debug.LogWarning("null texture passed to GUI.DrawTexture");
 				return;
 			}
-			DrawCall d = Record("Texture", position, null, image.name, null);
+			DrawCall d = Record("Texture", position, null, image.name);
 			d.texCoords = texCoords;
 		}
 
-		// A styled control shows its pressed background while the left button is held over it.
-		static Texture2D Background(Rect position, GUIStyle style)
+		// The name of a styled control's background: the pressed one while the left button is held over it.
+		static string Background(Rect position, GUIStyle style)
 		{
 			if (style == null)
 				return null;
 			Event e = Event.current;
+			Texture2D background = style.normal.background;
 			if (e != null && Input.GetMouseButton(0) && position.Contains(ToLocal(e.mousePosition)) && style.active.background != null)
-				return style.active.background;
-			return style.normal.background;
+				background = style.active.background;
+			return background == null ? null : background.name;
 		}
 
-		static DrawCall Record(string kind, Rect position, string text, Texture2D background, GUIStyle style)
-		{
-			return Record(kind, position, text, background == null ? null : background.name, style);
-		}
-
-		static DrawCall Record(string kind, Rect position, string text, string texture, GUIStyle style)
+		static DrawCall Record(string kind, Rect position, string text, string texture)
 		{
 			if (Event.current == null || Event.current.type != EventType.Repaint)
 				return new DrawCall();
-			DrawCall d = new DrawCall { kind = kind, rect = ToScreen(position), text = text, texture = texture, texCoords = new Rect(0f, 0f, 1f, 1f), color = color, style = style };
+			DrawCall d = new DrawCall { kind = kind, rect = ToScreen(position), text = text, texture = texture, texCoords = new Rect(0f, 0f, 1f, 1f), color = color };
 			draws.Add(d);
 			return d;
 		}

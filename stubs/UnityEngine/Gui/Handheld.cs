@@ -1,13 +1,10 @@
-// Engine stand-in: Unity's Handheld (activity indicator state kept) and Gizmos (editor-only drawing, nothing to show).
+// Engine stand-in: Unity's Handheld and Gizmos -- a spinner and editor-only drawing, nothing to show without a screen.
 namespace UnityEngine
 {
 	public static class Handheld
 	{
-		public static bool ActivityIndicatorShown { get; private set; }
-
 		public static void StartActivityIndicator()
 		{
-			ActivityIndicatorShown = true;
 		}
 	}
 

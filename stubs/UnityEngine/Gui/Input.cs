@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 		public int tapCount { get; set; }
 	}
@@ -63,7 +62,7 @@ namespace UnityEngine
 				held.Remove(key);
 				up.Add(key);
 			}
-			Event.Queue(new Event(isDown ? EventType.KeyDown : EventType.KeyUp) { keyCode = key });
+			Event.Queue(new Event(isDown ? EventType.KeyDown : EventType.KeyUp));
 		}
 
 		internal static void SetMousePosition(Vector3 screenPos)
@@ -80,7 +79,7 @@ namespace UnityEngine
 				mouseDown[button] = true;
 			else
 				mouseUp[button] = true;
-			Event.Queue(new Event(isDown ? EventType.MouseDown : EventType.MouseUp) { button = button });
+			Event.Queue(new Event(isDown ? EventType.MouseDown : EventType.MouseUp));
 		}
 
 		internal static void SetTouches(Touch[] t)
@@ -119,7 +118,6 @@ namespace UnityEngine
 					continue;
 				Touch s = t;
 				s.phase = TouchPhase.Stationary;
-				s.deltaPosition = new Vector2(0f, 0f);
 				left.Add(s);
 			}
 			touchList = left.ToArray();

@@ -1,4 +1,4 @@
-// Engine stand-in: Unity's Matrix4x4 (column vectors, m[row, column]), for transforms and GUI.matrix.
+// Engine stand-in: Unity's Matrix4x4 (column vectors, m[row, column]), for GUI.matrix.
 using System;
 
 namespace UnityEngine
@@ -9,8 +9,6 @@ namespace UnityEngine
 		public float m10, m11, m12, m13;
 		public float m20, m21, m22, m23;
 		public float m30, m31, m32, m33;
-
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
 		public static Matrix4x4 identity
 		{
@@ -85,30 +83,12 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static Matrix4x4 Translate(Vector3 v) { return TRS(v, Quaternion.identity, Vector3.one); }
-		public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
-
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			Vector3 r = MultiplyPoint3x4(p);
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			return w != 0f && w != 1f ? r / w : r;
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(
 				m00 * p.x + m01 * p.y + m02 * p.z + m03,
 				m10 * p.x + m11 * p.y + m12 * p.z + m13,
 				m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
@@ -122,19 +102,6 @@ namespace UnityEngine
 				}
 			}
 			return m;
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 m = new Matrix4x4();
-				for (int i = 0; i < 16; i++)
-				{
-					m[i % 4, i / 4] = this[i / 4, i % 4];
-				}
-				return m;
-			}
 		}
 
 		// General inverse by Gauss-Jordan elimination; a singular matrix gives zero, as in Unity.
@@ -163,7 +130,7 @@ namespace UnityEngine
 					}
 					if (Math.Abs(a[pivot, c]) < 1e-12)
 					{
-						return zero;
+						return new Matrix4x4();
 					}
 					for (int j = 0; j < 8; j++)
 					{
@@ -199,21 +166,5 @@ namespace UnityEngine
 				return m;
 			}
 		}
-
-		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
-		{
-			for (int i = 0; i < 16; i++)
-			{
-				if (a[i / 4, i % 4] != b[i / 4, i % 4])
-				{
-					return false;
-				}
-			}
-			return true;
-		}
-
-		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !(a == b); }
-		public override bool Equals(object other) { return other is Matrix4x4 m && this == m; }
-		public override int GetHashCode() { return HashCode.Combine(m00, m11, m22, m03, m13, m23); }
 	}
 }

@@ -5,19 +5,11 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int _seed = Environment.TickCount;
-		static System.Random _rng = new System.Random(_seed);
-
-		internal static void InitState(int seed)
-		{
-			_seed = seed;
-			_rng = new System.Random(seed);
-		}
+		static System.Random _rng = new System.Random();
 
 		public static int seed
 		{
-			get { return _seed; }
-			set { InitState(value); }
+			set { _rng = new System.Random(value); }
 		}
 
 		public static float value

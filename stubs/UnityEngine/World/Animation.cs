@@ -10,15 +10,12 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Loop = 2
 	}
 
+	// One animation layer here, so every play stops all other states.
 	public enum PlayMode
 	{
-		StopSameLayer = 0,
 		StopAll = 4
 	}
 
@@ -27,9 +24,6 @@ namespace UnityEngine
 		public string functionName = string.Empty;
 		public float time;
 		public string stringParameter = string.Empty;
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public class AnimationClip : Object
@@ -68,8 +62,6 @@ namespace UnityEngine
 		public string name;
 		public AnimationClip clip;
 		public float speed = 1f;
-		public float weight;
-		public int layer;
 		public bool enabled;
 		public WrapMode wrapMode;
 
@@ -100,17 +92,6 @@ namespace UnityEngine
 		public float normalizedTime
 		{
 			get { return length > 0f ? timeValue / length : 0f; }
-			set { time = value * length; }
-		}
-
-		WrapMode Wrap
-		{
-			get
-			{
-				if(wrapMode != WrapMode.Default)
-					return wrapMode;
-				return owner.wrapMode != WrapMode.Default ? owner.wrapMode : WrapMode.Once;
-			}
 		}
 
 		// Starts the state; one that ran to its end begins again from its start.
@@ -119,7 +100,6 @@ namespace UnityEngine
 			if(finished)
 				time = speed < 0f ? length : 0f;
 			enabled = true;
-			weight = 1f;
 		}
 
 		internal void Halt()
@@ -133,25 +113,15 @@ namespace UnityEngine
 			float from = timeValue, to = from + dt * speed;
 			bool start = atStart;
 			atStart = false;
-			WrapMode w = Wrap;
-			bool cycles = w == WrapMode.Loop || w == WrapMode.PingPong;
-			bool ends = false;
-			if(w == WrapMode.Once && speed >= 0f && to >= length)
+			bool cycles = wrapMode == WrapMode.Loop;
+			// A once-clip stops at its end (its start when played backwards).
+			if(!cycles && (speed >= 0f ? to >= length : to <= 0f))
 			{
-				to = length;
-				ends = true;
-			}
-			else if(w == WrapMode.Once && speed < 0f && to <= 0f)
-			{
-				to = 0f;
-				ends = true;
-			}
-			timeValue = to;
-			if(ends)
-			{
+				to = speed >= 0f ? length : 0f;
 				enabled = false;
 				finished = true;
 			}
+			timeValue = to;
 			FireEvents(from, to, start, cycles);
 		}
 
@@ -191,7 +161,6 @@ namespace UnityEngine
 
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-		public WrapMode wrapMode = WrapMode.Default;
 
 		// A name the host never added gets a blank one-second clip.
 		public AnimationState this[string name]
@@ -250,17 +219,17 @@ namespace UnityEngine
 
 		public bool Play(string animation)
 		{
-			return Play(animation, PlayMode.StopSameLayer);
+			AnimationState target = State(animation, true);
+			foreach(AnimationState s in states)
+				if(s != target && s.enabled)
+					s.Halt();
+			target.Begin();
+			return true;
 		}
 
 		public bool Play(string animation, PlayMode mode)
 		{
-			AnimationState target = State(animation, true);
-			foreach(AnimationState s in states)
-				if(s != target && s.enabled && (mode == PlayMode.StopAll || s.layer == target.layer))
-					s.Halt();
-			target.Begin();
-			return true;
+			return Play(animation);
 		}
 
 		// Without blending, a cross-fade is a plain Play.
@@ -276,19 +245,12 @@ namespace UnityEngine
 
 		public void CrossFade(string animation, float fadeLength, PlayMode mode)
 		{
-			Play(animation, mode);
+			Play(animation);
 		}
 
 		public void Stop()
 		{
 			foreach(AnimationState s in states)
-				s.Halt();
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = State(name, false);
-			if(s != null)
 				s.Halt();
 		}
 
@@ -308,34 +270,19 @@ namespace UnityEngine
 					s.Advance(dt);
 		}
 
-		// The event's function on this object's scripts, given the parameter its signature asks for.
+		// The event's function on this object's scripts, given the string parameter when it takes one.
 		internal void FireEvent(AnimationEvent e)
 		{
 			if(this == null || !gameObject.activeInHierarchy)
 				return;
-			object arg = null;
-			MethodInfo m = Receiver(e.functionName);
-			if(m != null && m.GetParameters().Length == 1)
-			{
-				Type p = m.GetParameters()[0].ParameterType;
-				arg = p == typeof(string) ? e.stringParameter : p == typeof(float) ? e.floatParameter : p == typeof(int) ? e.intParameter
-					: p == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
-			}
-			gameObject.SendMessage(e.functionName, arg, SendMessageOptions.DontRequireReceiver);
-		}
-
-		MethodInfo Receiver(string functionName)
-		{
 			foreach(MonoBehaviour mb in GetComponents<MonoBehaviour>())
 			{
-				for(Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				{
-					foreach(MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if(m.Name == functionName && m.GetParameters().Length <= 1)
-							return m;
-				}
+				MethodInfo m = Host.FindMessage(mb.GetType(), e.functionName);
+				if(m == null || mb.destroyed)
+					continue;
+				ParameterInfo[] p = m.GetParameters();
+				Host.CallMessage(mb, m, p.Length == 1 && p[0].ParameterType == typeof(string) ? e.stringParameter : null);
 			}
-			return null;
 		}
 
 		internal override void CopyFrom(Component src, Func<Object, Object> remap)
@@ -346,8 +293,6 @@ namespace UnityEngine
 			{
 				AnimationState c = new AnimationState(this, s.name, (AnimationClip)remap(s.clip) ?? s.clip);
 				c.speed = s.speed;
-				c.weight = s.weight;
-				c.layer = s.layer;
 				c.enabled = s.enabled;
 				c.wrapMode = s.wrapMode;
 				c.time = s.time;

@@ -13,8 +13,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
 
 		public Camera()
 		{
@@ -34,7 +32,7 @@ namespace UnityEngine
 
 		public static Camera[] allCameras
 		{
-			get { return Enabled().OrderBy(c => c.depth).ToArray(); }
+			get { return Enabled().ToArray(); }
 		}
 
 		public float aspect

@@ -9,19 +9,12 @@ namespace UnityEngine
 		internal static readonly List<Collider> registry = new List<Collider>();
 		internal bool hasSweep;
 		internal Bounds sweep;
-		bool enabledValue = true;
 
 		public bool isTrigger;
 
 		protected Collider()
 		{
 			registry.Add(this);
-		}
-
-		public bool enabled
-		{
-			get { return enabledValue; }
-			set { enabledValue = value; }
 		}
 
 		public Rigidbody attachedRigidbody
@@ -59,10 +52,10 @@ namespace UnityEngine
 		// Half extents in the collider's local axes, the transform's absolute scale applied.
 		internal abstract Vector3 HalfSize(Vector3 scale);
 
-		// Enabled, on an active object of the running scene (not a prefab template).
+		// On an active object of the running scene (not a prefab template).
 		internal bool Live
 		{
-			get { return this != null && enabledValue && gameObject.inScene && gameObject.activeInHierarchy; }
+			get { return this != null && gameObject.inScene && gameObject.activeInHierarchy; }
 		}
 
 		// The box the trigger pass tests: the current one, widened by where physics moved it this frame.
@@ -138,23 +131,11 @@ namespace UnityEngine
 		}
 	}
 
-	[Flags]
-	public enum CollisionFlags
-	{
-		None = 0,
-		Sides = 1,
-		Above = 2,
-		Below = 4
-	}
-
 	public class CharacterController : Collider
 	{
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		public float height = 2f;
-		bool grounded;
-		CollisionFlags flags;
-		Vector3 lastVelocity;
 
 		internal override Vector3 LocalCenter { get { return center; } }
 
@@ -163,18 +144,15 @@ namespace UnityEngine
 			return CapsuleHalf(radius, height, 1, scale);
 		}
 
-		public bool isGrounded { get { return grounded; } }
-		public CollisionFlags collisionFlags { get { return flags; } }
-		public Vector3 velocity { get { return lastVelocity; } }
+		public bool isGrounded { get; private set; }
 
 		// Moves axis by axis; solid colliders outside this object's own hierarchy stop the motion at their face.
-		public CollisionFlags Move(Vector3 motion)
+		public void Move(Vector3 motion)
 		{
-			if(!enabled || !gameObject.activeInHierarchy)
-				return CollisionFlags.None;
+			if(!gameObject.activeInHierarchy)
+				return;
 			Transform self = transform;
-			List<Collider> obstacles = LiveColliders().FindAll(c => !c.isTrigger && c != this
-				&& !c.transform.IsChildOf(self) && !Physics.LayersIgnored(c.gameObject.layer, gameObject.layer));
+			List<Collider> obstacles = LiveColliders().FindAll(c => !c.isTrigger && c != this && !c.transform.IsChildOf(self));
 			Bounds before = bounds;
 			Collider[] hits = new Collider[3];
 			Vector3 moved = Physics.Sweep(before, motion, obstacles, hits);
@@ -183,52 +161,29 @@ namespace UnityEngine
 			after.center += moved;
 			AddSweep(before);
 			AddSweep(after);
-			flags = CollisionFlags.None;
-			if(hits[0] != null || hits[2] != null)
-				flags |= CollisionFlags.Sides;
-			if(hits[1] != null)
-				flags |= motion.y < 0f ? CollisionFlags.Below : CollisionFlags.Above;
-			grounded = (flags & CollisionFlags.Below) != 0;
-			lastVelocity = Time.deltaTime > 0f ? moved / Time.deltaTime : Vector3.zero;
+			isGrounded = hits[1] != null && motion.y < 0f;
 			for(int axis = 0; axis < 3; axis++)
 			{
 				Collider c = hits[axis];
 				if(c == null || (axis == 1 && hits[0] == c) || (axis == 2 && (hits[0] == c || hits[1] == c)))
 					continue;
-				Vector3 normal = Vector3.zero;
-				normal[axis] = motion[axis] > 0f ? -1f : 1f;
-				ControllerColliderHit hit = new ControllerColliderHit(this, c, after.center - Vector3.Scale(normal, after.extents), normal, motion);
-				gameObject.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit(c), SendMessageOptions.DontRequireReceiver);
 				if(this == null || !gameObject.activeInHierarchy)
 					break;
 			}
-			return flags;
 		}
 	}
 
+	// What OnControllerColliderHit receives: the collider the move ran into.
 	public class ControllerColliderHit
 	{
-		readonly CharacterController mover;
 		readonly Collider other;
-		readonly Vector3 hitPoint, hitNormal, motion;
 
-		internal ControllerColliderHit(CharacterController mover, Collider other, Vector3 point, Vector3 normal, Vector3 motion)
+		internal ControllerColliderHit(Collider other)
 		{
-			this.mover = mover;
 			this.other = other;
-			hitPoint = point;
-			hitNormal = normal;
-			this.motion = motion;
 		}
 
-		public CharacterController controller { get { return mover; } }
-		public Collider collider { get { return other; } }
-		public GameObject gameObject { get { return other.gameObject; } }
 		public Transform transform { get { return other.transform; } }
-		public Rigidbody rigidbody { get { return other.attachedRigidbody; } }
-		public Vector3 point { get { return hitPoint; } }
-		public Vector3 normal { get { return hitNormal; } }
-		public Vector3 moveDirection { get { return motion.normalized; } }
-		public float moveLength { get { return motion.magnitude; } }
 	}
 }

@@ -7,9 +7,7 @@ namespace UnityEngine
 	public enum ForceMode
 	{
 		Force = 0,
-		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5
+		Impulse = 1
 	}
 
 	public class Rigidbody : Component
@@ -20,7 +18,6 @@ namespace UnityEngine
 		Vector3 pendingAcceleration;
 
 		public Vector3 velocity;
-		public float mass = 1f;
 		public bool useGravity = true;
 		public bool isKinematic;
 
@@ -34,15 +31,13 @@ namespace UnityEngine
 			AddForce(force, ForceMode.Force);
 		}
 
+		// Bodies keep Unity's default mass of 1.
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			switch(mode)
-			{
-				case ForceMode.Force: pendingAcceleration += force / mass; break;
-				case ForceMode.Acceleration: pendingAcceleration += force; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				case ForceMode.VelocityChange: velocity += force; break;
-			}
+			if(mode == ForceMode.Impulse)
+				velocity += force;
+			else
+				pendingAcceleration += force;
 		}
 
 		// One step: gravity and pending forces into velocity, then a per-axis sweep against solid colliders.
@@ -66,8 +61,7 @@ namespace UnityEngine
 				foreach(Collider c in mine)
 					if(!c.isTrigger)
 						box.Encapsulate(c.bounds);
-				List<Collider> obstacles = live.FindAll(c => !c.isTrigger && c.attachedRigidbody != this
-					&& !Physics.LayersIgnored(c.gameObject.layer, body.gameObject.layer));
+				List<Collider> obstacles = live.FindAll(c => !c.isTrigger && c.attachedRigidbody != this);
 				moved = Physics.Sweep(box, motion, obstacles, hits);
 			}
 			List<Bounds> before = mine.ConvertAll(c => c.bounds);
@@ -92,87 +86,41 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		internal Collider hitCollider;
-		public Vector3 point;
-		public Vector3 normal;
-		public float distance;
 
 		public Collider collider { get { return hitCollider; } }
 		public Transform transform { get { return hitCollider == null ? null : hitCollider.transform; } }
-		public Rigidbody rigidbody { get { return hitCollider == null ? null : hitCollider.attachedRigidbody; } }
 	}
 
+	// What OnCollisionEnter receives; the game reads nothing from it.
 	public class Collision
 	{
-		readonly Collider other;
-		readonly Vector3 relative;
-
-		internal Collision(Collider other, Vector3 relativeVelocity)
+		internal Collision()
 		{
-			this.other = other;
-			relative = relativeVelocity;
 		}
-
-		public Collider collider { get { return other; } }
-		public GameObject gameObject { get { return other.gameObject; } }
-		public Transform transform { get { return other.transform; } }
-		public Rigidbody rigidbody { get { return other.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get { return relative; } }
 	}
 
 	public static class Physics
 	{
 		const float Eps = 1e-4f;
-		const int IgnoreRaycastLayer = 2;
-		static readonly bool[,] ignoredLayers = new bool[32, 32];
 		static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> contactPairs = new HashSet<(Collider, Collider)>();
 
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
-		// The project's layer collision matrix, for the host to set up like Unity's physics settings.
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			ignoredLayers[layer1, layer2] = ignore;
-			ignoredLayers[layer2, layer1] = ignore;
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			return ignoredLayers[layer1, layer2];
-		}
-
-		internal static bool LayersIgnored(int a, int b)
-		{
-			return ignoredLayers[a & 31, b & 31];
-		}
+		internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		// Nearest collider (triggers included) the ray enters within distance; colliders holding the origin are skipped.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
 			float best = distance;
-			bool found = false;
 			foreach(Collider c in Collider.LiveColliders())
 			{
-				if(c.gameObject.layer == IgnoreRaycastLayer)
-					continue;
 				float t;
-				Vector3 n;
-				if(!RayBox(ray, c.bounds, out t, out n) || t > best)
+				if(!RayBox(ray, c.bounds, out t) || t > best)
 					continue;
 				best = t;
-				found = true;
 				hitInfo.hitCollider = c;
-				hitInfo.distance = t;
-				hitInfo.point = ray.GetPoint(t);
-				hitInfo.normal = n;
 			}
-			return found;
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray, out hitInfo, float.PositiveInfinity);
+			return hitInfo.hitCollider != null;
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
@@ -188,13 +136,12 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		static bool RayBox(Ray ray, Bounds b, out float t, out Vector3 normal)
+		// Slab test: t is where the ray enters the box; false when it starts inside or misses.
+		static bool RayBox(Ray ray, Bounds b, out float t)
 		{
 			Vector3 lo = b.min, hi = b.max, o = ray.origin, d = ray.direction;
 			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-			int axisIn = -1;
 			t = 0f;
-			normal = Vector3.zero;
 			for(int i = 0; i < 3; i++)
 			{
 				if(Math.Abs(d[i]) < 1e-9f)
@@ -210,20 +157,13 @@ namespace UnityEngine
 					t1 = t2;
 					t2 = s;
 				}
-				if(t1 > tMin)
-				{
-					tMin = t1;
-					axisIn = i;
-				}
+				tMin = Math.Max(tMin, t1);
 				tMax = Math.Min(tMax, t2);
 				if(tMin > tMax)
 					return false;
 			}
-			if(axisIn < 0 || tMin < 0f)
-				return false;
 			t = tMin;
-			normal[axisIn] = d[axisIn] > 0f ? -1f : 1f;
-			return true;
+			return tMin >= 0f;
 		}
 
 		// Moves box by motion one axis at a time (x, y, z); a solid box ahead on an axis stops that axis at its face.
@@ -281,10 +221,8 @@ namespace UnityEngine
 				if(!touching.Add(key) || contactPairs.Contains(key))
 					continue;
 				Collider a = p.Key, b = p.Value;
-				Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-				Vector3 rel = (ra == null ? Vector3.zero : ra.velocity) - (rb == null ? Vector3.zero : rb.velocity);
-				messages.Add(() => Send(a, "OnCollisionEnter", new Collision(b, rel)));
-				messages.Add(() => Send(b, "OnCollisionEnter", new Collision(a, -rel)));
+				messages.Add(() => Send(a, "OnCollisionEnter", new Collision()));
+				messages.Add(() => Send(b, "OnCollisionEnter", new Collision()));
 			}
 			contactPairs = touching;
 
@@ -311,7 +249,7 @@ namespace UnityEngine
 					if((!a.isTrigger && !b.isTrigger) || !boxes[i].Intersects(boxes[j]) || a.gameObject == b.gameObject)
 						continue;
 					Rigidbody ra = a.attachedRigidbody;
-					if((ra != null && ra == b.attachedRigidbody) || LayersIgnored(a.gameObject.layer, b.gameObject.layer))
+					if(ra != null && ra == b.attachedRigidbody)
 						continue;
 					(Collider, Collider) key = Key(a, b);
 					overlapping.Add(key);

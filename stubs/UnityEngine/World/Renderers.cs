@@ -8,9 +8,9 @@ namespace UnityEngine
 		static readonly List<Renderer> registry = new List<Renderer>();
 		static HashSet<Renderer> visibleLastFrame = new HashSet<Renderer>();
 		bool ownMaterial;
+		Material sharedMaterial;
 
 		public bool enabled = true;
-		public Material sharedMaterial;
 
 		public Renderer()
 		{
@@ -39,7 +39,6 @@ namespace UnityEngine
 		public Material[] materials
 		{
 			get { return new Material[] { material }; }
-			set { material = value.Length > 0 ? value[0] : null; }
 		}
 
 		// The box of a collider on the object, else a unit box at the transform, scaled.
@@ -126,6 +125,5 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = string.Empty;
-		public Color color = Color.white;
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 			Timeout = TimeSpan.FromSeconds(30)
 		};
 
-		readonly string requestUrl;
 		volatile bool done;
 		byte[] body = new byte[0];
 		string failure;
@@ -22,14 +21,8 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			requestUrl = url;
 			string target = Redirect(url);
 			Task.Run(() => Fetch(target));
-		}
-
-		public string url
-		{
-			get { return requestUrl; }
 		}
 
 		public bool isDone
@@ -42,14 +35,9 @@ namespace UnityEngine
 			get { return done ? failure : null; }
 		}
 
-		public byte[] bytes
-		{
-			get { return done ? body : new byte[0]; }
-		}
-
 		public int size
 		{
-			get { return bytes.Length; }
+			get { return done ? body.Length : 0; }
 		}
 
 		public string text
