@@ -93,6 +93,12 @@ public class DataSync : MonoBehaviour {
 
 			if (gameData != null)
 			{
+				// What SaveDataToServer stores: 1 once the ads were bought away.
+				JSONObject adRemovePurchased = gameData.GetField("adRemovePurchased");
+				if (adRemovePurchased != null && adRemovePurchased.n == 1)
+				{
+					AdManger.GetInstance().RemoveADS();
+				}
 			}
 		}
 	}

@@ -78,6 +78,8 @@ public class GameManager : MonoBehaviour
 	private bool isBonusPlaying;
 	private ComicScreenController comic;
 	private GameObject tutorialPanel;
+	// Enemies and bottles wait for play: their spawners, woken with the level, start with IN_GAME.
+	private List<GameObject> spawners = new List<GameObject>();
 
 	private bool popupShown;
 	private string popupText, popupLabel1, popupName1, popupLabel2, popupName2;
@@ -205,6 +207,12 @@ public class GameManager : MonoBehaviour
 		{
 			case GameState.PAUSE:
 				Time.timeScale = 0;
+				break;
+
+			case GameState.IN_GAME:
+				foreach (GameObject spawner in spawners)
+					spawner.SetActive(true);
+				spawners.Clear();
 				break;
 
 			case GameState.LEVEL_COMPLETE:
@@ -518,11 +526,33 @@ public class GameManager : MonoBehaviour
 
 	void LeaveLevel()
 	{
+		// Rounds fired and dynamite thrown in the level are spent for good.
+		if (isLevelLoaded)
+		{
+			WeaponManager weapons = WeaponManager.GetInstance();
+			foreach (Weapon gun in new Weapon[] { weapons.revolver, weapons.rifle, weapons.shotgun, weapons.subMachineGun })
+				weapons.SetAmmunition(gun, gun.ammunition);
+			PlayerPrefManager.SetInt("dynamiteCount", weapons.dynamiteCount);
+		}
 		CancelInvoke("ApplyStateToSet");
 		hasStateToSet = false;
 		isBonusPlaying = false;
 		isLevelLoaded = false;
 		isReachedLevelEnd = false;
+	}
+
+	void OnLevelWasLoaded(int level)
+	{
+		spawners.Clear();
+		foreach (System.Type type in new System.Type[] { typeof(AISpawnManager), typeof(BonusLevelAISpawner), typeof(BottleSpawnManager) })
+		{
+			Component spawner = FindObjectOfType(type) as Component;
+			if (spawner != null)
+			{
+				spawner.gameObject.SetActive(false);
+				spawners.Add(spawner.gameObject);
+			}
+		}
 	}
 
 	/// <summary>

@@ -24,8 +24,7 @@ public class Leaderboard : MonoBehaviour
 	private List<GameObject> leaderboardEntries = new List<GameObject>();
 	
 	/// <summary>
-	/// Friend leaderboard response is read from here; it is cleared after each load, so a response
-	/// set later is only shown on the next load.
+	/// Friend leaderboard response is read from here; it is cleared after each load.
 	/// </summary>
 	public static string publicData = string.Empty;
 	
@@ -158,16 +157,7 @@ public class Leaderboard : MonoBehaviour
 		{
 			if(WebLogin.fbLogin.loggedIn)
 			{
-				// The fetch is only started here; publicData is read in the same frame, so it
-				// holds whatever an earlier fetch left.
-				StartCoroutine(WebLogin.fbLogin.FetchLeaderboard());
-				
-				if(publicData != string.Empty)
-				{
-					PopulateFriendLeaderboard(publicData);
-				}
-				
-				publicData = string.Empty;
+				StartCoroutine(LoadFriendLeaderboard());
 			}
 			else
 			{
@@ -175,6 +165,19 @@ public class Leaderboard : MonoBehaviour
 															"OK", "LoginFailOK", "OK", "Popup_ok");
 			}
 		}
+	}
+	
+	// Fills the rows once the fetch has left its response in publicData.
+	IEnumerator LoadFriendLeaderboard()
+	{
+		yield return StartCoroutine(WebLogin.fbLogin.FetchLeaderboard());
+		
+		if(publicData != string.Empty)
+		{
+			PopulateFriendLeaderboard(publicData);
+		}
+		
+		publicData = string.Empty;
 	}
 	
 	/// <summary>

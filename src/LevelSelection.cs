@@ -102,6 +102,8 @@ public class LevelSelection : MonoBehaviour
 				levels[a].GetComponent<TextureComponent3D>().SetMainTexture(unLockTexture_N);
 				levels[a].GetComponent<ButtonComponent3D>().SetDownStateTexture(unLockTexture_H);
 				
+				hsLabels.GetChild(a).gameObject.SetActiveRecursively(true);
+				scoreLabels.GetChild(a).gameObject.SetActiveRecursively(true);
 				scoreLabels.GetChild(a).GetComponent<TextMesh>().text = PlayerManager.GetInstance().GetScore(a).ToString();
 			}
 			else if(a == (completedLevels + 1))

@@ -22,13 +22,19 @@ public class MainMenu : MonoBehaviour
 		playRevAnimation = false;
 	}
 	
+	// Each time the menu shows, the idle swap starts again (leaving the menu cancels it).
+	void OnEnable()
+	{
+		CancelInvoke("ToggleAnimations");
+		Invoke("ToggleAnimations", Random.Range(3, 6));
+	}
+	
 	// Use this for initialization
 	void Start () 
 	{
 		menuButtonOpenAnimObj.gameObject.SetActiveRecursively(false);
 		
 		settingsScreen = Resources.Load("Prefabs/UI/Settings") as GameObject;
-		Invoke("ToggleAnimations", Random.Range(3, 6));
 		
 		FlurryAndroid.logEvent("Time spent on menus", true);
 		

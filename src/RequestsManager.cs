@@ -47,21 +47,20 @@ public class RequestsManager : MonoBehaviour {
 		FacebookUtils.GiftRequest gift = giftList[giftListIndex];
 		switch (gift.giftType) {
 		case FacebookUtils.GiftType.Coins:
-			// Fixed reward per gift type. Coins and dynamite go through saving methods, while the
-			// ammo rewards change the field only. Unlisted types grant nothing.
+			// Fixed reward per gift type, saved. Unlisted types grant nothing.
 			PlayerManager.GetInstance().AddMoney(50);
 			break;
 		case FacebookUtils.GiftType.Dynamite:
 			WeaponManager.GetInstance().AddDynamite(3);
 			break;
 		case FacebookUtils.GiftType.RifleAmmo:
-			WeaponManager.GetInstance().rifle.ammunition += 20;
+			WeaponManager.GetInstance().AddAmmunition(WeaponManager.GetInstance().rifle, 20);
 			break;
 		case FacebookUtils.GiftType.ShotgunAmmo:
-			WeaponManager.GetInstance().shotgun.ammunition += 50;
+			WeaponManager.GetInstance().AddAmmunition(WeaponManager.GetInstance().shotgun, 50);
 			break;
 		case FacebookUtils.GiftType.SMGAmmo:
-			WeaponManager.GetInstance().subMachineGun.ammunition += 300;
+			WeaponManager.GetInstance().AddAmmunition(WeaponManager.GetInstance().subMachineGun, 300);
 			break;
 		}
 		WebLogin.fbLogin.AcceptRequest(gift.id);

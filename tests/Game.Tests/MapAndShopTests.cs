@@ -79,6 +79,8 @@ namespace Game.Tests
 				Assert.Equal(State.INVENTORY, Game.GetGameState());
 				Assert.Equal(1, LevelManager.GetInstance().GetSelectedLevel());
 				Assert.Equal(1, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
+				Click("Back");
+				Assert.Equal("0", Text("BG/ScoreLabel/score1"));
 			}
 			finally
 			{

@@ -247,7 +247,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MenuHeroesSwapTheirIdlesEveryThreeToFiveSecondsUntilPlay()
+		public void MenuHeroesSwapTheirIdlesEveryThreeToFiveSecondsWhileTheMenuShows()
 		{
 			OpenMenu();
 			Animation jai = GameObject.Find("Player_Jai/Jai").animation, veeru = GameObject.Find("Player_Veeru/Veeru").animation;
@@ -257,6 +257,9 @@ namespace Game.Tests
 			Click("MainMenu_Play");
 			Host.RunSeconds(6f);
 			Assert.True(jai.IsPlaying("Jai_Main_menu_Idle_B") && veeru.IsPlaying("Veerui_Main_menu_Idle_A"));
+			Click("Back");
+			Host.RunSeconds(5.2f);
+			Assert.True(jai.IsPlaying("Jai_UI") && veeru.IsPlaying("Veeru_UI"));
 		}
 
 		[Fact]

@@ -136,10 +136,9 @@ namespace Game.Tests
 			LogIn();
 			Click("DailyBonus_Claim");
 			Click("Mainmenu_leaderboard");
-			WaitFor(() => Leaderboard.publicData != string.Empty);
-			Click("LB_Tab_Friends");
 			Leaderboard board = Object.FindObjectOfType<Leaderboard>();
 			Transform rows = board.tr_leaderboardContainer, me = board.transform.parent.Find("PlayerEntry");
+			WaitFor(() => rows.childCount == 3);
 			Assert.Equal(new[] { "Ben", "Asha", "Cara" }, Rows(rows, "TextPlayerName"));
 			Assert.Equal("2", me.Find("TextPlayerRank").GetComponent<TextMesh>().text);
 
@@ -183,23 +182,11 @@ namespace Game.Tests
 		[Fact]
 		public void DataSync_ReadsTheSavedDataBackAtLogin_AndSavesTheAdFlag()
 		{
-			GameServer.SetSavedData("1001", "{\"level\":3}");
-			StringWriter log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			Debug.Quiet = false;
-			try
-			{
-				LogIn();
-				WaitFor(() => log.ToString().Contains("Game Data : {\"level\":3}"));
-			}
-			finally
-			{
-				Console.SetOut(console);
-				Debug.Quiet = true;
-			}
+			GameServer.SetSavedData("1001", "{\"level\":3,\"adRemovePurchased\":1}");
+			LogIn();
+			WaitFor(() => !AdManger.isAdsEnabled);
 			GameManager.GetInstance().SaveGameData();
-			WaitFor(() => Player("1001").data.ToJsonString() == "{\"level\":3,\"adRemovePurchased\":0}");
+			WaitFor(() => Player("1001").data.ToJsonString() == "{\"level\":3,\"adRemovePurchased\":1}");
 		}
 
 		[Fact]
@@ -245,7 +232,7 @@ namespace Game.Tests
 			}
 			Assert.Equal(50, PlayerPrefManager.GetInt(PlayerVariable.Money));
 			Assert.Equal(new[] { before[0] + 20, before[1] + 50, before[2] + 300, before[3] + 3 },
-				new[] { weapons.rifle.ammunition, weapons.shotgun.ammunition, weapons.subMachineGun.ammunition, weapons.dynamiteCount });
+				new[] { "ammoRifle", "ammoShotgun", "ammoSMG", "dynamiteCount" }.Select(PlayerPrefManager.GetInt));
 		}
 	}
 }

@@ -90,6 +90,9 @@ namespace Game.Tests
 			Click("SkipComic");
 			Assert.Equal(GameManager.GameState.INVENTORY, Game.GetGameState());
 			Assert.False(Hero.GetComponent<InputController>().ShowControls);
+			Host.RunSeconds(10f);
+			Assert.Empty(Object.FindObjectsOfType<AI>());
+			Assert.Equal(100f, Player.playerHealth);
 			foreach(string button in new[] { "rightBtn", "rightBtn", "Tutorial_ok" })
 				Click(button);
 			Assert.Equal(GameManager.GameState.IN_GAME, Game.GetGameState());
@@ -186,6 +189,9 @@ namespace Game.Tests
 			Assert.Equal(0, Weapons.shotgun.ammunition);
 			Press(KeyCode.LeftControl);
 			Assert.Equal(WeaponType.None, Weapons.GetActiveWeaponType());
+			Click("pauseN");
+			Click("Pause_Menu");
+			Assert.Equal(ammo - 2, PlayerPrefManager.GetInt(PlayerVariable.AmmoRevolver));
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -512,6 +518,9 @@ namespace Game.Tests
 			Assert.NotEqual(PlayerState.Throw, Hero.GetCurrentPlayerState());
 			Host.RunSeconds(1f);
 			Assert.Null(Object.FindObjectOfType<Dynamite>());
+			Click("pauseN");
+			Click("Pause_Menu");
+			Assert.Equal(0, PlayerPrefManager.GetInt(PlayerVariable.DynamiteCount));
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -184,7 +184,7 @@ namespace Game.Tests
 		{
 			Play(3, () =>
 			{
-				BottleSpawnManager spawner = Object.FindObjectOfType<BottleSpawnManager>();
+				BottleSpawnManager spawner = GameObject.Find("Level").transform.Find("BottleSpawner").GetComponent<BottleSpawnManager>();
 				spawner.startingTimeInterval = 1f;
 				spawner.delay = 0.4f;
 				spawner.duration = 1f;

@@ -102,6 +102,12 @@ namespace UnityEngine
 			Application.loadedLevel = index;
 			Application.loadedLevelName = scene.Key;
 			Defer(scene.Value);
+			foreach(MonoBehaviour mb in Scripts())
+			{
+				MethodInfo m = FindMessage(mb.GetType(), "OnLevelWasLoaded");
+				if(Runs(mb) && m != null)
+					CallMessage(mb, m, index);
+			}
 		}
 
 		// Runs `build` with Awake and OnEnable held back until it has set every inspector value.
