@@ -140,6 +140,19 @@ public class BasantiInput : MonoBehaviour
 
 	void OnGUI()
 	{
+		// As InputController: drawn and polled for touches only in play while shown.
+		if((GameManager.GetInstance().GetGameState() != GameManager.GameState.IN_GAME) || !canShowControls)
+		{
+			return;
+		}
+
+		leftButton.DrawButton();
+		rightButton.DrawButton();
+		whipButton.DrawButton();
+		jumpButton.DrawButton();
+
+		if(Input.touchCount > 0)
+			ProcessTouchEvent();
 	}
 
 	void StopPlayerActions()

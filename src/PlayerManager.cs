@@ -83,9 +83,9 @@ public class PlayerManager
 
 		playerHealth = Mathf.Max(0, playerHealth - damage);
 
-		GameObject hud = GameObject.Find("HUD");
+		GameObject hud = GameObject.Find(basantiControl != null ? "BonusHUD" : "HUD");
 		if (hud != null)
-			hud.GetComponent<HUD>().ShowImpact();
+			hud.SendMessage("ShowImpact");
 
 		if (showHitParticle)
 		{

@@ -172,5 +172,33 @@ namespace Game.Tests
 			Assert.Empty(Object.FindObjectsOfType<AI>());
 			Assert.Equal(0, PlayerPrefManager.GetInt(PlayerVariable.Money));
 		}
+
+		[Fact]
+		public void ATouchOnHerWhipButtonMakesHerAttack()
+		{
+			OpenMap();
+			Click("bonus0");
+			Rect whip = GUI.FrameDraws.Single(d => d.texture == "whipN").rect;
+			Host.Touches(new Touch { fingerId = 1, position = new Vector2(whip.center.x, UnityEngine.Screen.height - whip.center.y), phase = TouchPhase.Began });
+			Host.Step();
+			Assert.True(Basanti.IsAttacking);
+		}
+
+		[Fact]
+		public void HerOverlayDrawsHerHealthCoinsAndImpactAndItsPauseButtonPauses()
+		{
+			OpenMap();
+			Click("bonus0");
+			Func<float> meter = () => GUI.FrameDraws.Single(d => d.texture == "hud-fill").rect.width;
+			float full = meter();
+			Player.levelCoins = 15;
+			Player.ApplyDamage(50f, false);
+			Host.Step();
+			Assert.Equal(full / 2f, meter(), 0);
+			Assert.Contains(GUI.FrameDraws, d => d.text == "15");
+			Assert.Contains(GUI.FrameDraws, d => d.texture == "impact_FX");
+			Click("pauseN");
+			Assert.Equal(State.PAUSE, Game.GetGameState());
+		}
 	}
 }
