@@ -94,9 +94,6 @@ public class GameManager : MonoBehaviour
 
 	public static GameManager GetInstance()
 	{
-		if (_instance == null)
-			_instance = new GameObject("GameManager").AddComponent<GameManager>();
-
 		return _instance;
 	}
 
@@ -117,24 +114,6 @@ public class GameManager : MonoBehaviour
 
 		LoadCharacter(heroName);
 
-		// Started straight in a level scene: that level starts as if loaded from the loadout.
-		if (Application.loadedLevel > MENU_LEVEL)
-		{
-			gameState = GameState.INVENTORY;
-			if (Application.loadedLevelName.StartsWith("Level "))
-				LevelManager.GetInstance().SetSelectedLevel(int.Parse(Application.loadedLevelName.Substring(6)) - 1);
-			else if (System.Enum.IsDefined(typeof(BonusLevelType), Application.loadedLevelName))
-			{
-				// A bonus scene: as BonusLevelManager.SetBonusLevel, the even ones are Basanti's.
-				int bonus = (int)System.Enum.Parse(typeof(BonusLevelType), Application.loadedLevelName);
-				LevelManager.GetInstance().SetSelectedLevel(bonus, true);
-				if (bonus % 2 == 0)
-					LoadCharacter("Basanti");
-			}
-			isLoadingLevel = true;
-			levelToLoad = Application.loadedLevelName;
-			loadFrame = Time.frameCount;
-		}
 		FindScreens();
 	}
 

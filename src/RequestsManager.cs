@@ -38,7 +38,7 @@ public class RequestsManager : MonoBehaviour {
 	
 
 	public void CheckPendingRequests () {
-		if(WebLogin.fbLogin != null && WebLogin.fbLogin.loggedIn)
+		if(WebLogin.fbLogin.loggedIn)
 			WebLogin.fbLogin.GetPendingRequests();
 	}
 	

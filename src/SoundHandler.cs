@@ -29,8 +29,7 @@ public class SoundHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Nothing plays while muted or when no clip is found at the path. A looping sound replaces the
-	/// previous looping one.
+	/// Nothing plays while muted or when no clip is found at the path.
 	/// </summary>
 	public void Play(string path, bool loop = false, float volume = 1.0f)
 	{
@@ -41,16 +40,6 @@ public class SoundHandler : MonoBehaviour
 		if (clip == null)
 			return;
 
-		if (loop)
-		{
-			effectsSource.clip = clip;
-			effectsSource.loop = true;
-			effectsSource.volume = volume;
-			effectsSource.Play();
-		}
-		else
-		{
-			effectsSource.PlayOneShot(clip, volume);
-		}
+		effectsSource.PlayOneShot(clip, volume);
 	}
 }

@@ -98,10 +98,8 @@ public class WebLogin : MonoBehaviour
 			claimAmount = (int)authObj.GetField("CONSICUTIVE_DAYS").n;
 			
 			RequestsManager.Instance.CheckPendingRequests();
-			if(AdManger.GetInstance() != null)
-				AdManger.GetInstance().GetAdPurchase();
-			if(DataSync.Instance != null)
-				DataSync.Instance.ReadDataFromServer();
+			AdManger.GetInstance().GetAdPurchase();
+			DataSync.Instance.ReadDataFromServer();
 			
 			GetFriendsPlaying();
 			if(claimAmount >= 0)

@@ -60,7 +60,7 @@ namespace Example
 		static void BuildBonusLevel(BonusLevelType bonus)
 		{
 			Obj(null, "GameManager", typeof(GameManager));
-			LevelManagers();
+			EquipWeapons(WeaponManager.GetInstance());
 			bool heroine = (int)bonus % 2 == 0;
 
 			Transform root = Obj(null, "Bonus").transform;

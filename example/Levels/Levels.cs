@@ -43,7 +43,7 @@ namespace Example
 		static void BuildLevel(int level)
 		{
 			Obj(null, "GameManager", typeof(GameManager));
-			LevelManagers();
+			EquipWeapons(WeaponManager.GetInstance());
 
 			Transform root = Obj(null, "Level").transform;
 			Transform spawn = Obj(root, "SpawnPointStart", 0f, 0.05f).transform;
@@ -90,25 +90,6 @@ namespace Example
 			box.size = new Vector3(width, height, 4f);
 			box.isTrigger = trigger;
 			return go;
-		}
-
-		// The kept managers a level needs: for a level started on its own, the menu's weapons (with
-		// the loadout's choice), achievements and bonus levels; and the weapons' part that comes
-		// with the levels.
-		static void LevelManagers()
-		{
-			WeaponManager weapons = WeaponManager.GetInstance();
-			if(weapons == null)
-			{
-				weapons = BuildWeaponManager();
-				weapons.GetUnlockStatus();
-				weapons.SetWeapons();
-			}
-			EquipWeapons(weapons);
-			if(AchievementsManager.GetInstance() == null)
-				Obj(null, "AchievementsManager", typeof(AchievementsManager));
-			if(BonusLevelManager.Instance == null)
-				Obj(null, "BonusLevelManager", typeof(BonusLevelManager));
 		}
 	}
 }

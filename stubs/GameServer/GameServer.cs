@@ -23,7 +23,6 @@ public static class GameServer
 
 	// What the server keeps; read it once the calls are answered.
 	public static ServerStore Store { get; private set; } = new ServerStore();
-	public static string BaseUrl { get; private set; }
 
 	// Starts on a free port of 127.0.0.1 with the store read from storeFile when it exists, empty
 	// otherwise; returns the base URL.
@@ -44,8 +43,7 @@ public static class GameServer
 		listener.Start();
 		HttpListener serving = listener;
 		Task.Run(() => Serve(serving));
-		BaseUrl = "http://127.0.0.1:" + port;
-		return BaseUrl;
+		return "http://127.0.0.1:" + port;
 	}
 
 	public static void Stop()
@@ -53,7 +51,6 @@ public static class GameServer
 		if(listener != null)
 			listener.Close();
 		listener = null;
-		BaseUrl = null;
 	}
 
 	static async Task Serve(HttpListener serving)
@@ -222,7 +219,7 @@ public static class GameServer
 		}
 	}
 
-	/***** Seeding: users, friends, scores, saved data, logins, gifts, credits *****/
+	/***** Users and their friends *****/
 
 	// Also the web page's login, which makes the user known; friends already named are kept.
 	public static void AddUser(string fbid, string name, string email = "", params string[] friends)
@@ -233,41 +230,6 @@ public static class GameServer
 			user.name = name;
 			user.email = email;
 			user.friends.AddRange(friends.Except(user.friends));
-		});
-	}
-
-	// Scores, saved data and logins go to every game the store knows and to those still to come.
-	public static void SetScore(string fbid, int score)
-	{
-		EachGame(fbid, p => p.score = score);
-	}
-
-	public static void SetSavedData(string fbid, string json)
-	{
-		EachGame(fbid, p => p.data = JsonNode.Parse(json).AsObject());
-	}
-
-	public static void SetLastLogin(string fbid, DateTime day, int days)
-	{
-		EachGame(fbid, p =>
-		{
-			p.lastDay = ServerStore.Day(day);
-			p.days = days;
-		});
-	}
-
-	public static void SetCredits(string text)
-	{
-		Change(s => s.credits = text);
-	}
-
-	static void EachGame(string fbid, Action<ServerPlayer> change)
-	{
-		Change(s =>
-		{
-			s.Game(ServerStore.ANY_GAME);
-			foreach(string game in s.games.Keys.ToList())
-				change(s.Player(game, fbid));
 		});
 	}
 

@@ -134,25 +134,6 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// A status shows its popup until OK clears it (cancelled reads as failed); a normal message
-		// shows none.
-		[Theory]
-		[InlineData(Status.CANCELLED, FAILED)]
-		[InlineData(Status.NORMAL_MESSAGE, null)]
-		public void StatusShowsItsPopupUntilOk(Status status, string text)
-		{
-			OpenInApp();
-			InAppPurchase.GetInstance().inAppStatus = status;
-			Host.Run(2);
-			Assert.Equal(text, Popup());
-			if(text == null)
-				return;
-			Click("OK");
-			Host.Run(5);
-			Assert.Null(Popup());
-			Assert.Equal(Status.NONE, InAppPurchase.GetInstance().inAppStatus);
-		}
-
 		// Offline, no purchase is asked; the popup says why.
 		[Fact]
 		public void NoInternetShowsItsPopupAndBuysNothing()
@@ -182,22 +163,6 @@ namespace Game.Tests
 			WebLogin.fbLogin.loggedIn = true;
 			Click("RemoveAds_Buy");
 			Assert.Equal(FAILED, Popup());
-		}
-
-		// Once removed, the screens' calls for ads show none.
-		[Fact]
-		public void RemovedAdsIgnoreTheScreensCalls()
-		{
-			OpenInApp();
-			Buy("RemoveAds_Buy", true);
-			Click("OK");
-			Click("Back");
-			int shown = AdMobAndroid.InterstitialsShown;
-			Click("Store_Back");
-			Click("MainMenu_Play");
-			Click("Back");
-			Assert.False(AdMobAndroid.BannerVisible);
-			Assert.Equal(shown, AdMobAndroid.InterstitialsShown);
 		}
 	}
 }

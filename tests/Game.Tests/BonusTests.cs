@@ -5,26 +5,18 @@ using Example;
 
 namespace Game.Tests
 {
-	// The bonus levels played from the map (jobs 30 and 7's play), then the rules they rest on,
-	// straight in a bonus scene.
+	// The bonus levels played from the map (jobs 30 and 7's play), then the rules they rest on.
 	public class BonusTests
 	{
 		public BonusTests()
 		{
 			TestGame.Fresh();
-			UnityEngine.Random.seed = 3;
 		}
 
 		static GameManager Game { get { return GameManager.GetInstance(); } }
 		static PlayerManager Player { get { return PlayerManager.GetInstance(); } }
 		static BasantiController Basanti { get { return Player.basantiControl; } }
 		static float Timer { get { return BonusLevelManager.Instance.GetTimer(); } }
-
-		static void Start(BonusLevelType bonus)
-		{
-			Host.Start(Scenes.FirstBonusScene + (int)bonus);
-			Host.Run(2);
-		}
 
 		static void Hold(KeyCode key, float seconds)
 		{
@@ -45,9 +37,7 @@ namespace Game.Tests
 		[Fact]
 		public void BasantiWhipsAndCollectsUntilTimeIsUpAndTheCoinsShowOnTheMap()
 		{
-			OpenMap();
-			BonusLevelManager.Instance.levelTime = 30f;
-			Click("bonus0");
+			StartBonusLevel(BonusLevelType.C2_BasantiCoins, () => BonusLevelManager.Instance.levelTime = 30f);
 			Assert.Equal(new object[] { "C2_BasantiCoins", "Player_Basanti(Clone)", State.IN_GAME },
 				new object[] { Application.loadedLevelName, Player.playerObject.name, Game.GetGameState() });
 			Assert.InRange(Timer, 29f, 30f);
@@ -79,10 +69,7 @@ namespace Game.Tests
 		[Fact]
 		public void APlayedBonusLevelIsRefusedTheSameDay()
 		{
-			PlayerPrefManager.SetInt(PlayerVariable.BonusUnlocks, 1);
-			OpenMap();
-			Click("bonus1");
-			Click("startGame");
+			StartBonusLevel(BonusLevelType.C2_SaveResources);
 			Assert.Equal(new object[] { "C2_SaveResources", "Player_Jai(Clone)", State.IN_GAME },
 				new object[] { Application.loadedLevelName, Player.playerObject.name, Game.GetGameState() });
 
@@ -97,7 +84,7 @@ namespace Game.Tests
 		[Fact]
 		public void EachStageLetsInTheNextTypeAndQuickensTheSpawns()
 		{
-			Start(BonusLevelType.C3_BasantiGrenades);
+			StartBonusLevel(BonusLevelType.C3_BasantiGrenades);
 			List<GameObject> spawned = BonusLevelAISpawner.GetInstance().SpawnedEnemies;
 			Dictionary<AI, float> seen = new Dictionary<AI, float>();
 			for(float t = 0f; t < 40f; t += Host.FrameTime)
@@ -119,7 +106,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheGrounderGroundsHerOnPlatformsAndAJumpEndsOnLanding()
 		{
-			Start(BonusLevelType.C2_BasantiCoins);
+			StartBonusLevel(BonusLevelType.C2_BasantiCoins);
 			Assert.True(Basanti.IsGrounded);
 			Assert.Equal(0f, Basanti.transform.position.y, 2);
 
@@ -153,8 +140,7 @@ namespace Game.Tests
 		[Fact]
 		public void HerDeathEndsTheLevelEvenWhenTimeRunsOutMeanwhile()
 		{
-			Host.Start(Scenes.FirstBonusScene);
-			BonusLevelManager.Instance.levelTime = 3f;
+			StartBonusLevel(BonusLevelType.C2_BasantiCoins, () => BonusLevelManager.Instance.levelTime = 3f);
 			Host.RunSeconds(2f);
 			Player.ApplyDamage(Player.maxHealth, true);
 			Host.Step();
@@ -176,8 +162,7 @@ namespace Game.Tests
 		[Fact]
 		public void ATouchOnHerWhipButtonMakesHerAttack()
 		{
-			OpenMap();
-			Click("bonus0");
+			StartBonusLevel(BonusLevelType.C2_BasantiCoins);
 			Rect whip = GUI.FrameDraws.Single(d => d.texture == "whipN").rect;
 			Host.Touches(new Touch { fingerId = 1, position = new Vector2(whip.center.x, UnityEngine.Screen.height - whip.center.y), phase = TouchPhase.Began });
 			Host.Step();
@@ -187,8 +172,7 @@ namespace Game.Tests
 		[Fact]
 		public void HerOverlayDrawsHerHealthCoinsAndImpactAndItsPauseButtonPauses()
 		{
-			OpenMap();
-			Click("bonus0");
+			StartBonusLevel(BonusLevelType.C2_BasantiCoins);
 			Func<float> meter = () => GUI.FrameDraws.Single(d => d.texture == "hud-fill").rect.width;
 			float full = meter();
 			Player.levelCoins = 15;

@@ -8,13 +8,6 @@ namespace Game.Tests
 	// waves, the defeat -- and the rules the fight rests on.
 	public class BossTests
 	{
-		public BossTests()
-		{
-			TestGame.Fresh();
-			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
-			Random.seed = 29;
-		}
-
 		static BossFightManager Fight
 		{
 			get { return BossFightManager.GetInstance(); }
@@ -25,12 +18,11 @@ namespace Game.Tests
 			get { return PlayerManager.GetInstance().playerObject.transform; }
 		}
 
-		// The level started on its own, the hero set down short of the fight and walking right
+		// The level started from the map, the hero set down short of the fight and walking right
 		// until the intro reaches `until`.
 		static BossAI Start(int level, BossSequenceState until = BossSequenceState.Done)
 		{
-			Host.Start(Scenes.FirstLevelScene + level - 1);
-			Host.Run(3);
+			StartLevel(level);
 			Hero.position = new Vector3(Scenes.LevelEndX(level) - 6f, 0.05f, 0f);
 			Host.KeyDown(KeyCode.RightArrow);
 			RunUntil(() => Fight.GetSequenceState() == until, 14f);

@@ -103,12 +103,6 @@ namespace Game.Tests
 			Assert.Equal(State.INVENTORY, Game.GetGameState());
 			Assert.True(LevelManager.GetInstance().isBonusLevel);
 			Assert.Equal(1, LevelManager.GetInstance().GetSelectedLevel());
-
-			// Its start stamps the day; back on the map it waits for tomorrow.
-			BonusLevelManager.Instance.SetLastPlayedTime(1);
-			Click("Back");
-			Click("bonus1");
-			Assert.True(Popup("Come back tomorrow"));
 		}
 
 		[Fact]

@@ -9,8 +9,6 @@ namespace Game.Tests
 	// through the 3D buttons' own raycast; then the rules the menu rests on.
 	public class MenuTests
 	{
-		const int COMIC_SCENE = 99;
-
 		public MenuTests()
 		{
 			TestGame.Fresh();
@@ -180,23 +178,10 @@ namespace Game.Tests
 			Assert.Equal(State.MAIN_MENU, Game.GetGameState());
 		}
 
-		// A scene like a level's start: a GameManager first, the camera and the comic.
-		static void OpenComic()
-		{
-			Host.RegisterScene(COMIC_SCENE, "Comic scene", () =>
-			{
-				Scenes.Obj(null, "GameManager", typeof(GameManager));
-				Scenes.BuildCamera();
-				Scenes.BuildComic();
-			});
-			Host.Start(COMIC_SCENE);
-			Host.Run(3);
-		}
-
 		[Fact]
 		public void ComicStopsAtAFreezeFrameUntilNextAndSkipEndsIt()
 		{
-			OpenComic();
+			StartLevel(1);
 			AnimationState take = GameObject.Find("Comic").animation["Take001"];
 			Assert.False(Shown("nextBtn") || Shown("skipBtn"));
 			Host.RunSeconds(2.2f);
@@ -215,17 +200,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MenuTutorialTurnsItsThreePagesAndOkPutsItAway()
+		public void MenuTutorialTurnsItsTwoPagesAndOkPutsItAway()
 		{
+			// The menu as the web page hosts it, with the web build's tutorial.
+			WebPage.Install();
 			OpenMenu();
-			Func<string> page = () => string.Join(",", new[] { 1, 2, 3 }.Where(i => Shown("Pages/tutorial_page" + i)));
+			Func<string> page = () => string.Join(",", new[] { 1, 2 }.Where(i => Shown("Pages/tutorial_page" + i)));
 			Assert.True(page() == "1" && Shown("rightBtn") && !Shown("leftBtn") && !Shown("okBtn"));
 			Click("rightBtn");
-			Assert.True(page() == "2" && Shown("rightBtn") && Shown("leftBtn") && !Shown("okBtn"));
-			Click("rightBtn");
-			Assert.True(page() == "3" && !Shown("rightBtn") && Shown("leftBtn") && Shown("okBtn"));
+			Assert.True(page() == "2" && !Shown("rightBtn") && Shown("leftBtn") && Shown("okBtn"));
 			Click("leftBtn");
-			Assert.Equal("2", page());
+			Assert.Equal("1", page());
 			Click("rightBtn");
 			Click("Tutorial_ok");
 			Assert.False(Shown("TutorialPanel"));
@@ -283,7 +268,7 @@ namespace Game.Tests
 		[Fact]
 		public void ComicPlayedThroughEndsByItselfAfterItsLastFrame()
 		{
-			OpenComic();
+			StartLevel(1);
 			for(int i = 0; i < 3; i++)
 			{
 				Host.RunSeconds(3.2f);

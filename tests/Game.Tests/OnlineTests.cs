@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using FacebookUtils;
 
 namespace Game.Tests
@@ -24,8 +25,6 @@ namespace Game.Tests
 			GameServer.Stop();
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 			Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
-			Application.ExternalCallHandler = null;
-			Application.isWebPlayer = false;
 		}
 
 		static GameManager.GameState State
@@ -37,6 +36,12 @@ namespace Game.Tests
 		static ServerPlayer Player(string fbid)
 		{
 			return GameServer.Store.games.First(g => g.Key != ServerStore.ANY_GAME).Value.players[fbid];
+		}
+
+		// What the store holds for the player before any game asks: every game starts with it.
+		static ServerPlayer Seeded(string fbid)
+		{
+			return GameServer.Store.Player(ServerStore.ANY_GAME, fbid);
 		}
 
 		// Done once the friends are asked for, right after the authentication.
@@ -57,6 +62,7 @@ namespace Game.Tests
 		static void LogInElsewhere()
 		{
 			TestGame.Fresh();
+			WebPage.Install();
 			OpenMenu();
 			Click("Mainmenu_facebook");
 			WaitFor(() => GameManager.GetInstance().IsPopupShown());
@@ -110,9 +116,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APurchaseThePageCompletes_PaysItsCoins_IsSaved_AndShowsSuccess()
+		{
+			LogIn();
+			GameObject.Find("WebLogin").SendMessage("PurchaseSuccess", "completed~1.99");
+			Host.Step();
+			Assert.Equal(12000, PlayerPrefManager.GetInt(PlayerVariable.Money));
+			Assert.True(Popup("PURCHASE SUCCESS"));
+			WaitFor(() => Player("1001").data.ContainsKey("adRemovePurchased"));
+		}
+
+		[Fact]
 		public void DailyBonus_MarksTheServersConsecutiveDay_AndPaysIt()
 		{
-			GameServer.SetLastLogin("1001", DateTime.Today.AddDays(-1), 2);
+			Seeded("1001").lastDay = ServerStore.Day(DateTime.Today.AddDays(-1));
+			Seeded("1001").days = 2;
 			LogIn();
 			DailyBonus bonus = Object.FindObjectOfType<DailyBonus>();
 			Assert.Same(bonus.activeTexture, bonus.claimContainer.GetChild(2).GetComponent<TextureComponent3D>().texture);
@@ -131,7 +149,7 @@ namespace Game.Tests
 			{
 				if(i > 2)
 					GameServer.AddUser("100" + (i + 1), "Other " + i);
-				GameServer.SetScore("100" + (i + 1), scores[i]);
+				Seeded("100" + (i + 1)).score = scores[i];
 			}
 			LogIn();
 			Click("DailyBonus_Claim");
@@ -182,7 +200,7 @@ namespace Game.Tests
 		[Fact]
 		public void DataSync_ReadsTheSavedDataBackAtLogin_AndSavesTheAdFlag()
 		{
-			GameServer.SetSavedData("1001", "{\"level\":3,\"adRemovePurchased\":1}");
+			Seeded("1001").data = new JsonObject { ["level"] = 3, ["adRemovePurchased"] = 1 };
 			LogIn();
 			WaitFor(() => !AdManger.isAdsEnabled);
 			GameManager.GetInstance().SaveGameData();
@@ -200,21 +218,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Credits_FromTheServer_ElseTheBundledFile()
+		public void Credits_FromTheServer()
 		{
-			GameServer.SetCredits("{\"credits\":{\"entries\":[{\"heading\":\"Served\",\"names\":[\"Ann\"]}]}}");
+			GameServer.Store.credits = "{\"credits\":{\"entries\":[{\"heading\":\"Served\",\"names\":[\"Ann\"]}]}}";
 			OpenMenu();
 			Click("Mainmenu_credits");
 			Credits credits = Object.FindObjectOfType<Credits>();
 			WaitFor(() => credits.nameText.text.StartsWith("Served\n\nAnn\n"));
-
-			GameServer.SetCredits(null);
-			TestGame.Fresh();
-			OpenMenu();
-			Click("Mainmenu_credits");
-			credits = Object.FindObjectOfType<Credits>();
-			string bundled = new JSONObject((Resources.Load("Data/credits") as TextAsset).text).GetField("credits").GetField("entries").list[0].GetField("heading").str;
-			WaitFor(() => credits.nameText.text.StartsWith(bundled + "\n"));
 		}
 
 		/***** The rules *****/

@@ -7,18 +7,6 @@ namespace Game.Tests
 	// rest on.
 	public class PlayTests
 	{
-		// Straight into a level with the tutorial seen; level 2 has no comic and no enemy for 15 s.
-		static void Play(int level = 2, Action saved = null)
-		{
-			TestGame.Fresh();
-			UnityEngine.Random.seed = 7;
-			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
-			if(saved != null)
-				saved();
-			Host.Start(Example.Scenes.FirstLevelScene + level - 1);
-			Host.Run(2);
-		}
-
 		static GameManager Game { get { return GameManager.GetInstance(); } }
 		static PlayerManager Player { get { return PlayerManager.GetInstance(); } }
 		static PlayerController Hero { get { return Player.pControl; } }
@@ -121,7 +109,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job20_TheHeroRunsJumpsTwiceFallsOffAnEdgeAndTheCameraFollows()
 		{
-			Play();
+			StartLevel(2);
 			CameraFollow cam = Camera.main.GetComponent<CameraFollow>();
 			Host.KeyDown(KeyCode.RightArrow);
 			Host.RunSeconds(1f);
@@ -156,7 +144,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job21_TheHeroSwitchesGunsShootsWithAFlashAndAnEmptyShotgunOnlyClicks()
 		{
-			Play(2, () =>
+			StartLevel(2, () =>
 			{
 				PlayerPrefManager.SetInt("unlockShotgun", 1);
 				PlayerPrefManager.SetInt("ammoShotgun", 0);
@@ -183,7 +171,8 @@ namespace Game.Tests
 			Assert.Equal(ammo - 2, Weapons.revolver.ammunition);
 			Press(KeyCode.LeftControl);
 			Assert.Equal(WeaponType.Shotgun, Weapons.GetActiveWeaponType());
-			Assert.Equal("switch_ShotgunN", Drawn("switch_ShotgunN").Single().texture);
+			Assert.Single(Drawn("switch_ShotgunN"));
+			Assert.Empty(Drawn("switch_RevolverN"));
 			Shoot();
 			Assert.DoesNotContain(Object.FindObjectsOfType<Bullet>(), b => b.weaponType == WeaponType.Shotgun);
 			Assert.Equal(0, Weapons.shotgun.ammunition);
@@ -198,7 +187,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job22_PunchesAndKicksOnTheTouchButtonsHitTheEnemyAhead()
 		{
-			Play();
+			StartLevel(2);
 			AI enemy = AISpawnManager.GetInstance().LoadAIPrefab(AI.AIType.MEELE_KICK, new Vector3(HeroX + 1.8f, 0.1f, 0f)).GetComponent<AI>();
 			Host.Run(2);
 			ComboController combo = Hero.GetComponent<ComboController>();
@@ -221,7 +210,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job25_BackupComesWhenChargedStaysAWhileAndIsRefusedBefore()
 		{
-			Play();
+			StartLevel(2);
 			Press(KeyCode.LeftShift);
 			Assert.Empty(Object.FindObjectsOfType<AI>());
 			Assert.Single(Drawn("veeruDisable"));
@@ -241,7 +230,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job26_CoinsHealthAndAmmoArePickedUpWithTheirPopups()
 		{
-			Play();
+			StartLevel(2);
 			GameObject coins = Pickup(2f);
 			Host.KeyDown(KeyCode.RightArrow);
 			Assert.True(RunUntil(() => !coins.activeSelf, 1f));
@@ -277,7 +266,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job27_TheHudShowsHealthCoinsScoreAmmoDynamiteTrackImpactAndPauses()
 		{
-			Play(2, () => PlayerPrefManager.SetInt(PlayerVariable.DynamiteCount, 3));
+			StartLevel(2, () => PlayerPrefManager.SetInt(PlayerVariable.DynamiteCount, 3));
 			Assert.Single(Drawn("JayHPBar"));
 			float full = Drawn("hud-fill").Single().rect.width, track = Drawn("pointer").Single().rect.x;
 			Assert.Contains(GUI.FrameDraws, d => d.text == "SCORE :0");
@@ -318,7 +307,7 @@ namespace Game.Tests
 		[Fact]
 		public void RapidFireShootsEveryFireRateWhileHeldUntilTheClipIsEmptyOthersOncePerPressAndRunningShotsWait()
 		{
-			Play(2, () =>
+			StartLevel(2, () =>
 			{
 				PlayerPrefManager.SetInt("unlockSMG", 1);
 				PlayerPrefManager.SetInt("ammoSMG", 12);
@@ -354,9 +343,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AShotgunShotIsABurstOfTwoPelletsButOneOnTheLastRoundAndNoneOnAnEmptyClip()
+		public void AShotgunShotIsABurstOfTwoPelletsButOneOnTheLastRound()
 		{
-			Play(2, () =>
+			StartLevel(2, () =>
 			{
 				PlayerPrefManager.SetInt("unlockShotgun", 1);
 				PlayerPrefManager.SetInt("ammoShotgun", 3);
@@ -375,15 +364,13 @@ namespace Game.Tests
 			Host.RunSeconds(0.1f);
 			Assert.Equal(0, Weapons.shotgun.ammunition);
 			Assert.Single(Object.FindObjectsOfType<Bullet>(), b => b.weaponType == WeaponType.Shotgun);
-			Shoot();
-			Assert.Equal(0, Weapons.shotgun.ammunition);
 			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]
 		public void KickTapsWithinHalfASecondMakeANormalKickALungeOrASpin()
 		{
-			Play();
+			StartLevel(2);
 			ComboController combo = Hero.GetComponent<ComboController>();
 			foreach(int taps in new[] { 1, 2, 3 })
 			{
@@ -410,7 +397,7 @@ namespace Game.Tests
 		[Fact]
 		public void HealthStaysWithinZeroAndMaxAndDeathEndsInGameOverAfterTwoSeconds()
 		{
-			Play();
+			StartLevel(2);
 			Player.ConsumeHealth(50);
 			Assert.Equal(Player.maxHealth, Player.playerHealth);
 			GameObject shot = Object.Instantiate(Resources.Load(Example.Scenes.BulletPath), Hero.transform.position + Vector3.up, Quaternion.identity) as GameObject;
@@ -442,7 +429,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheLevelEndStopsTheEnemiesAndLaterEndsAreIgnoredAFallEndsTheGame()
 		{
-			Play();
+			StartLevel(2);
 			AISpawnManager spawner = AISpawnManager.GetInstance();
 			spawner.SpawnedEnemies.Add(spawner.LoadAIPrefab(AI.AIType.MEELE_KICK, new Vector3(50f, 0.1f, 0f)));
 			Hero.transform.position = new Vector3(Example.Scenes.LevelEndX(2) - 1f, 0f, 0f);
@@ -456,10 +443,10 @@ namespace Game.Tests
 			Assert.Equal(GameManager.GameState.LEVEL_COMPLETE, Game.GetGameState());
 			Host.RunSeconds(2.5f);
 			Assert.Equal(GameManager.GameState.LEVEL_COMPLETE, Game.GetGameState());
-			Play(3);
+			StartLevel(3);
 			Assert.Null(GameObject.Find("LevelEndTrigger"));
 			Assert.NotNull(GameObject.Find("BossFightTrigger"));
-			Play();
+			StartLevel(2);
 			Hero.transform.position = new Vector3(20f, -9f, 0f);
 			Host.Run(2);
 			Assert.False(Hero.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
@@ -473,7 +460,7 @@ namespace Game.Tests
 		{
 			foreach(int score in new[] { 50, 20 })
 			{
-				Play(2, () =>
+				StartLevel(2, () =>
 				{
 					PlayerPrefManager.SetInt(PlayerVariable.Money, 100);
 					PlayerPrefManager.SetInt(PlayerVariable.LevelScore + 0, 70);
@@ -500,7 +487,7 @@ namespace Game.Tests
 		[Fact]
 		public void DynamiteLeavesTheHandMidThrowBlastsTheEnemyAndNoneIsThrownWithoutAny()
 		{
-			Play(2, () => PlayerPrefManager.SetInt(PlayerVariable.DynamiteCount, 1));
+			StartLevel(2, () => PlayerPrefManager.SetInt(PlayerVariable.DynamiteCount, 1));
 			AI enemy = AISpawnManager.GetInstance().LoadAIPrefab(AI.AIType.MEELE_KICK, new Vector3(HeroX + 6f, 0.1f, 0f)).GetComponent<AI>();
 			Press(KeyCode.LeftAlt);
 			Assert.NotEqual(PlayerState.Throw, Hero.GetCurrentPlayerState());

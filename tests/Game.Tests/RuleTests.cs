@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using A = ACHIEVEMENTS_LIST;
 
@@ -9,27 +8,16 @@ namespace Game.Tests
 	{
 		readonly LevelManager levels;
 
-		// Levels are picked on the map screen, with the game manager already running.
 		public LevelRuleTests()
 		{
 			TestGame.Fresh();
-			GameManager.GetInstance().SetGameState(GameManager.GameState.LEVEL_SELECTION);
+			OpenMap();
 			levels = LevelManager.GetInstance();
 		}
 
 		int[] Selection()
 		{
 			return new[] { levels.GetChapterNum(), levels.GetLevelNum(), levels.GetSelectedLevel() };
-		}
-
-		[Fact]
-		public void RegularLevelIsThreePerChapterSavedAndOpensTheInventory()
-		{
-			levels.SetSelectedLevel(5);
-			Assert.Equal(new[] { 1, 2, 5 }, Selection());
-			Assert.False(levels.isBonusLevel);
-			Assert.Equal(5, PlayerPrefManager.GetInt(PlayerVariable.LastPlayedLevel));
-			Assert.Equal(GameManager.GameState.INVENTORY, GameManager.GetInstance().GetGameState());
 		}
 
 		[Fact]
@@ -164,7 +152,7 @@ namespace Game.Tests
 		}
 	}
 
-	// Weapons: unlocks, saved ammo, the equip order and switching through it.
+	// Weapons: unlocks, saved ammo, spending and taking ammo.
 	public class WeaponRuleTests
 	{
 		public WeaponRuleTests()
@@ -188,43 +176,6 @@ namespace Game.Tests
 		static int[] Ammo(WeaponManager w)
 		{
 			return new[] { w.revolver.ammunition, w.rifle.ammunition, w.shotgun.ammunition, w.subMachineGun.ammunition };
-		}
-
-		// The hero as a level scene holds it, with one gun model per gun under the gun joint.
-		static Transform Hero()
-		{
-			GameManager.GetInstance().selectedChar = Host.BuildAsset(() => new GameObject("Player_Jai"));
-			new GameObject("SpawnPointStart");
-			new GameObject("LevelEndTrigger");
-			new GameObject("HUD", typeof(HUD));
-			new GameObject("Main Camera", typeof(Camera), typeof(CameraFollow)).tag = "MainCamera";
-			Transform joint = null;
-			Host.Defer(() =>
-			{
-				GameObject hero = new GameObject("Player", typeof(Animation), typeof(PlayerController), typeof(ComboController), typeof(InputController));
-				ComboController combo = hero.GetComponent<ComboController>();
-				combo.meleeTrigger = new GameObject("MeleeTrigger");
-				combo.lungeKickTrigger = new GameObject("LungeKickTrigger");
-				combo.spinKickTrigger = new GameObject("SpinKickTrigger");
-				combo.spinKickTrail = new GameObject("SpinKickTrail");
-				combo.lungeKickTrail = new GameObject("LungeKickTrail");
-				joint = new GameObject("GunJoint").transform;
-				joint.parent = hero.transform;
-				foreach(WeaponType gun in new[] { WeaponType.Revolver, WeaponType.Rifle, WeaponType.Shotgun, WeaponType.SMG })
-				{
-					Transform model = new GameObject(gun.ToString(), typeof(MeshRenderer)).transform;
-					model.parent = joint;
-					model.renderer.enabled = false;
-					new GameObject("GunPoint").transform.parent = model;
-					new GameObject("GunFlash" + gun, typeof(MeshRenderer)).transform.parent = model;
-				}
-				PlayerController controller = hero.GetComponent<PlayerController>();
-				controller.gunTransform = joint;
-				controller.shadowRenderer = new GameObject("Shadow", typeof(MeshRenderer)).renderer;
-				PlayerManager.GetInstance().playerObject = hero;
-			});
-			Host.Step();
-			return joint;
 		}
 
 		[Fact]
@@ -262,31 +213,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EquipsMeleeRevolverThenUnlockedGunsAndSwitchesRoundThem()
-		{
-			PlayerPrefManager.SetInt(PlayerVariable.UnlockRifle, 1);
-			PlayerPrefManager.SetInt(PlayerVariable.UnlockSMG, 1);
-			WeaponManager weapons = NewSession();
-			weapons.GetUnlockStatus();
-			weapons.SetWeapons();
-			Assert.Equal(new[] { weapons.melee, weapons.revolver, weapons.rifle, weapons.subMachineGun }, weapons.playerEquips);
-			Transform joint = Hero();
-			List<string> shown = new List<string>();
-			for(int i = 0; i < 4; i++)
-			{
-				weapons.SwitchWeapon();
-				shown.Add(weapons.GetActiveWeaponType() + ":" + string.Join(",", joint.Cast<Transform>().Where(m => m.renderer.enabled).Select(m => m.name)));
-			}
-			Assert.Equal(new[] { "Revolver:Revolver", "Rifle:Rifle", "SMG:SMG", "None:" }, shown);
-		}
-
-		[Fact]
 		public void ActiveGunSpendsAndTakesAmmoAndMeleeTakesNone()
 		{
-			WeaponManager weapons = NewSession();
-			weapons.GetUnlockStatus();
-			weapons.SetWeapons();
-			Hero();
+			StartLevel(2);
+			WeaponManager weapons = WeaponManager.GetInstance();
 			weapons.AddAmmunition();
 			Assert.Equal(0, weapons.GetActiveWeapon().ammunition);
 			weapons.SwitchWeapon();

@@ -15,11 +15,14 @@ namespace Game.Tests
 		public static void Fresh()
 		{
 			Debug.Quiet = true;
+			UnityEngine.Random.seed = 7;
 			// Unless a test's server is up, web requests go to a loopback port nothing answers, never
 			// to the hosts the code names.
 			if(string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
 				Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
 			Host.Reset();
+			Application.ExternalCallHandler = null;
+			Application.isWebPlayer = false;
 			PlayerPrefs.DeleteAll();
 			GoogleIAB.ResetForTest();
 			GameManager.clickedButton = string.Empty;
@@ -44,6 +47,36 @@ namespace Game.Tests
 			OpenMenu();
 			Click("MainMenu_Play");
 			Assert.Equal(State.LEVEL_SELECTION, GameManager.GetInstance().GetGameState());
+		}
+
+		// Into a story level as the player gets there, from a clean world: the saved data (the
+		// tutorial seen, the level open, then `saved`), the map's pick and the loadout's start;
+		// returns once it has loaded.
+		public static void StartLevel(int level, Action saved = null)
+		{
+			Fresh();
+			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
+			PlayerPrefManager.SetInt(PlayerVariable.LastUnlockedLevel, level - 1);
+			if(saved != null)
+				saved();
+			OpenMap();
+			Click("level" + (level - 1));
+			Click("startGame");
+			Assert.True(RunUntil(() => GameManager.GetInstance().isLevelLoaded, 1f));
+		}
+
+		// A bonus level from the map, opened by the story so far (`onMap` runs on the map); a hero's
+		// goes through the loadout.
+		public static void StartBonusLevel(BonusLevelType bonus, Action onMap = null)
+		{
+			PlayerPrefManager.SetInt(PlayerVariable.BonusUnlocks, (int)bonus);
+			OpenMap();
+			if(onMap != null)
+				onMap();
+			Click("bonus" + (int)bonus);
+			if((int)bonus % 2 == 1)
+				Click("startGame");
+			Assert.True(RunUntil(() => GameManager.GetInstance().isLevelLoaded, 1f));
 		}
 
 		// A click on the named button, then a few frames for the game to answer.

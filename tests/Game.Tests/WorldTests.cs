@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Game.Tests
@@ -6,19 +7,6 @@ namespace Game.Tests
 	// The enemies, hazards and scenery of the levels (jobs 23, 24, 31), played in the level scenes.
 	public class WorldTests
 	{
-		// Straight into a level, as its map pick starts it, with the tutorial already seen.
-		// `before` sets inspector values after the level is built, before its scripts start.
-		static void Play(int level, Action before = null)
-		{
-			TestGame.Fresh();
-			PlayerPrefManager.SetInt(PlayerVariable.IsTutorialComplete, 1);
-			Host.Start(Example.Scenes.FirstLevelScene + level - 1);
-			LevelManager.GetInstance().SetSelectedLevel(level - 1);
-			if(before != null)
-				before();
-			Host.Run(2);
-		}
-
 		static float Health
 		{
 			get { return PlayerManager.GetInstance().playerHealth; }
@@ -37,7 +25,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job23_OnHisWayTheHeroIsBurntBlownUpByAKegAndRunOverByACartThatGoesOnOutOfView()
 		{
-			Play(2);
+			StartLevel(2);
 			Transform fire = GameObject.Find("Fire1").transform, keg = GameObject.Find("PowderKeg1").transform;
 			Transform cart = GameObject.Find("Cart1").transform;
 			float cartStart = cart.position.x;
@@ -54,7 +42,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job24_TheLevelsFirstEnemyComesStabsTheHeroIsKickedDownAndDropsAPickup()
 		{
-			Play(5);
+			StartLevel(5);
 			AISpawnManager spawner = AISpawnManager.GetInstance();
 			Assert.Equal(new[] { AI.AIType.MEELE_KNIFE, AI.AIType.RANGE_RIFLE, AI.AIType.MEELE_SWORD }, spawner.enemiesList);
 			Press(KeyCode.LeftControl);
@@ -89,7 +77,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job31_SkyHillsCloudsWaterAndWheelsMoveAsTheCameraGoes()
 		{
-			Play(2);
+			StartLevel(2);
 			Renderer sky = GameObject.Find("Sky").renderer, water = GameObject.Find("Water1").renderer;
 			Transform hill = GameObject.Find("HillTile1").transform, cloud = GameObject.Find("Cloud1").transform;
 			Animation wheel = GameObject.Find("Wheel1").animation;
@@ -112,7 +100,7 @@ namespace Game.Tests
 		[Fact]
 		public void EnemiesShootInRangeFollowWithinSightAndIdleBeyond()
 		{
-			Play(2);
+			StartLevel(2);
 			AI gunman = Spawn(AI.AIType.RANGE_REVOLVER, 6f), kicker = Spawn(AI.AIType.MEELE_KICK, 20f), far = Spawn(AI.AIType.MEELE_KICK, 45f);
 			Assert.Equal(100f, gunman.health);
 			Assert.Equal(50f, kicker.health);
@@ -128,7 +116,7 @@ namespace Game.Tests
 		[Fact]
 		public void OddKillsDropHealthOrAmmoAndEvenKillsDropCoinsWorthTheEnemysHealth()
 		{
-			Play(2);
+			StartLevel(2);
 			string first = null;
 			for(int kill = 1; kill <= 2; kill++)
 			{
@@ -148,7 +136,7 @@ namespace Game.Tests
 		[Fact]
 		public void ABarrelBlastHurtsEveryoneWithinItsRadiusOnce()
 		{
-			Play(2);
+			StartLevel(2);
 			Explosive barrel = GameObject.Find("ExplosiveBarrel1").GetComponent<Explosive>();
 			float x = barrel.transform.position.x;
 			AI near = Spawn(AI.AIType.RANGE_SHOTGUN, x - 2.5f), beyond = Spawn(AI.AIType.RANGE_SHOTGUN, x - 6f);
@@ -166,7 +154,7 @@ namespace Game.Tests
 		[Fact]
 		public void ARollingBarrelSetsOffWhenSeenAndBurstsAtTheHerosTouch()
 		{
-			Play(3);
+			StartLevel(3);
 			GameObject barrel = GameObject.Find("RollingBarrel1");
 			float start = barrel.transform.position.x;
 			Host.KeyDown(KeyCode.RightArrow);
@@ -182,28 +170,28 @@ namespace Game.Tests
 		[Fact]
 		public void BottlesComeFromOffScreenEveryDelayForTheDurationThenPause()
 		{
-			Play(3, () =>
-			{
-				BottleSpawnManager spawner = GameObject.Find("Level").transform.Find("BottleSpawner").GetComponent<BottleSpawnManager>();
-				spawner.startingTimeInterval = 1f;
-				spawner.delay = 0.4f;
-				spawner.duration = 1f;
-			});
-			int seen = 0;
+			StartLevel(3);
+			BottleSpawnManager spawner = Object.FindObjectOfType<BottleSpawnManager>();
+			List<float> thrown = new List<float>();
 			Dynamite last = null;
-			for(float t = 0f; t < 2.9f; t += Host.FrameTime)
+			for(float t = 0f; t < 20f; t += Host.FrameTime)
 			{
+				// Kept alive, so that the level goes on.
+				PlayerManager.GetInstance().playerHealth = 100f;
 				Host.Step();
 				Dynamite bottle = Object.FindObjectsOfType<Dynamite>().Where(d => d.isBottle && d.rigidbody != null).OrderBy(d => d.GetInstanceID()).LastOrDefault();
 				if(bottle == null || bottle == last)
 					continue;
 				last = bottle;
-				seen++;
+				thrown.Add(t);
 				Vector3 view = Camera.main.WorldToViewportPoint(bottle.transform.position);
 				Assert.True(view.x < 0f || view.x > 1f);
 				Assert.True(view.x < 0f == bottle.rigidbody.velocity.x > 0f);
 			}
-			Assert.Equal(3, seen);
+			// After startingTimeInterval, one each delay while the duration lasts, then the pause.
+			Assert.Equal(4, thrown.Count);
+			Assert.InRange(thrown[0], spawner.startingTimeInterval - 0.1f, spawner.startingTimeInterval + 0.2f);
+			Assert.Equal(spawner.delay, thrown[1] - thrown[0], 1);
 		}
 
 		[Fact]
@@ -213,11 +201,11 @@ namespace Game.Tests
 			try
 			{
 				SystemInfo.systemMemorySize = PerformanceOptimizer.memoryRequirement;
-				Play(2);
+				StartLevel(2);
 				Assert.Null(GameObject.Find("Cloud1"));
 				Assert.Null(GameObject.Find("Wagon"));
 				SystemInfo.systemMemorySize = PerformanceOptimizer.memoryRequirement + 1;
-				Play(2);
+				StartLevel(2);
 				Assert.NotNull(GameObject.Find("Wagon"));
 			}
 			finally

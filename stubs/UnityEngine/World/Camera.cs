@@ -1,5 +1,4 @@
-// Engine stand-in: Unity's Camera -- orthographic by default, screen/viewport/world conversions.
-using System;
+// Engine stand-in: Unity's Camera -- orthographic, screen/viewport/world conversions.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,9 +8,7 @@ namespace UnityEngine
 	{
 		static readonly List<Camera> registry = new List<Camera>();
 
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 
 		public Camera()
@@ -40,16 +37,10 @@ namespace UnityEngine
 			get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; }
 		}
 
-		// Half the view's height at distance z along the camera's forward axis.
-		float HalfHeight(float z)
-		{
-			return orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Math.PI / 360.0) * z;
-		}
-
 		public Vector3 ViewportToWorldPoint(Vector3 v)
 		{
 			Transform t = transform;
-			float h = HalfHeight(v.z);
+			float h = orthographicSize;
 			return t.position + t.right * ((v.x * 2f - 1f) * h * aspect) + t.up * ((v.y * 2f - 1f) * h) + t.forward * v.z;
 		}
 
@@ -58,9 +49,7 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 d = p - t.position;
 			float z = Vector3.Dot(d, t.forward);
-			float h = HalfHeight(z);
-			if(Math.Abs(h) < 1e-6f)
-				h = 1e-6f;
+			float h = orthographicSize;
 			return new Vector3(Vector3.Dot(d, t.right) / (2f * h * aspect) + 0.5f, Vector3.Dot(d, t.up) / (2f * h) + 0.5f, z);
 		}
 
@@ -84,12 +73,11 @@ namespace UnityEngine
 			return ViewportToScreenPoint(WorldToViewportPoint(p));
 		}
 
-		// From the near plane: straight along forward when orthographic, away from the eye otherwise.
+		// From the near plane, straight along forward.
 		public Ray ScreenPointToRay(Vector3 p)
 		{
 			Vector3 origin = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
-			Vector3 dir = orthographic ? transform.forward : (origin - transform.position).normalized;
-			return new Ray(origin, dir);
+			return new Ray(origin, transform.forward);
 		}
 	}
 }

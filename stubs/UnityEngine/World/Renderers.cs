@@ -66,19 +66,15 @@ namespace UnityEngine
 			Bounds b = bounds;
 			Vector3 lo = b.min, hi = b.max;
 			float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
-			bool inFront = false;
 			for(int i = 0; i < 8; i++)
 			{
 				Vector3 v = cam.WorldToViewportPoint(new Vector3((i & 1) == 0 ? lo.x : hi.x, (i & 2) == 0 ? lo.y : hi.y, (i & 4) == 0 ? lo.z : hi.z));
-				if(!cam.orthographic && v.z < cam.nearClipPlane)
-					continue;
-				inFront = true;
 				x0 = System.Math.Min(x0, v.x);
 				y0 = System.Math.Min(y0, v.y);
 				x1 = System.Math.Max(x1, v.x);
 				y1 = System.Math.Max(y1, v.y);
 			}
-			return inFront && x1 > 0f && x0 < 1f && y1 > 0f && y0 < 1f;
+			return x1 > 0f && x0 < 1f && y1 > 0f && y0 < 1f;
 		}
 
 		// Called by the frame loop after LateUpdate: OnBecameVisible / OnBecameInvisible on changes.
