@@ -265,8 +265,7 @@ namespace Game.Tests
 			OpenMenu();
 			Click("Mainmenu_charselect");
 			GameObject before = GameObject.Find("CharacterSelection");
-			Application.LoadLevel(Scenes.MenuScene);
-			Host.Run(3);
+			Assert.DoesNotContain("AdMob: init", Logged(() => { Application.LoadLevel(Scenes.MenuScene); Host.Run(3); }));
 			Assert.Equal(State.CHAR_SELECT, Game.GetGameState());
 			Assert.True(Shown("CharacterSelection") && GameObject.Find("CharacterSelection") != before && !Shown("MainMenu"));
 			Assert.Single(Object.FindObjectsOfType<GameManager>());

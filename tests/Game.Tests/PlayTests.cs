@@ -202,6 +202,9 @@ namespace Game.Tests
 			Assert.True(combo.meleeTrigger.activeSelf);
 			Assert.Equal(50f - Weapons.melee.weaponDamage, enemy.health);
 			Assert.True(RunUntil(() => combo.GetState() == ComboState.WaitForInput, 1f));
+			Tap("punchN");
+			Assert.Equal(50f - 2 * Weapons.melee.weaponDamage, enemy.health);
+			Assert.True(RunUntil(() => combo.GetState() == ComboState.WaitForInput, 1f));
 			Tap("kickN");
 			Assert.Equal(ComboState.Kick_Normal, combo.GetState());
 			Tap("kickN");

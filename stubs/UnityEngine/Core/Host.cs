@@ -135,6 +135,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			LoadPendingLevel();
+			DestroyDue();
 			Time.Advance(FrameTime);
 			Input.BeginFrame();
 			List<MonoBehaviour> scripts = Scripts();
@@ -171,15 +172,7 @@ namespace UnityEngine
 			foreach(MonoBehaviour mb in scripts)
 				if(Runs(mb) && mb.started)
 					Send(mb, "LateUpdate");
-			foreach(KeyValuePair<Object, float> d in pendingDestroys.ToList())
-			{
-				if(d.Value <= Time.time)
-				{
-					pendingDestroys.Remove(d);
-					if(!d.Key.destroyed)
-						DestroyNow(d.Key);
-				}
-			}
+			DestroyDue();
 			Renderer.UpdateVisibility();
 			GUI.BeginFrame();
 			foreach(Event e in Event.FrameEvents())
@@ -190,6 +183,21 @@ namespace UnityEngine
 						Send(mb, "OnGUI");
 			}
 			Input.EndFrame();
+		}
+
+		// Destroys what is due; run at the frame's end, and before Start for what was destroyed
+		// between frames (an object destroyed in its Awake gets no Start and no Update).
+		static void DestroyDue()
+		{
+			foreach(KeyValuePair<Object, float> d in pendingDestroys.ToList())
+			{
+				if(d.Value <= Time.time)
+				{
+					pendingDestroys.Remove(d);
+					if(!d.Key.destroyed)
+						DestroyNow(d.Key);
+				}
+			}
 		}
 
 		public static void Run(int frames)
@@ -338,6 +346,8 @@ namespace UnityEngine
 				bool now = g.activeInHierarchy;
 				if(!g.inScene || g.destroyed || before[g] == now)
 					continue;
+				if(!now)
+					Physics.Forget(g);
 				foreach(Component c in g.components)
 				{
 					MonoBehaviour mb = c as MonoBehaviour;

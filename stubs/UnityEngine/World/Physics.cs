@@ -271,6 +271,12 @@ namespace UnityEngine
 				m();
 		}
 
+		// A deactivated object's colliders leave their trigger contacts: back again, they enter anew.
+		internal static void Forget(GameObject g)
+		{
+			triggerPairs.RemoveWhere(k => k.Item1.gameObject == g || k.Item2.gameObject == g);
+		}
+
 		static (Collider, Collider) Key(Collider a, Collider b)
 		{
 			return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
