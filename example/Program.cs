@@ -17,6 +17,8 @@ namespace Example
 	{
 		// Frames run after each command, so the game sees what it did.
 		const int FRAMES_AFTER = 5;
+		// Frames a drag takes to move from its start to its end.
+		const int DRAG_FRAMES = 4;
 
 		public static void Main(string[] args)
 		{
@@ -75,11 +77,19 @@ namespace Example
 					if(words.Length != 4 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
 						|| !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y) || !Enum.TryParse(words[3], true, out phase))
 						break;
+					// One frame, so that taps fit the game's combo windows; `wait` runs more.
 					Host.Touches(new Touch { fingerId = 0, position = new Vector2(x, y), phase = phase, tapCount = 1 });
+					Host.Step();
+					return true;
+				case "drag":
+					float[] p = new float[4];
+					if(words.Length != 5 || Enumerable.Range(0, 4).Any(i => !float.TryParse(words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out p[i])))
+						break;
+					Drag(new Vector3(p[0], p[1], 0f), new Vector3(p[2], p[3], 0f));
 					Host.Run(FRAMES_AFTER);
 					return true;
 			}
-			Console.WriteLine("commands: click NAME | key NAME down|up | touch X Y Began|Moved|Stationary|Ended | wait SECONDS | screen | quit");
+			Console.WriteLine("commands: click NAME | key NAME down|up | touch X Y Began|Moved|Stationary|Ended | drag X1 Y1 X2 Y2 | wait SECONDS | screen | quit");
 			return true;
 		}
 
@@ -91,6 +101,21 @@ namespace Example
 				Host.Step();
 				Thread.Sleep((int)(Host.FrameTime * 100f));
 			}
+		}
+
+		// A mouse drag (pixels, y up): press at `from`, move to `to` over DRAG_FRAMES frames, release.
+		public static void Drag(Vector3 from, Vector3 to)
+		{
+			Host.MouseMove(from);
+			Host.MouseDown(0);
+			Host.Step();
+			for(int i = 1; i <= DRAG_FRAMES; i++)
+			{
+				Host.MouseMove(Vector3.Lerp(from, to, i / (float)DRAG_FRAMES));
+				Host.Step();
+			}
+			Host.MouseUp(0);
+			Host.Step();
 		}
 
 		// Clicks an active 3D button by its buttonName (or object name) where its camera shows it,
@@ -139,7 +164,7 @@ namespace Example
 			return null;
 		}
 
-		// The game state, the frame's GUI draws and the 3D objects that show.
+		// The game state, the hero and the camera, the frame's GUI draws and the 3D objects that show.
 		public static string Describe()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -151,14 +176,19 @@ namespace Example
 				PlayerPrefManager.GetInt(PlayerVariable.Money), PlayerPrefManager.GetInt(PlayerVariable.TotalScore), PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel),
 				PlayerPrefManager.GetInt(PlayerVariable.MusicMute) == 1 ? "off" : "on", PlayerPrefManager.GetInt(PlayerVariable.SFXMute) == 1 ? "off" : "on",
 				AdManger.isAdsEnabled ? "on" : "removed", AdMobAndroid.BannerVisible ? "shown" : "hidden");
+			PlayerManager player = PlayerManager.GetInstance();
+			if(player.playerObject != null)
+				sb.AppendFormat(CultureInfo.InvariantCulture, "hero at {0:0.0},{1:0.0}{2}, health {3}/{4}\n", player.playerObject.transform.position.x, player.playerObject.transform.position.y,
+					player.pControl != null ? ", " + player.pControl.GetCurrentPlayerState() : string.Empty, player.playerHealth, player.maxHealth);
+			if(Camera.main != null)
+				sb.AppendFormat(CultureInfo.InvariantCulture, "camera at {0:0.0},{1:0.0}\n", Camera.main.transform.position.x, Camera.main.transform.position.y);
 			sb.Append("GUI:\n");
 			foreach(GUI.DrawCall d in GUI.FrameDraws)
 				sb.Append("  " + d + "\n");
 			foreach(Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
 			{
 				StringBuilder lines = new StringBuilder();
-				foreach(Transform child in root)
-					Describe(child, child.name, lines);
+				Describe(root, root.name, lines);
 				if(lines.Length > 0)
 					sb.Append(root.name + ":\n").Append(lines);
 			}
@@ -186,7 +216,7 @@ namespace Example
 					if(s.enabled || s.time > 0f)
 						sb.AppendFormat(CultureInfo.InvariantCulture, "  anim {0}: {1} {2:0.00}/{3:0.00} s, speed {4}{5}\n", path, s.name, s.time, s.length, s.speed, s.enabled ? ", playing" : string.Empty);
 			foreach(Transform child in t)
-				Describe(child, path + "/" + child.name, sb);
+				Describe(child, t.parent == null ? child.name : path + "/" + child.name, sb);
 		}
 	}
 }

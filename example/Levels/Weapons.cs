@@ -87,6 +87,9 @@ namespace Example
 			manager.knifePrefab = Resources.Load(KnifePath) as GameObject;
 			manager.bombPrefab = Resources.Load(DynamitePath) as GameObject;
 			manager.bottlePrefab = Resources.Load(BottlePath) as GameObject;
+			// The dynamite's throw (PlayerManager's inspector value): a grenadier's from its 7-unit
+			// range and a boss's from 3 to 8.5 units come down on the hero, the hero's 6 units ahead.
+			PlayerManager.GetInstance().throwForce = 350f;
 		}
 
 		static void Equip(Weapon weapon, float bulletSpeed)

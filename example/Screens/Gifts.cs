@@ -28,7 +28,8 @@ namespace Example
 				screen.giftImages.Add(Art("giftIcon_" + name));
 			}
 			Button(screen.sendContainer, "sendBtn", "sendSelectedGift", 0f, -2.5f);
-			screen.acceptContainer = Obj(root.transform, "AcceptGifts", 0f, 2.5f).transform;
+			// The rows start at the top of "AcceptList"; ScrollableList moves "AcceptGifts" up from 0.
+			screen.acceptContainer = Obj(Obj(root.transform, "AcceptList", 0f, 2.5f).transform, "AcceptGifts").transform;
 			root.GetComponent<ScrollableList>().listContainer = screen.acceptContainer;
 			Button(root.transform, "closeBtn", "CloseGifts", 7.5f, 4.3f);
 		}

@@ -12,9 +12,10 @@ namespace Example
 			Host.RegisterPrefab("Prefabs/UI/LeaderBoardEntry", () => ScoreRow(null, "LeaderBoardEntry", 0f));
 			GameObject root = Obj(null, "Leaderboard");
 			ScoreRow(root.transform, "PlayerEntry", -4f);
-			GameObject board = Obj(root.transform, "Board", typeof(Leaderboard), typeof(ScrollableList));
+			// The rows start at the top of the board; ScrollableList moves "Entries" up from 0.
+			GameObject board = Obj(root.transform, "Board", 0f, 2.5f, typeof(Leaderboard), typeof(ScrollableList));
 			Leaderboard leaderboard = board.GetComponent<Leaderboard>();
-			leaderboard.tr_leaderboardContainer = Obj(board.transform, "Entries", 0f, 2.5f).transform;
+			leaderboard.tr_leaderboardContainer = Obj(board.transform, "Entries").transform;
 			board.GetComponent<ScrollableList>().listContainer = leaderboard.tr_leaderboardContainer;
 			leaderboard.re_button_Friends = Button(root.transform, "tabFriends", "LB_Tab_Friends", -2f, 4.3f).renderer;
 			leaderboard.re_button_Global = Button(root.transform, "tabGlobal", "LB_Tab_Global", 2f, 4.3f).renderer;

@@ -154,7 +154,7 @@ namespace Game.Tests
 			Host.Run(3);
 			Host.MouseUp();
 			Host.Step();
-			Assert.True(rows.localPosition.y > 2.5f);
+			Assert.True(rows.localPosition.y > 0f);
 		}
 
 		[Fact]
