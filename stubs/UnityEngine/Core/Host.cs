@@ -43,7 +43,7 @@ namespace UnityEngine
 		}
 
 		// Builds objects that stay out of the scene (prefab templates): no messages, not found by Find.
-		public static GameObject BuildAsset(Func<GameObject> build)
+		static GameObject BuildAsset(Func<GameObject> build)
 		{
 			bool was = buildingAsset;
 			buildingAsset = true;
@@ -111,7 +111,7 @@ namespace UnityEngine
 		}
 
 		// Runs `build` with Awake and OnEnable held back until it has set every inspector value.
-		public static void Defer(Action build)
+		static void Defer(Action build)
 		{
 			deferDepth++;
 			try
