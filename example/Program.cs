@@ -205,7 +205,8 @@ namespace Example
 			if(button != null && cam != null)
 			{
 				Vector3 p = cam.WorldToScreenPoint(button.collider.bounds.center);
-				sb.AppendFormat(CultureInfo.InvariantCulture, "  button {0} ({1}) at {2:0},{3:0}\n", button.buttonName, path, p.x, p.y);
+				sb.AppendFormat(CultureInfo.InvariantCulture, "  button {0} ({1}{4}) at {2:0},{3:0}\n", button.buttonName, path, p.x, p.y,
+					button.renderer.material.mainTexture != null ? ", shows " + button.renderer.material.mainTexture.name : string.Empty);
 			}
 			else if(text != null)
 				sb.AppendFormat("  text {0}: \"{1}\"\n", path, string.Join(" / ", text.text.Split('\n').Where(l => l.Trim().Length > 0)));

@@ -138,6 +138,7 @@ public class ComboController : MonoBehaviour
 				GetComponent<PlayerController>().ResetPlayerAnims();
 
 				processKickInput = true;
+				meleeTrigger.SetActiveRecursively(false);
 				lungeKickTrigger.SetActiveRecursively(false);
 				spinKickTrigger.SetActiveRecursively(false);
 				spinKickTrail.SetActiveRecursively(false);

@@ -37,6 +37,10 @@ public class Leaderboard : MonoBehaviour
 	
 	private void OnEnable()
 	{
+		// The tab buttons show their original (friends) textures again on enable, so the friends tab
+		// is the selected one.
+		selectedTab = 0;
+		
 		// Without a Facebook id neither board can name the player, so only the login popup is
 		// shown.
 		if(PlayerManager.GetInstance().fbID != string.Empty)
@@ -147,6 +151,8 @@ public class Leaderboard : MonoBehaviour
 	{
 		// Clearing first keeps rows from a previous tab or load from stacking under the new ones.
 		EmptyLeaderBoard();
+		// Each load starts the list at the top.
+		tr_leaderboardContainer.localPosition = new Vector3(tr_leaderboardContainer.localPosition.x, 0, tr_leaderboardContainer.localPosition.z);
 	
 		if(isGlobal)
 		{

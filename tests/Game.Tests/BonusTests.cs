@@ -141,7 +141,9 @@ namespace Game.Tests
 		public void HerDeathEndsTheLevelEvenWhenTimeRunsOutMeanwhile()
 		{
 			StartBonusLevel(BonusLevelType.C2_BasantiCoins, () => BonusLevelManager.Instance.levelTime = 3f);
-			Host.RunSeconds(2f);
+			Hold(KeyCode.RightArrow, 0.6f);
+			Assert.Equal(10, Player.levelCoins);
+			Host.RunSeconds(1.4f);
 			Player.ApplyDamage(Player.maxHealth, true);
 			Host.Step();
 			Assert.Equal(CharState.Dead, Basanti.GetCurrentCharState());

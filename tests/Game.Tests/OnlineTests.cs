@@ -140,7 +140,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Leaderboard_FriendsThenGlobalWithThePlayersRank_ScrollsPastFourRows()
+		public void Leaderboard_FriendsThenGlobalWithThePlayersRank_ScrollsPastFourRows_AndReopensAtTheTopOnTheFriendsTab()
 		{
 			GameServer.AddUser("1002", "Ben Cole", "", "1001");
 			GameServer.AddUser("1003", "Cara Diaz", "", "1001");
@@ -172,6 +172,13 @@ namespace Game.Tests
 			Host.MouseUp();
 			Host.Step();
 			Assert.True(rows.localPosition.y > 0f);
+
+			Click("CloseLeaderboard");
+			Click("Mainmenu_leaderboard");
+			WaitFor(() => rows.childCount == 3);
+			Assert.Equal(0f, rows.localPosition.y);
+			Click("LB_Tab_Global");
+			Assert.Same(board.tex_FriendsSecondary, board.re_button_Friends.material.mainTexture);
 		}
 
 		[Fact]

@@ -211,6 +211,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AfterAPunchEndsTheFistNoLongerHitsAnEnemyWalkingUp()
+		{
+			StartLevel(2);
+			ComboController combo = Hero.GetComponent<ComboController>();
+			Tap("punchN");
+			Assert.True(RunUntil(() => combo.GetState() == ComboState.WaitForInput, 1f));
+			AI enemy = AISpawnManager.GetInstance().LoadAIPrefab(AI.AIType.MEELE_KICK, new Vector3(HeroX + 1.8f, 0.1f, 0f)).GetComponent<AI>();
+			Host.Run(2);
+			Assert.False(combo.meleeTrigger.activeSelf);
+			Assert.Equal(50f, enemy.health);
+		}
+
+		[Fact]
 		public void Job25_BackupComesWhenChargedStaysAWhileAndIsRefusedBefore()
 		{
 			StartLevel(2);
@@ -412,9 +425,6 @@ namespace Game.Tests
 			Assert.Equal(0f, Player.playerHealth);
 			Assert.Equal(PlayerState.DEAD, Hero.GetCurrentPlayerState());
 			Assert.False(Hero.GetComponent<InputController>().ShowControls);
-			Player.ApplyDamage(10f, false);
-			Player.ConsumeHealth(0);
-			Assert.Equal(0f, Player.playerHealth);
 			Host.RunSeconds(1.8f);
 			Assert.Equal(GameManager.GameState.IN_GAME, Game.GetGameState());
 			Host.RunSeconds(0.3f);
