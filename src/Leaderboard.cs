@@ -373,7 +373,10 @@ public class Leaderboard : MonoBehaviour
 		{
 			// Tab 0 restores both buttons' original textures; tab 1 swaps both to their secondary
 			// ones.
+			// Clearing first lets LoadOriginalTexture's null check restore over the direct swap.
+			re_button_Friends.material.mainTexture = null;
 			re_button_Friends.GetComponent<TextureComponent3D>().LoadOriginalTexture();
+			re_button_Global.material.mainTexture = null;
 			re_button_Global.GetComponent<TextureComponent3D>().LoadOriginalTexture();
 		}
 		else if(tabIndex == 1)

@@ -169,7 +169,10 @@ public class RequestsScreen : MonoBehaviour
 			if(switchTo == 0){
 				acceptContainer.gameObject.SetActiveRecursively(false);
 				sendContainer.gameObject.SetActiveRecursively(true);
+				// Clearing first lets LoadOriginalTexture's null check restore over the direct swap.
+				acceptRenderer.material.mainTexture = null;
 				acceptRenderer.GetComponent<TextureComponent3D>().LoadOriginalTexture();
+				sendRenderer.material.mainTexture = null;
 				sendRenderer.GetComponent<TextureComponent3D>().LoadOriginalTexture();
 			}
 			else if(switchTo == 1){

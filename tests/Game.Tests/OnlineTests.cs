@@ -179,6 +179,8 @@ namespace Game.Tests
 			Assert.Equal(0f, rows.localPosition.y);
 			Click("LB_Tab_Global");
 			Assert.Same(board.tex_FriendsSecondary, board.re_button_Friends.material.mainTexture);
+			Click("LB_Tab_Friends");
+			Assert.Same(board.re_button_Friends.GetComponent<TextureComponent3D>().texture, board.re_button_Friends.material.mainTexture);
 		}
 
 		[Fact]
@@ -197,6 +199,7 @@ namespace Game.Tests
 			WaitFor(() => GameServer.Store.gifts.Count == 0);
 
 			Click("showSendRequest");
+			Assert.Same(gifts.sendRenderer.GetComponent<TextureComponent3D>().texture, gifts.sendRenderer.material.mainTexture);
 			Click("gift_Dynamite");
 			Click("sendSelectedGift");
 			WaitFor(() => GameServer.Store.gifts.Count == 1);
