@@ -612,7 +612,9 @@ public class AI : MonoBehaviour
 						SetState(AIState.FOLLOW);
 						break;
 					}
-					attackDelay = 0.0f;
+					// Only on starting to shoot: while shooting, the burst and reload delays stand.
+					if(currentState != AIState.ATTACK_SHOOT)
+						attackDelay = 0.0f;
 					SetAIDirectionNCheckDelay(playerTransform.position);
 					SetState(AIState.ATTACK_SHOOT);
 					StopMovement();
@@ -830,12 +832,6 @@ public class AI : MonoBehaviour
 	public void SetAIType(AIType type, bool isBonusLevel = false)
 	{
 		aiType = type;
-		// ammoToAdd is taken from an earlier weapon only if one was set before this call; the type
-		// cases may overwrite it.
-		if(aiWeapon != null)
-		{
-		   ammoToAdd = WeaponManager.GetInstance().GetAIDamage(aiWeapon);
-		}
 		switch (aiType)
 		{
 			case AIType.MEELE_SWORD:
@@ -885,6 +881,11 @@ public class AI : MonoBehaviour
 				weaponJoint.gameObject.SetActiveRecursively(false);
 				SetAIWeapon(WeaponManager.GetInstance().grenade);
 				break;
+		}
+		// A ranged type's drop gives the ammo of the weapon its case has just set.
+		if(aiWeapon != null)
+		{
+		   ammoToAdd = WeaponManager.GetInstance().GetAIDamage(aiWeapon);
 		}
 		// maxHealth is captured here and later sets the coin drop; SetBulletNHealthValues changes
 		// health without updating it.

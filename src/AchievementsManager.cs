@@ -303,7 +303,8 @@ public partial class AchievementsManager : MonoBehaviour
 		}
 		else
 		{
-			this.timer += Time.deltaTime;
+			// The same step as the slide, so the hold also ends while the time scale is zero.
+			this.timer += num3 / this.speed;
 		}
 	}
 
@@ -390,9 +391,9 @@ public partial class AchievementsManager : MonoBehaviour
 		PlayerPrefManager.SetInt("coinBagsCollected", this.achievedCount[12]);
 		PlayerPrefManager.SetInt("mediKitsCollected", this.achievedCount[13]);
 		PlayerPrefManager.SetInt("ammoCollected", this.achievedCount[14]);
-		// Only index 15 is written; indices 16 and 17 are rebuilt from this same key on the next
-		// load.
-		PlayerPrefManager.SetInt("totalScore", this.achievedCount[15]);
+		// Index 17, the highest tier, follows the total longest; indices 15 and 16 are rebuilt from
+		// this same key on the next load.
+		PlayerPrefManager.SetInt("totalScore", this.achievedCount[17]);
 		PlayerPrefManager.SetInt("unlockedLevel", this.achievedCount[18]);
 		PlayerPrefManager.SetInt("levelsCompletedWithFullHealth", this.achievedCount[19]);
 		PlayerPrefManager.SetString("achievementStatus", this.achievementsStatus);

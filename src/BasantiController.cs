@@ -198,6 +198,8 @@ public class BasantiController : MonoBehaviour
 	{
 		if (!_isJumping) {
 			_isJumping = true;
+			// A fall without a jump may have left time here; each jump counts from its start.
+			jumpDelay = 0;
 			// Only upward speed is set. Gravity in Update brings the character down, and EndJump
 			// runs when landing is detected.
 			moveDirection.y = jumpHeight;

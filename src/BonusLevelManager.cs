@@ -112,7 +112,8 @@ public class BonusLevelManager : MonoBehaviour {
 		if (levelToUnlock == -1) {
 			// No past value
 			levelToUnlock = LevelManager.GetInstance().GetChapterNum() + LevelManager.GetInstance().GetLevelNum();
-			PlayerPrefManager.SetInt("bonusUnlocks", levelToUnlock);
+			// A replay of an earlier level keeps the bonus levels already open.
+			PlayerPrefManager.SetInt("bonusUnlocks", Mathf.Max(levelToUnlock, PlayerPrefManager.GetInt("bonusUnlocks")));
 		} else {
 			PlayerPrefManager.SetInt("bonusUnlocks", levelToUnlock);
 		}

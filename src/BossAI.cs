@@ -283,7 +283,8 @@ public class BossAI : MonoBehaviour
 		charController.Move(moveDirection * Time.deltaTime);
 
 
-		if(Input.GetKeyUp(KeyCode.C))
+		// Not once the boss is down or already calling his backup.
+		if(Input.GetKeyUp(KeyCode.C) && bossState != BossStates.DEAD && !isInBackupMode)
 		{
 			CallBackup();
 		}

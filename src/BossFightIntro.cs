@@ -51,11 +51,11 @@ public class BossFightIntro : MonoBehaviour
     {
         SetTargetPos(obj, toRight);
 
-        // Lerping toward the target by deltaTime only approaches it, so the exact equality check
-        // below can take many frames to become true.
+        // Lerping toward the target by deltaTime only approaches it, so the slide ends within a
+        // hundredth of a unit.
         obj.position = new Vector3(Mathf.Lerp(obj.position.x, targetPosX, Time.deltaTime), obj.position.y, obj.position.z);
 
-        if (obj.position.x == targetPosX)
+        if (Mathf.Abs(obj.position.x - targetPosX) < 0.01f)
         {
             isActive = false;
             targetPosX = 0.0f;

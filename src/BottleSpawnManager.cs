@@ -62,6 +62,7 @@ public class BottleSpawnManager : MonoBehaviour {
 		Invoke("StartSpawning", startingTimeInterval);
 	}
 	void StopSpawning() {
-		CancelInvoke("SpawnBottle");
+		// Every pending step, so that no later cycle starts again.
+		CancelInvoke();
 	}
 }

@@ -101,10 +101,9 @@ public class CameraFollow : MonoBehaviour
 	{
 		// Sets only the vertical target with a random 0..shakeFactor offset; UpdateCamera applies
 		// it through the lerp.
-		_shakeOffset = Random.Range(0, shakeFactor);
-		
 		if(_shakeDelayCount >= shakeDelay)
 		{
+			_shakeOffset = Random.Range(0, shakeFactor);
 			_shakeDelayCount = 0;
 		}
 		
@@ -160,7 +159,7 @@ public class CameraFollow : MonoBehaviour
 				newPos.y = transform.position.y;
 			}
 			
-			if(swingDirection == 0 || swingDirection > -1 || swingDirection < 1)
+			if(swingDirection == 0 || swingDirection > -1 && swingDirection < 1)
 			{
 				t = camSpeed * Time.deltaTime * 0.5f;
 			}

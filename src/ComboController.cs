@@ -47,6 +47,7 @@ public class ComboController : MonoBehaviour
 			spinKickTrigger.SetActiveRecursively(false);
 			
 			lungeKickTrail.SetActiveRecursively(false);
+			spinKickTrail.SetActiveRecursively(false);
 		}
 	}
 

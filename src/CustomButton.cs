@@ -114,6 +114,8 @@ public class CustomButton : ScriptableObject {
 	public void UpdateButtonStyle(GUIStyle newStyle)
 	{
 		_btnStyle = newStyle;
+		// The hover texture comes back from this style once shown again.
+		_initialBtnStyle = new GUIStyle(_btnStyle);
 	}
 	
 	// Update is called once per frame
@@ -257,8 +259,10 @@ public class CustomButton : ScriptableObject {
 		{
 			_btnStyle = _initialBtnStyle != null ? new GUIStyle(_initialBtnStyle) : null;
 		}
-		else
+		else if(_btnStyle != null)
 		{
+			// A copy, so that other buttons sharing the caller's style keep their hover texture.
+			_btnStyle = new GUIStyle(_btnStyle);
 			_btnStyle.hover.background = _btnStyle.normal.background;
 		}
 	}

@@ -83,16 +83,15 @@ public class DataSync : MonoBehaviour {
 			
 			JSONObject userScore = serverJSON.GetField("userscore");
 			
-			Debug.Log("Game Data : " + userScore.print(false));
-			
-			
-			JSONObject gameData = userScore.list[0].GetField("score");
-			
-			Debug.Log("Game Data : " + gameData.print(false));
+			// A reply without the user's scores (a new user or an error page) has no data to read.
+			JSONObject gameData = userScore != null && userScore.list.Count > 0 ? userScore.list[0].GetField("score") : null;
 
 
 			if (gameData != null)
 			{
+				Debug.Log("Game Data : " + userScore.print(false));
+				Debug.Log("Game Data : " + gameData.print(false));
+
 				// What SaveDataToServer stores: 1 once the ads were bought away.
 				JSONObject adRemovePurchased = gameData.GetField("adRemovePurchased");
 				if (adRemovePurchased != null && adRemovePurchased.n == 1)

@@ -6,7 +6,7 @@ public class FullScreenFadeImage {
 	public bool isFadeOutDone = false;
 	enum Effect {FADE_IN,FADE_OUT,NONE}
 	
-	Effect fadeEffect;
+	Effect fadeEffect = Effect.NONE;
 	
 	Image fadeImg;
 	

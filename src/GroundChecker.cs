@@ -7,6 +7,8 @@ using UnityEngine;
 public class GroundChecker : MonoBehaviour 
 {
 	BasantiController controller;
+	// The platforms the feet touch now; the flag clears only when the last one is left.
+	int platforms;
 
 	/// <summary>
 	/// Must be called before any trigger fires, because the handlers use controller without a null
@@ -20,6 +22,8 @@ public class GroundChecker : MonoBehaviour
 	void OnTriggerEnter(Collider other)
 	{
 		Debug.Log ("Enter : " + other.name);
+		if(other.CompareTag("Platform"))
+			platforms++;
 		if(other.CompareTag("Platform") && controller.IsGrounded == false)
 		{
 			controller.IsGrounded = true;
@@ -28,13 +32,14 @@ public class GroundChecker : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaving any one platform clears the grounded flag, even if another platform is still
-	/// touching.
+	/// Leaving the last platform that still touches clears the grounded flag.
 	/// </summary>
 	void OnTriggerExit(Collider other)
 	{
 		Debug.Log ("Exit : " + other.name);
-		if(other.CompareTag("Platform") && controller.IsGrounded == true)
+		if(other.CompareTag("Platform"))
+			platforms--;
+		if(other.CompareTag("Platform") && controller.IsGrounded == true && platforms <= 0)
 		{
 			controller.IsGrounded = false;
 			Debug.Log("Not Grounded");

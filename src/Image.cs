@@ -41,7 +41,12 @@ public class Image : ScriptableObject
         _drawArea.x = 0;
         _drawArea.y = 0;
 
-        if (isAccordingToAspectRatio)
+        // A texture that failed to load leaves the size at zero.
+        if (!_actualTexture)
+        {
+            Debug.Log("Failed to load texture");
+        }
+        else if (isAccordingToAspectRatio)
         {
             float multipleFactor = CalculateCommonMultiplier();
             _drawArea.width = _actualTexture.width * multipleFactor;
@@ -53,11 +58,6 @@ public class Image : ScriptableObject
             // 1920×1080 a 512×384 texture becomes 960×540.
             _drawArea.width = Screen.width * (_actualTexture.width / ORIGINAL_WIDTH);
             _drawArea.height = Screen.height * (_actualTexture.height / ORIGINAL_HEIGHT);	
-        }
-
-        if (!_actualTexture)
-        {
-            Debug.Log("Failed to load texture");
         }
         // originalRect holds the unscaled layout and initialRectAccToRes holds the first
         // screen-space area. Later Set calls do not change either one.
@@ -72,7 +72,11 @@ public class Image : ScriptableObject
         _drawArea.x = 0;
         _drawArea.y = 0;
 
-        if (isAccordingToAspectRatio)
+        if (!_actualTexture)
+        {
+            Debug.Log("Failed to load texture");
+        }
+        else if (isAccordingToAspectRatio)
         {
             float multipleFactor = CalculateCommonMultiplier();
             _drawArea.width = _actualTexture.width * multipleFactor;
@@ -82,11 +86,6 @@ public class Image : ScriptableObject
         {
             _drawArea.width = Screen.width * (_actualTexture.width / ORIGINAL_WIDTH);
             _drawArea.height = Screen.height * (_actualTexture.height / ORIGINAL_HEIGHT);
-        }
-
-        if (!_actualTexture)
-        {
-            Debug.Log("Failed to load texture");
         }
         originalRect = _drawArea;
         initialRectAccToRes = _drawArea;
@@ -129,7 +128,11 @@ public class Image : ScriptableObject
         _drawArea.x = Screen.width * (x / ORIGINAL_WIDTH);
         _drawArea.y = Screen.height * (y / ORIGINAL_HEIGHT);
 
-        if (isAccordingToAspectRatio)
+        if (_actualTexture == null)
+        {
+            Debug.Log("Failed to load texture");
+        }
+        else if (isAccordingToAspectRatio)
         {
             float multipleFactor = CalculateCommonMultiplier();
             _drawArea.width = _actualTexture.width * multipleFactor;
@@ -143,11 +146,6 @@ public class Image : ScriptableObject
 
 
         _angle = 0;
-
-        if (_actualTexture == null)
-        {
-            Debug.Log("Failed to load texture");
-        }
 
         // The position is kept in 1024×768 reference units, while the size is already in screen
         // pixels.
@@ -212,8 +210,8 @@ public class Image : ScriptableObject
     }
 
     /// <summary>
-    /// Draws the full texture into the current draw area, rotated first when SetRotationAngle has
-    /// been called.
+    /// Draws the texture into the current draw area, cut to the clip area when one is set, rotated
+    /// first by the angle of SetRotationAngle or SetRotate.
     /// </summary>
     public void DrawGUI()
     {
@@ -232,8 +230,8 @@ public class Image : ScriptableObject
             // centred. It replaces any point stored by SetRotate.
             _rotationPoint.x = _drawArea.x + _drawArea.width / 2.0f;
             _rotationPoint.y = _drawArea.y + _drawArea.height / 2.0f;
-            GUIUtility.RotateAroundPivot(_angle, _rotationPoint);
         }
+        GUIUtility.RotateAroundPivot(_angle, _rotationPoint);
 
         try
         {
@@ -242,7 +240,14 @@ public class Image : ScriptableObject
                 GUI.color = _color;
             }
 
-            GUI.DrawTexture(_drawArea, _actualTexture);
+            if (_isClipped)
+            {
+                ClipImage(_clipAreaRect);
+            }
+            else
+            {
+                GUI.DrawTexture(_drawArea, _actualTexture);
+            }
 
             _prevTexture = _actualTexture;
         }
@@ -407,7 +412,7 @@ public class Image : ScriptableObject
         // fraction.
         if (_drawArea.y + _drawArea.height > clipAreaRect.y + clipAreaRect.height)
         {
-            cropBottomFraction = 1 - clippedAreaHeightFraction;
+            cropBottomFraction = (_drawArea.y + _drawArea.height - clippedAreaY2) / _drawArea.height;
         }
 
         GUI.DrawTextureWithTexCoords(new Rect(

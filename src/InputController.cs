@@ -108,8 +108,8 @@ public class InputController : MonoBehaviour
 		{
 			//reset player states so that we dont leave him jogging/shooting after exiting controls
 			canShowControls = value;
-			// Hiding the controls also stops movement, so the hero does not keep jogging with no
-			// button to release.
+			// Hiding the controls also stops movement and shooting, so the hero does not keep
+			// jogging or firing with no button to release.
 			if(!value)
 			{
 				StopPlayerActions();
@@ -401,13 +401,15 @@ public class InputController : MonoBehaviour
 			{
 				playerController.Shoot();
 			}
-			else if(Input.GetKeyUp(KeyCode.Space))//shoot stop
-			{
-				playerController.StopShooting();
-			}
 			else if(Input.GetKeyUp(KeyCode.LeftControl))//switch
 			{
 				WeaponSwitch();
+			}
+			// Apart from the chain above, so a key pressed in the same frame never keeps the
+			// hero firing.
+			if(Input.GetKeyUp(KeyCode.Space))//shoot stop
+			{
+				playerController.StopShooting();
 			}
 		}
 	}
@@ -484,6 +486,10 @@ public class InputController : MonoBehaviour
 		{
 			playerController.ResetMoveDirection();
 		}
+		// Fingers held now are not released to these buttons; they count as new touches later.
+		playerController.StopShooting();
+		inputAxis = 0;
+		touchIndexList.Clear();
 	}
 	
 	/// <summary>

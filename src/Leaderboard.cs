@@ -149,7 +149,9 @@ public class Leaderboard : MonoBehaviour
 	
 	public void LoadLeaderboard(bool isGlobal = true)
 	{
-		// Clearing first keeps rows from a previous tab or load from stacking under the new ones.
+		// Clearing first keeps rows from a previous tab or load from stacking under the new ones;
+		// its requests still under way are dropped with them.
+		StopAllCoroutines();
 		EmptyLeaderBoard();
 		// Each load starts the list at the top.
 		tr_leaderboardContainer.localPosition = new Vector3(tr_leaderboardContainer.localPosition.x, 0, tr_leaderboardContainer.localPosition.z);

@@ -151,10 +151,10 @@ public class LevelSelection : MonoBehaviour
 				case "Popup_unlock":
 					GameManager.GetInstance().RemovePopup();
 					
-					// Unlocking needs strictly more coins than the price; equal coins is refused.
+					// Unlocking needs at least the price in coins.
 					int money = PlayerPrefManager.GetInt("money");
 					int unlockAmount = LevelManager.GetInstance().GetLevelUnlockAmount(buttonIndex);
-					if(money > unlockAmount)
+					if(money >= unlockAmount)
 					{
 						levels[buttonIndex].GetComponent<TextureComponent3D>().SetMainTexture(unLockTexture_N);
 						levels[buttonIndex].GetComponent<ButtonComponent3D>().SetDownStateTexture(unLockTexture_H);

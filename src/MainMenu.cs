@@ -48,9 +48,9 @@ public class MainMenu : MonoBehaviour
 	{
 		if(menuButtonAnimObj != null)
 		{
-			// The intro object is destroyed and swapped for the open-menu buttons; after that
-			// menuButtonAnimObj is null and this never runs again.
-			if(menuButtonAnimObj.GetChild(0).animation["MainMenu_01_Buttons"].normalizedTime < 1.0f)
+			// Once the intro has played, its object is destroyed and swapped for the open-menu
+			// buttons; after that menuButtonAnimObj is null and this never runs again.
+			if(menuButtonAnimObj.GetChild(0).animation["MainMenu_01_Buttons"].normalizedTime >= 1.0f)
 			{
 				Destroy(menuButtonAnimObj.gameObject);
 				menuButtonOpenAnimObj.gameObject.SetActiveRecursively(true);

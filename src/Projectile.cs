@@ -43,9 +43,8 @@ public class Projectile : MonoBehaviour
 	{	
 		if (throwCurve)
 		{		
-			// With speedMultiple 1 the throw lasts one second; other values rescale the
-			// accumulated time every frame.
-			BezierTime = speedMultiple * BezierTime + Time.deltaTime;
+			// With speedMultiple 1 the throw lasts one second; 2 makes it half a second.
+			BezierTime += speedMultiple * Time.deltaTime;
 			
 			if(BezierTime >= 1)
 			{

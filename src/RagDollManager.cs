@@ -19,9 +19,8 @@ public class RagDollManager : MonoBehaviour
 	
 	void FindColliders(Transform child, int depth)
 	{
-		// GetComponents on the given transform returns only that object's Transform. Children are
-		// not searched, and depth is unused.
-		foreach(var obj in child.GetComponents<Transform>())
+		// The given transform and all below it; depth is unused.
+		foreach(var obj in child.GetComponentsInChildren<Transform>())
 		{
 			if( obj.rigidbody != null){
 				ragdolls.Add(obj.rigidbody);

@@ -43,8 +43,9 @@ public class RequestsManager : MonoBehaviour {
 	}
 	
 	public void AcceptGift (int giftListIndex) {
-		// Throws for an index outside giftList; the gift stays in the list after being accepted.
+		// Throws for an index outside giftList; an accepted gift leaves the list, so it pays once.
 		FacebookUtils.GiftRequest gift = giftList[giftListIndex];
+		giftList.RemoveAt(giftListIndex);
 		switch (gift.giftType) {
 		case FacebookUtils.GiftType.Coins:
 			// Fixed reward per gift type, saved. Unlisted types grant nothing.

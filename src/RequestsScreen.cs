@@ -104,14 +104,15 @@ public class RequestsScreen : MonoBehaviour
 			break;
 		}
 		// Child i stands for GiftType value i+1 (Coins is child 0). Every other gift is hidden,
-		// and only the selected one stays visible.
+		// and only the selected one is shown.
 		for(int i = 0; i < sendContainer.childCount; i ++){
+			TextureComponent3D tex = sendContainer.GetChild(i).GetComponent<TextureComponent3D>();
 			if((int)selectedGift != i+1 ){
-				TextureComponent3D tex = sendContainer.GetChild(i).GetComponent<TextureComponent3D>();
 				if(tex.isActive)
 					tex.SetActiveRecursively(false);
 			}
-				
+			else if(!tex.isActive)
+				tex.SetActiveRecursively(true);
 		}
 		GameManager.clickedButton = string.Empty;
 	}

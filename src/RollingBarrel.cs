@@ -24,7 +24,12 @@ public class RollingBarrel : MonoBehaviour
 		}
 	}
 
+	bool hasBlown;
+
 	void GoBoom() {
+		// One blast only, whether the fuse or a touch comes first.
+		if (hasBlown) return;
+		hasBlown = true;
 		// Only the barrel mesh is hidden; the object stays alive for a second so the blast effect
 		// parented to it can play.
 		transform.Find("RollingBarrel/L1_Barrel").gameObject.renderer.enabled = false;
@@ -43,12 +48,10 @@ public class RollingBarrel : MonoBehaviour
 			}
 		}
 
-		// GoBoom can run twice, from the fuse and from contact, so each path spawns its own blast
-		// and deals its own damage.
 		Destroy(gameObject, 1);
 	}
 
-	void OnBecameInVisible ()
+	void OnBecameInvisible ()
 	{
 		Destroy(gameObject);
 	}

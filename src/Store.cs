@@ -88,6 +88,7 @@ public class Store : MonoBehaviour {
 				scrollDiff =  touchPos.y - (Screen.height - Input.mousePosition.y);
 				touchPos = Vector2.zero;				
 				scrollSpeed = scrollDiff * Time.deltaTime;
+				isAutoScroll = true;
 			}
 			else if(Input.GetMouseButtonDown(0))
 			{
@@ -123,6 +124,9 @@ public class Store : MonoBehaviour {
 		CheckClickedButton();
 		
 		if(screenType == GameManager.GameState.STORE){
+			// Found here when the first enable came in another state, before Start could.
+			if(totalCoinsLabel == null)
+				totalCoinsLabel = transform.parent.FindChild("totalCoins").GetChild(0).GetComponent<TextMesh>();
 			totalCoinsLabel.text = PlayerPrefManager.GetInt("money").ToString();
 		}
 	}

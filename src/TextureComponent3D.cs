@@ -37,8 +37,8 @@ public class TextureComponent3D : MonoBehaviour
     public void ChangeTemporaryTexture(string _name)
     {
         // Names compare case-insensitively; an identical name changes nothing and leaves
-        // tempTextureLoaded as is.
-        if (renderer.material.mainTexture.name.ToLower() != _name.ToLower() && _name != string.Empty)
+        // tempTextureLoaded as is. No texture at all always takes the new one.
+        if ((renderer.material.mainTexture == null || renderer.material.mainTexture.name.ToLower() != _name.ToLower()) && _name != string.Empty)
         {
             renderer.material.mainTexture = (Texture2D)Resources.Load(_name);
             tempTextureLoaded = true;
@@ -46,7 +46,7 @@ public class TextureComponent3D : MonoBehaviour
     }
     public void ChangeTemporaryTexture(Texture2D _name)
     {
-        if (_name != null && renderer.material.mainTexture.name.ToLower() != _name.name.ToLower())
+        if (_name != null && (renderer.material.mainTexture == null || renderer.material.mainTexture.name.ToLower() != _name.name.ToLower()))
         {
             renderer.material.mainTexture = _name;
             tempTextureLoaded = true;

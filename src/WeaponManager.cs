@@ -120,7 +120,7 @@ public class WeaponManager : MonoBehaviour
 			
 			Utils.PlayerPrefManager.SetInt("unlockRevolver", 1);
 					
-			this.AddAmmunition(revolver, 100);
+			this.SetAmmunition(revolver, 100);
 
 		}
 		
@@ -242,7 +242,7 @@ public class WeaponManager : MonoBehaviour
 		}
 		else //AI Fired
 		{
-			bullet.bossShotThis = 1;
+			bullet.bossShotThis = bossShot;
 			bullet.damage = gun.weaponDamage;
 			
 			// A nonzero GetAIDamage value overrides the gun's own damage; bulletSpeed 0 means use

@@ -78,10 +78,10 @@ public class WebLogin : MonoBehaviour
 		WWW request;
 		if(newSession)
 		{
-			request = new WWW("http://game-server.example/CommonBoard/user_login_details.php?playerfbid="+PlayerManager.GetInstance().fbID+"&gmid=sholay&rakey="+DataSync.sessionKey+"&overwrite=1");
+			request = new WWW("https://game-server.example/CommonBoard/user_login_details.php?playerfbid="+PlayerManager.GetInstance().fbID+"&gmid=sholay&rakey="+DataSync.sessionKey+"&overwrite=1");
 		}
 		else
-			request = new WWW("http://game-server.example/CommonBoard/user_login_details.php?playerfbid="+PlayerManager.GetInstance().fbID+"&gmid=sholay&rakey="+DataSync.sessionKey);
+			request = new WWW("https://game-server.example/CommonBoard/user_login_details.php?playerfbid="+PlayerManager.GetInstance().fbID+"&gmid=sholay&rakey="+DataSync.sessionKey);
 					
 		yield return request;
 		Debug.Log( "Logged in" );
@@ -90,7 +90,7 @@ public class WebLogin : MonoBehaviour
 
 		JSONObject authObj= new JSONObject(resultJson,false);
 
-		if(authObj.GetField("authOK").b == true)
+		if(authObj.GetField("authOK") != null && authObj.GetField("authOK").b == true)
 		{
 			DebugWeb("User Authenticated :\n" + request.text);
 			loggedIn = true;

@@ -5,7 +5,7 @@ namespace Example
 	public static partial class Scenes
 	{
 		// The main menu (MAIN_MENU): MainMenu on the root finds Player_Jai, Player_Veeru, menuButton
-		// (the intro, swapped at once for menuButtonsOpen) and menuButtonsOpen, whose first child plays
+		// (the intro, which plays for a second and is then swapped for menuButtonsOpen) and menuButtonsOpen, whose first child plays
 		// MainMenu_01_ButtonsOpen forward to open the menu and backward to close it. The menu's
 		// tutorial panel shows over it until its ok button.
 		static void BuildMainMenu()
@@ -17,7 +17,8 @@ namespace Example
 			Model(Obj(root.transform, "Player_Veeru", -2.5f, -1f).transform, "Veeru", 0f, 0f, 2f, "Veeru_UI", "Veerui_Main_menu_Idle_A")["Veerui_Main_menu_Idle_A"].wrapMode = WrapMode.Loop;
 
 			GameObject intro = Obj(Obj(root.transform, "menuButton", 6.5f, -3.5f).transform, "Buttons");
-			Clips(intro, 1f, "MainMenu_01_Buttons");
+			Animation introClip = Clips(intro, 1f, "MainMenu_01_Buttons");
+			introClip.clip = introClip.GetClip("MainMenu_01_Buttons");
 
 			GameObject open = Obj(Obj(root.transform, "menuButtonsOpen", 6.5f, -3.5f).transform, "Buttons");
 			Clips(open, 0.5f, "MainMenu_01_ButtonsOpen");

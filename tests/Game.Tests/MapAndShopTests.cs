@@ -31,7 +31,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MapShowsLocksScoresAndCoinsUnlocksForMoreCoinsThanThePriceDragsAndPicks()
+		public void MapShowsLocksScoresAndCoinsUnlocksForThePriceInCoinsDragsAndPicks()
 		{
 			PlayerPrefManager.SetInt(PlayerVariable.Money, 600);
 			PlayerPrefManager.SetInt(PlayerVariable.LevelScore + 0, 1200);
@@ -45,16 +45,17 @@ namespace Game.Tests
 				Assert.Null(GameObject.Find("score1"));
 
 				ClickToPopup("level2", "Unlock previous level");
+				PlayerPrefManager.SetInt(PlayerVariable.Money, 599);
 				Click("level1");
 				Assert.True(Popup("600 COINS"));
 				ClickToPopup("UNLOCK", "ENOUGH COINS");
 				Assert.Equal(0, PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel));
 
-				PlayerPrefManager.SetInt(PlayerVariable.Money, 601);
+				PlayerPrefManager.SetInt(PlayerVariable.Money, 600);
 				Click("level1");
 				Click("UNLOCK");
 				Assert.False(Game.IsPopupShown());
-				Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel), PlayerPrefManager.GetInt(PlayerVariable.Money) });
+				Assert.Equal(new[] { 1, 0 }, new[] { PlayerPrefManager.GetInt(PlayerVariable.LastUnlockedLevel), PlayerPrefManager.GetInt(PlayerVariable.Money) });
 				Assert.Equal("level_unlock_N", Look(1));
 
 				// A drag moves the map, and the button it ends on stays shut.

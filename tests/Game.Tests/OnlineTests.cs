@@ -248,8 +248,10 @@ namespace Game.Tests
 			for(int type = 1; type <= 5; type++)
 			{
 				RequestsManager.Instance.giftList.Add(new GiftRequest(type + "~" + type + "~1002~Ben Cole"));
-				RequestsManager.Instance.AcceptGift(type - 1);
+				RequestsManager.Instance.AcceptGift(0);
 			}
+			// Each accepted gift leaves the list, so none can be taken twice.
+			Assert.Empty(RequestsManager.Instance.giftList);
 			Assert.Equal(50, PlayerPrefManager.GetInt(PlayerVariable.Money));
 			Assert.Equal(new[] { before[0] + 20, before[1] + 50, before[2] + 300, before[3] + 3 },
 				new[] { "ammoRifle", "ammoShotgun", "ammoSMG", "dynamiteCount" }.Select(PlayerPrefManager.GetInt));

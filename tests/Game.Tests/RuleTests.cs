@@ -183,16 +183,15 @@ namespace Game.Tests
 		{
 			PlayerPrefManager.SetInt(PlayerVariable.UnlockRifle, 1);
 			WeaponManager weapons = NewSession();
-			int before = weapons.revolver.ammunition;
 			weapons.GetUnlockStatus();
 			Assert.Equal(new[] { true, true, false, false }, new[] { weapons.revolver.unlocked, weapons.rifle.unlocked, weapons.shotgun.unlocked, weapons.subMachineGun.unlocked });
-			Assert.Equal(before + 100, weapons.revolver.ammunition);
+			Assert.Equal(100, weapons.revolver.ammunition);
 			Object.DestroyImmediate(weapons.gameObject);
 
 			weapons = NewSession();
 			weapons.GetUnlockStatus();
 			Assert.True(weapons.revolver.unlocked);
-			Assert.Equal(before + 100, weapons.revolver.ammunition);
+			Assert.Equal(100, weapons.revolver.ammunition);
 		}
 
 		[Fact]

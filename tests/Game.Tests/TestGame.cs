@@ -35,10 +35,12 @@ namespace Game.Tests
 			Scenes.RegisterAll();
 		}
 
+		// The menu's buttons come once its one-second intro has played.
 		public static void OpenMenu()
 		{
 			Host.Start(Scenes.MenuScene);
-			Host.Run(5);
+			Assert.False(RunUntil(() => GameObject.Find("menuButton") == null, 0.9f));
+			Assert.True(RunUntil(() => GameObject.Find("menuButton") == null, 0.3f));
 		}
 
 		// From the main menu's Play to the level map.
