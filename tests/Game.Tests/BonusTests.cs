@@ -104,7 +104,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheGrounderGroundsHerOnPlatformsAndAJumpEndsOnLanding()
+		public void TheGrounderGroundsHerOnPlatformsAndAJumpEndsOnLandingEvenAfterAFall()
 		{
 			StartBonusLevel(BonusLevelType.C2_BasantiCoins);
 			Assert.True(Basanti.IsGrounded);
@@ -135,6 +135,13 @@ namespace Game.Tests
 			Assert.True(Basanti.IsGrounded);
 			Assert.InRange(Basanti.transform.position.x, 6.5f, 7.5f);
 			Assert.Equal(0f, Basanti.transform.position.y, 1);
+
+			// That fall was no jump: the next jump still leaves the ground.
+			Host.KeyDown(KeyCode.UpArrow);
+			Host.Run(4);
+			Host.KeyUp(KeyCode.UpArrow);
+			Assert.Equal(new object[] { false, CharState.Jump }, new object[] { Basanti.IsGrounded, Basanti.GetCurrentCharState() });
+			Assert.True(Basanti.transform.position.y > 0.3f);
 		}
 
 		[Fact]

@@ -112,6 +112,28 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		[Fact]
+		public void FireHeldAsTheIntroHidesTheControlsStopsThereAndNotAfter()
+		{
+			StartLevel(3, () => { PlayerPrefManager.SetInt(PlayerVariable.UnlockSMG, 1); PlayerPrefManager.SetInt(PlayerVariable.AmmoSMG, 900); });
+			WeaponManager weapons = WeaponManager.GetInstance();
+			Press(KeyCode.LeftControl);
+			Press(KeyCode.LeftControl);
+			Assert.Equal(WeaponType.SMG, weapons.GetActiveWeaponType());
+			Hero.position = new Vector3(Scenes.LevelEndX(3) - 6f, 0.05f, 0f);
+			Host.KeyDown(KeyCode.Space);
+			Host.KeyDown(KeyCode.RightArrow);
+			Assert.True(RunUntil(() => !Hero.GetComponent<InputController>().ShowControls, 14f));
+			// Let go while the controls are hidden.
+			Host.KeyUp(KeyCode.Space);
+			Host.KeyUp(KeyCode.RightArrow);
+			int ammo = weapons.subMachineGun.ammunition;
+			Assert.True(ammo < 900);
+			Assert.True(RunUntil(() => Fight.GetSequenceState() == BossSequenceState.Done, 14f));
+			Host.RunSeconds(1f);
+			Assert.Equal(ammo, weapons.subMachineGun.ammunition);
+		}
+
 		// Kalia's first move once the hero has walked in and stands `distance` from him: melee
 		// within 2.6, shooting within 5, any of run, shoot or stomp within 9, else running at him.
 		static string FirstMove(float distance)

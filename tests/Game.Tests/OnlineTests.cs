@@ -181,6 +181,18 @@ namespace Game.Tests
 			Assert.Same(board.tex_FriendsSecondary, board.re_button_Friends.material.mainTexture);
 			Click("LB_Tab_Friends");
 			Assert.Same(board.re_button_Friends.GetComponent<TextureComponent3D>().texture, board.re_button_Friends.material.mainTexture);
+
+			// A second tap on the tab before its board came: the board is listed once.
+			Assert.True(Example.Program.Click("LB_Tab_Global"));
+			Host.Step();
+			Click("LB_Tab_Global");
+			WaitFor(() => rows.childCount == 7);
+			for(int i = 0; i < 100; i++)
+			{
+				Host.Step();
+				System.Threading.Thread.Sleep(2);
+			}
+			Assert.Equal(7, rows.childCount);
 		}
 
 		[Fact]
@@ -200,7 +212,11 @@ namespace Game.Tests
 
 			Click("showSendRequest");
 			Assert.Same(gifts.sendRenderer.GetComponent<TextureComponent3D>().texture, gifts.sendRenderer.material.mainTexture);
+			// A second tap on the chosen gift leaves it shown as chosen, and it alone.
+			Click("gift_Coin");
 			Click("gift_Dynamite");
+			Click("gift_Dynamite");
+			Assert.Equal(new[] { false, false, false, false, true }, gifts.sendContainer.Cast<Transform>().Take(5).Select(g => g.GetComponent<TextureComponent3D>().isActive));
 			Click("sendSelectedGift");
 			WaitFor(() => GameServer.Store.gifts.Count == 1);
 			ServerGift sent = GameServer.Store.gifts[0];
@@ -208,13 +224,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DataSync_ReadsTheSavedDataBackAtLogin_AndSavesTheAdFlag()
+		public void DataSync_ReadsTheSavedDataBackAtLogin_AndSavesTheAdFlag_AndAReplyWithoutDataChangesNothing()
 		{
 			Seeded("1001").data = new JsonObject { ["level"] = 3, ["adRemovePurchased"] = 1 };
 			LogIn();
 			WaitFor(() => !AdManger.isAdsEnabled);
 			GameManager.GetInstance().SaveGameData();
 			WaitFor(() => Player("1001").data.ToJsonString() == "{\"level\":3,\"adRemovePurchased\":1}");
+
+			// A read that gets no saved data back (the server gone) leaves everything as it was.
+			GameServer.Stop();
+			DataSync.Instance.ReadDataFromServer();
+			for(int i = 0; i < 100; i++)
+			{
+				Host.Step();
+				System.Threading.Thread.Sleep(5);
+			}
+			Assert.Empty(Host.Exceptions);
+			Assert.False(AdManger.isAdsEnabled);
 		}
 
 		[Fact]

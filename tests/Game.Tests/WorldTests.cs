@@ -111,6 +111,10 @@ namespace Game.Tests
 			Assert.True(kicker.transform.position.x < 19f);
 			Assert.Equal(AI.AIState.IDLE, far.GetAIState());
 			Assert.Equal(45f, far.transform.position.x, 1);
+			// Shooting on, his burst and reload delays hold the next hit back.
+			Host.RunSeconds(2f);
+			Assert.Equal(AI.AIState.ATTACK_SHOOT, gunman.GetAIState());
+			Assert.Equal(100f - WeaponManager.GetInstance().rangeRevolverDamage, Health);
 		}
 
 		[Fact]
@@ -131,6 +135,14 @@ namespace Game.Tests
 			Collectables coins = Object.FindObjectsOfType<Collectables>().Single(c => c.transform.parent.tag == "Coin");
 			Assert.Equal(20, coins.collectableCoins);
 			Assert.Equal(2, PlayerManager.GetInstance().GetKilledEnemies());
+
+			// A gunman's pickup holds as much ammo as his gun's shot takes.
+			AI gunman = Spawn(AI.AIType.RANGE_REVOLVER, 8f);
+			Host.Step();
+			gunman.ReduceHealth(1000f, gunman.transform.position);
+			Assert.True(RunUntil(() => Object.FindObjectsOfType<Collectables>().Length == 3, 1f));
+			Collectables drop = Object.FindObjectsOfType<Collectables>().OrderBy(c => c.GetInstanceID()).Last();
+			Assert.Equal(WeaponManager.GetInstance().rangeRevolverDamage, drop.collectableAmmo);
 		}
 
 		[Fact]
@@ -170,30 +182,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BottlesComeFromOffScreenEveryDelayForTheDurationThenPause()
+		public void BottlesComeFromOffScreenEveryDelayForTheDurationThenPauseAndNoneOnceTheGameIsOver()
 		{
 			StartLevel(3);
 			BottleSpawnManager spawner = Object.FindObjectOfType<BottleSpawnManager>();
 			List<float> thrown = new List<float>();
 			Dynamite last = null;
-			for(float t = 0f; t < 20f; t += Host.FrameTime)
+			// Records when each new bottle comes, over `seconds`.
+			void Watch(float seconds, bool alive)
 			{
-				// Kept alive, so that the level goes on.
-				PlayerManager.GetInstance().playerHealth = 100f;
-				Host.Step();
-				Dynamite bottle = Object.FindObjectsOfType<Dynamite>().Where(d => d.isBottle && d.rigidbody != null).OrderBy(d => d.GetInstanceID()).LastOrDefault();
-				if(bottle == null || bottle == last)
-					continue;
-				last = bottle;
-				thrown.Add(t);
-				Vector3 view = Camera.main.WorldToViewportPoint(bottle.transform.position);
-				Assert.True(view.x < 0f || view.x > 1f);
-				Assert.True(view.x < 0f == bottle.rigidbody.velocity.x > 0f);
+				for(float t = 0f; t < seconds; t += Host.FrameTime)
+				{
+					// Kept alive, so that the level goes on.
+					if(alive)
+						PlayerManager.GetInstance().playerHealth = 100f;
+					Host.Step();
+					Dynamite bottle = Object.FindObjectsOfType<Dynamite>().Where(d => d.isBottle && d.rigidbody != null).OrderBy(d => d.GetInstanceID()).LastOrDefault();
+					if(bottle == null || bottle == last)
+						continue;
+					last = bottle;
+					thrown.Add(t);
+					Vector3 view = Camera.main.WorldToViewportPoint(bottle.transform.position);
+					Assert.True(view.x < 0f || view.x > 1f);
+					Assert.True(view.x < 0f == bottle.rigidbody.velocity.x > 0f);
+				}
 			}
+			Watch(20f, true);
 			// After startingTimeInterval, one each delay while the duration lasts, then the pause.
 			Assert.Equal(4, thrown.Count);
 			Assert.InRange(thrown[0], spawner.startingTimeInterval - 0.1f, spawner.startingTimeInterval + 0.2f);
 			Assert.Equal(spawner.delay, thrown[1] - thrown[0], 1);
+
+			// Once the game is over, no later cycle throws one.
+			PlayerManager.GetInstance().ApplyDamage(1000f, false);
+			Assert.True(RunUntil(() => GameManager.GetInstance().GetGameState() == State.GAME_OVER, 3f));
+			thrown.Clear();
+			Watch(20f, false);
+			Assert.Empty(thrown);
 		}
 
 		[Fact]
