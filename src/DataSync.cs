@@ -91,7 +91,6 @@ public class DataSync : MonoBehaviour {
 			{
 				Debug.Log("Game Data : " + userScore.print(false));
 				Debug.Log("Game Data : " + gameData.print(false));
-
 				// What SaveDataToServer stores: 1 once the ads were bought away.
 				JSONObject adRemovePurchased = gameData.GetField("adRemovePurchased");
 				if (adRemovePurchased != null && adRemovePurchased.n == 1)

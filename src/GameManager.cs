@@ -653,7 +653,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// SaveAchievedDetails also writes the total score from the AMATEUR count, which stops following
+	/// SaveAchievedDetails also writes the total score from the GENIUS count, which stops following
 	/// the score once that achievement is won; the total is written after it.
 	/// </summary>
 	void SaveAchievements(int totalScore)
