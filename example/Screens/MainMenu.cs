@@ -5,9 +5,9 @@ namespace Example
 	public static partial class Scenes
 	{
 		// The main menu (MAIN_MENU): MainMenu on the root finds Player_Jai, Player_Veeru, menuButton
-		// (the intro, which plays for a second and is then swapped for menuButtonsOpen) and menuButtonsOpen, whose first child plays
-		// MainMenu_01_ButtonsOpen forward to open the menu and backward to close it. The menu's
-		// tutorial panel shows over it until its ok button.
+		// (the intro, which plays for a second and is then swapped for menuButtonsOpen) and
+		// menuButtonsOpen, whose first child plays MainMenu_01_ButtonsOpen forward to open the menu
+		// and backward to close it. The menu's tutorial panel shows over it until its ok button.
 		static void BuildMainMenu()
 		{
 			GameObject root = Obj(null, "MainMenu", typeof(MainMenu));

@@ -72,6 +72,16 @@ namespace Game.Tests
 			LoggedIn();
 		}
 
+		// A hundred frames with real time between them, for late replies to come in.
+		static void LetRepliesCome()
+		{
+			for(int i = 0; i < 100; i++)
+			{
+				Host.Step();
+				System.Threading.Thread.Sleep(5);
+			}
+		}
+
 		static string[] Rows(Transform list, string field)
 		{
 			return list.Cast<Transform>().Select(row => row.Find(field).GetComponent<TextMesh>().text).ToArray();
@@ -187,11 +197,7 @@ namespace Game.Tests
 			Host.Step();
 			Click("LB_Tab_Global");
 			WaitFor(() => rows.childCount == 7);
-			for(int i = 0; i < 100; i++)
-			{
-				Host.Step();
-				System.Threading.Thread.Sleep(2);
-			}
+			LetRepliesCome();
 			Assert.Equal(7, rows.childCount);
 		}
 
@@ -235,11 +241,7 @@ namespace Game.Tests
 			// A read that gets no saved data back (the server gone) leaves everything as it was.
 			GameServer.Stop();
 			DataSync.Instance.ReadDataFromServer();
-			for(int i = 0; i < 100; i++)
-			{
-				Host.Step();
-				System.Threading.Thread.Sleep(5);
-			}
+			LetRepliesCome();
 			Assert.Empty(Host.Exceptions);
 			Assert.False(AdManger.isAdsEnabled);
 		}

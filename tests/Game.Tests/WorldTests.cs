@@ -172,7 +172,7 @@ namespace Game.Tests
 			Host.KeyDown(KeyCode.RightArrow);
 			Assert.True(RunUntil(() => barrel.transform.position.x < start - 0.5f, 4f));
 			// Met while it is still on screen once the camera settles on the stopped hero.
-			Assert.True(RunUntil(() => barrel.transform.position.x - PlayerManager.GetInstance().playerObject.transform.position.x < 6f, 2f));
+			Assert.True(RunUntil(() => barrel.transform.position.x - HeroX < 6f, 2f));
 			Host.KeyUp(KeyCode.RightArrow);
 			Assert.True(RunUntil(() => Health < 100f, 3f));
 			Assert.Equal(100f - barrel.GetComponent<RollingBarrel>().damage, Health);
