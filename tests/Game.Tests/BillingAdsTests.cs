@@ -67,7 +67,7 @@ namespace Game.Tests
 			return t != null && t.gameObject.activeInHierarchy;
 		}
 
-		// Job 10: each purchase asked on the screen is refused unpaid, and OK clears the popup.
+		// Each purchase asked on the screen is refused unpaid, and OK clears the popup.
 		[Fact]
 		public void PurchasesOnTheInAppScreenAreRefusedUnpaid()
 		{
@@ -84,7 +84,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// Job 10: a paid purchase is consumed into coins, shown on the screen and saved.
+		// A paid purchase is consumed into coins, shown on the screen and saved.
 		[Fact]
 		public void PaidPurchaseAddsCoinsAndShowsSuccess()
 		{
@@ -98,7 +98,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// Job 11: banner on the menu, hidden on the level map; interstitials as screens close; the
+		// Banner on the menu, hidden on the level map; interstitials as screens close; the
 		// paid removal destroys the banner and hides the offers, in this run and the next.
 		[Fact]
 		public void AdsFollowTheScreensUntilRemoved()

@@ -5,7 +5,7 @@ using Example;
 
 namespace Game.Tests
 {
-	// The bonus levels played from the map (jobs 30 and 7's play), then the rules they rest on.
+	// The bonus levels played from the map, then the rules they rest on.
 	public class BonusTests
 	{
 		public BonusTests()

@@ -4,7 +4,7 @@ using Example;
 
 namespace Game.Tests
 {
-	// Job 29: the boss fights that end levels 3, 6, 9 and 12 -- the intro, the fight, the backup
+	// The boss fights that end levels 3, 6, 9 and 12 -- the intro, the fight, the backup
 	// waves, the defeat -- and the rules the fight rests on.
 	public class BossTests
 	{

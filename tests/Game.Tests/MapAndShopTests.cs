@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace Game.Tests
 {
-	// Jobs 6-9 played from the start through the example's scenes: the level map, the bonus
+	// Played from the start through the example's scenes: the level map, the bonus
 	// levels, the loadout and the store.
 	public class MapAndShopTests
 	{

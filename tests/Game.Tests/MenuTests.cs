@@ -5,7 +5,7 @@ using Example;
 
 namespace Game.Tests
 {
-	// Jobs 1-5, 12, 18 and 19 played from the start through the example's scenes, clicks going
+	// The menu screens played from the start through the example's scenes, clicks going
 	// through the 3D buttons' own raycast; then the rules the menu rests on.
 	public class MenuTests
 	{

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace Game.Tests
 {
-	// The hero's play in the level scenes (jobs 20, 21, 22, 25, 26, 27, 28), then the rules they
+	// The hero's play in the level scenes, then the rules they
 	// rest on.
 	public class PlayTests
 	{
@@ -66,7 +66,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job28_FromTheLoadoutLevelOnePlaysToCompleteAndTheMapShowsWhatItSaved()
+		public void FromTheLoadoutLevelOnePlaysToCompleteAndTheMapShowsWhatItSaved()
 		{
 			TestGame.Fresh();
 			OpenMenu();
@@ -107,7 +107,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job20_TheHeroRunsJumpsTwiceFallsOffAnEdgeAndTheCameraFollows()
+		public void TheHeroRunsJumpsTwiceFallsOffAnEdgeAndTheCameraFollows()
 		{
 			StartLevel(2);
 			CameraFollow cam = Camera.main.GetComponent<CameraFollow>();
@@ -142,7 +142,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job21_TheHeroSwitchesGunsShootsWithAFlashAndAnEmptyShotgunOnlyClicks()
+		public void TheHeroSwitchesGunsShootsWithAFlashAndAnEmptyShotgunOnlyClicks()
 		{
 			StartLevel(2, () =>
 			{
@@ -185,7 +185,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job22_PunchesAndKicksOnTheTouchButtonsHitTheEnemyAhead()
+		public void PunchesAndKicksOnTheTouchButtonsHitTheEnemyAhead()
 		{
 			StartLevel(2);
 			AI enemy = AISpawnManager.GetInstance().LoadAIPrefab(AI.AIType.MEELE_KICK, new Vector3(HeroX + 1.8f, 0.1f, 0f)).GetComponent<AI>();
@@ -224,7 +224,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job25_BackupComesWhenChargedStaysAWhileAndIsRefusedBefore()
+		public void BackupComesWhenChargedStaysAWhileAndIsRefusedBefore()
 		{
 			StartLevel(2);
 			Press(KeyCode.LeftShift);
@@ -244,7 +244,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job26_CoinsHealthAndAmmoArePickedUpWithTheirPopups()
+		public void CoinsHealthAndAmmoArePickedUpWithTheirPopups()
 		{
 			StartLevel(2);
 			GameObject coins = Pickup(2f);
@@ -280,7 +280,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job27_TheHudShowsHealthCoinsScoreAmmoDynamiteTrackImpactAndPauses()
+		public void TheHudShowsHealthCoinsScoreAmmoDynamiteTrackImpactAndPauses()
 		{
 			StartLevel(2, () => PlayerPrefManager.SetInt(PlayerVariable.DynamiteCount, 3));
 			Assert.Single(Drawn("JayHPBar"));

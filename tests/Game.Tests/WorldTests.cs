@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Game.Tests
 {
-	// The enemies, hazards and scenery of the levels (jobs 23, 24, 31), played in the level scenes.
+	// The enemies, hazards and scenery of the levels, played in the level scenes.
 	public class WorldTests
 	{
 		static float Health
@@ -23,7 +23,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job23_OnHisWayTheHeroIsBurntBlownUpByAKegAndRunOverByACartThatGoesOnOutOfView()
+		public void OnHisWayTheHeroIsBurntBlownUpByAKegAndRunOverByACartThatGoesOnOutOfView()
 		{
 			StartLevel(2);
 			Transform fire = GameObject.Find("Fire1").transform, keg = GameObject.Find("PowderKeg1").transform;
@@ -40,7 +40,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job24_TheLevelsFirstEnemyComesStabsTheHeroIsKickedDownAndDropsAPickup()
+		public void TheLevelsFirstEnemyComesStabsTheHeroIsKickedDownAndDropsAPickup()
 		{
 			StartLevel(5);
 			AISpawnManager spawner = AISpawnManager.GetInstance();
@@ -75,7 +75,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job31_SkyHillsCloudsWaterAndWheelsMoveAsTheCameraGoes()
+		public void SkyHillsCloudsWaterAndWheelsMoveAsTheCameraGoes()
 		{
 			StartLevel(2);
 			Renderer sky = GameObject.Find("Sky").renderer, water = GameObject.Find("Water1").renderer;
