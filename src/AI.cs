@@ -457,16 +457,16 @@ public class AI : MonoBehaviour
 		}
 		else if(aiType == AIType.RANGE_KNIFE)
 		{
-		   Vector3 bottlePosition = new Vector3(bulletSpawnPoint.position.x, bulletSpawnPoint.position.y, 0);
-	       GameObject bullet =  Instantiate(WeaponManager.GetInstance().knifePrefab, bottlePosition,  
+		   Vector3 knifePosition = new Vector3(bulletSpawnPoint.position.x, bulletSpawnPoint.position.y, 0);
+	       GameObject bullet =  Instantiate(WeaponManager.GetInstance().knifePrefab, knifePosition,  
 		   transform.rotation) as GameObject;
 		   WeaponManager.GetInstance().InitBullet(bullet.GetComponent<Bullet>(),
 		   WeaponManager.GetInstance().knife, false, false);
 		}
 		else
 		{
-			Vector3 bottlePosition = new Vector3(bulletSpawnPoint.position.x, bulletSpawnPoint.position.y, 0);
-            GameObject bullet =  Instantiate(WeaponManager.GetInstance().bulletPrefab, bottlePosition,  
+			Vector3 bulletPosition = new Vector3(bulletSpawnPoint.position.x, bulletSpawnPoint.position.y, 0);
+            GameObject bullet =  Instantiate(WeaponManager.GetInstance().bulletPrefab, bulletPosition,  
 		    transform.rotation) as GameObject;
 			if(aiType == AIType.PLAYER_BACKUP)
 			{

@@ -114,8 +114,8 @@ public class AISpawnManager : MonoBehaviour
 	}
 	void InitPrefabs(AI.AIType aiType){
 		if(SystemInfo.systemMemorySize>512){
-			GameObject aiPrefab =LoadAIPrefab (aiType, Camera.main.transform.position);
-			Destroy(aiPrefab);
+			GameObject spawnedAI =LoadAIPrefab (aiType, Camera.main.transform.position);
+			Destroy(spawnedAI);
 		}
 	}
 	void Update ()

@@ -601,8 +601,8 @@ public class BossAI : MonoBehaviour
 		}
 		else
 		{
-			Vector3 shootDir = new Vector3(bulletSpawnPoint.position.x, bulletSpawnPoint.position.y, 0);
-			GameObject bulletClone = Instantiate(WeaponManager.GetInstance().bulletPrefab, shootDir, transform.rotation) as GameObject;
+			Vector3 bulletSpawnPos = new Vector3(bulletSpawnPoint.position.x, bulletSpawnPoint.position.y, 0);
+			GameObject bulletClone = Instantiate(WeaponManager.GetInstance().bulletPrefab, bulletSpawnPos, transform.rotation) as GameObject;
 			WeaponManager.GetInstance().InitBullet(bulletClone.GetComponent<Bullet>(), WeaponManager.GetInstance().shotgun, false, false, 200, 1);
 			bulletClone.rigidbody.AddForce(bulletClone.transform.forward * 500);
 			shootDelay = 0;
@@ -617,11 +617,11 @@ public class BossAI : MonoBehaviour
 
 		GameObject grenadeClone = Instantiate(WeaponManager.GetInstance().bombPrefab, grenadeSpawnPos, transform.rotation) as GameObject;
 
-		Vector3 throwForce = grenadeClone.transform.up * 0.5f + grenadeClone.transform.forward;
+		Vector3 throwDirection = grenadeClone.transform.up * 0.5f + grenadeClone.transform.forward;
 
 		grenadeClone.GetComponent<Dynamite>().thrownByPlayer = false;
 
-		grenadeClone.rigidbody.AddForce(throwForce * PlayerManager.GetInstance().throwForce);
+		grenadeClone.rigidbody.AddForce(throwDirection * PlayerManager.GetInstance().throwForce);
 	}
 
 	void PlayAISpecificAnimation()
