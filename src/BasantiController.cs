@@ -122,17 +122,16 @@ public class BasantiController : MonoBehaviour
 			shadowRenderer.enabled = true;
 		}
 		// The character is pinned to z = 0 before each move so it stays on the 2D play plane.
-		Vector3 newpos = new Vector3 (transform.position.x, transform.position.y, 0);
-		transform.position = newpos;
+		transform.position = new Vector3 (transform.position.x, transform.position.y, 0);
 		charController.Move (moveDirection * Time.deltaTime);
 	}
 
 	public void ShowHitParticle ()
 	{
-		GameObject temp = null;	
-		Vector3 temppos = new Vector3 (transform.position.x, transform.position.y, -1f);
-		temp = Instantiate (hitImpactParticle, temppos + transform.up * 2, Quaternion.identity) as GameObject;
-		Destroy (temp, 0.5f);
+		GameObject hitParticle = null;	
+		Vector3 hitPos = new Vector3 (transform.position.x, transform.position.y, -1f);
+		hitParticle = Instantiate (hitImpactParticle, hitPos + transform.up * 2, Quaternion.identity) as GameObject;
+		Destroy (hitParticle, 0.5f);
 	}
 
 	public void ResetPlayerAnims ()
@@ -166,7 +165,7 @@ public class BasantiController : MonoBehaviour
 		// The facing is set first, and the speed is then taken from the facing. A direction that
 		// is not -1, 0 or 1 keeps the old facing.
 		RotatePlayer (direction);		
-		finalDirection = (float)DirectionInteger ();
+		finalDirection = DirectionInteger ();
 		
 		moveDirection.x = finalDirection * moveSpeed;
 	}
@@ -266,32 +265,32 @@ public class BasantiController : MonoBehaviour
 		if (this.currentCharState == nextState && nextState != CharState.Idle)
 			return;
 
-		string character = string.Empty;
+		string animName = string.Empty;
 		switch (nextState) {
 		case CharState.Idle:
-                character = "Basanti_Idle";
+                animName = "Basanti_Idle";
 			break;
 		case CharState.Move:
-                character = "Basanti_Run";
+                animName = "Basanti_Run";
 			break;
 		case CharState.Jump:
-                character = "Basanti_Jump";
+                animName = "Basanti_Jump";
 			break;
 		case CharState.Attack:
-                character = "Basanti_WhipAttack";
+                animName = "Basanti_WhipAttack";
 			break;
 		case CharState.Dead:
 			// Dying first ends any attack, so the attack flags do not stay set after death.
 			if (_isAttacking)
 				StopAttacking ();
-                character = "Basanti_Dead";
+                animName = "Basanti_Dead";
 			break;
 		}			
 
 		if (shouldCrossfade)
-            baseFBX.animation.CrossFade (character, 0.3f);
+            baseFBX.animation.CrossFade (animName, 0.3f);
 		else
-			baseFBX.animation.Play (character);
+			baseFBX.animation.Play (animName);
 		// The whip reaches out only in its clip.
 		whipTransform.gameObject.SetActive (nextState == CharState.Attack);
 		
@@ -302,7 +301,7 @@ public class BasantiController : MonoBehaviour
 	{
 		// The Collectables script is expected on the first child of the picked-up object; GetChild
 		// throws if there are no children.
-		Collectables colScript = (Collectables)obj.transform.GetChild (0).GetComponent<Collectables> ();
+		Collectables colScript = obj.transform.GetChild (0).GetComponent<Collectables> ();
 		switch (obj.tag) {
 			case "FullHealth":
 			case "HealthKit":
@@ -332,15 +331,15 @@ public class BasantiController : MonoBehaviour
 				colScript.EnablePickUpParticles ();
 				SoundHandler._instance.Play ("Sounds/collectible", false, 1f);
 				
-				Vector3 popupPos1 = new Vector3 (transform.position.x, transform.position.y + charController.height, -2);
-				GameObject healthPopup1 = Resources.Load ("Prefabs/FX/CoinsPopup") as GameObject;
-				GameObject tempPopup1 = Instantiate (healthPopup1, popupPos1, Quaternion.identity) as GameObject;
-				tempPopup1.transform.parent = Camera.main.transform;
+				Vector3 coinsPopupPos = new Vector3 (transform.position.x, transform.position.y + charController.height, -2);
+				GameObject coinsPopup = Resources.Load ("Prefabs/FX/CoinsPopup") as GameObject;
+				GameObject tempCoinsPopup = Instantiate (coinsPopup, coinsPopupPos, Quaternion.identity) as GameObject;
+				tempCoinsPopup.transform.parent = Camera.main.transform;
 				
 				Vector2	coinsPos = GameObject.Find ("HUD").GetComponent<HUD> ().CoinsPos;
-				tempPopup1.GetComponent<BoomText> ().tweens = TweenType.MoveToGUI;
-				tempPopup1.GetComponent<BoomText> ().Init (new Vector3 (coinsPos.x, Screen.height - coinsPos.y, (Camera.main.nearClipPlane + 2)));
-				tempPopup1.GetComponent<TextMesh>().text = coins.ToString();
+				tempCoinsPopup.GetComponent<BoomText> ().tweens = TweenType.MoveToGUI;
+				tempCoinsPopup.GetComponent<BoomText> ().Init (new Vector3 (coinsPos.x, Screen.height - coinsPos.y, (Camera.main.nearClipPlane + 2)));
+				tempCoinsPopup.GetComponent<TextMesh>().text = coins.ToString();
 				break;
 			case "AmmoRevolver":
 			case "AmmoSMG":
@@ -360,15 +359,15 @@ public class BasantiController : MonoBehaviour
 				colScript.EnablePickUpParticles ();
 				SoundHandler._instance.Play ("Sounds/collectible", false, 1f);
 
-				Vector3 popupPos2 = new Vector3 (transform.position.x, transform.position.y + charController.height, -2);
-				GameObject healthPopup2 = Resources.Load ("Prefabs/FX/AmmoPopup") as GameObject;
-				GameObject tempPopup2 = Instantiate (healthPopup2, popupPos2, Quaternion.identity) as GameObject;
-				tempPopup2.transform.parent = Camera.main.transform;
+				Vector3 ammoPopupPos = new Vector3 (transform.position.x, transform.position.y + charController.height, -2);
+				GameObject ammoPopup = Resources.Load ("Prefabs/FX/AmmoPopup") as GameObject;
+				GameObject tempAmmoPopup = Instantiate (ammoPopup, ammoPopupPos, Quaternion.identity) as GameObject;
+				tempAmmoPopup.transform.parent = Camera.main.transform;
 				
 				Vector2	ammoPos = GameObject.Find ("HUD").GetComponent<HUD> ().AmmoPos;
-				tempPopup2.GetComponent<BoomText> ().tweens = TweenType.MoveToGUI;
-				tempPopup2.GetComponent<BoomText> ().Init (new Vector3 (ammoPos.x , Screen.height - ammoPos.y, (Camera.main.nearClipPlane + 2)));
-				tempPopup2.GetComponent<TextMesh>().text = ammo.ToString();
+				tempAmmoPopup.GetComponent<BoomText> ().tweens = TweenType.MoveToGUI;
+				tempAmmoPopup.GetComponent<BoomText> ().Init (new Vector3 (ammoPos.x , Screen.height - ammoPos.y, (Camera.main.nearClipPlane + 2)));
+				tempAmmoPopup.GetComponent<TextMesh>().text = ammo.ToString();
 				// Each ammo pickup adds 1 to the FIRE_POWER achievement count.
 				AchievementsManager.GetInstance ().SetAchievedCount (ACHIEVEMENTS_LIST.FIRE_POWER, 1, false);
 			break;

@@ -174,9 +174,9 @@ public class CameraFollow : MonoBehaviour
 			if(shakeIntensity > 0)
 			{
 				float shake = Random.Range(-shakeIntensity, shakeIntensity);
-				Vector3 z = new Vector3(target.transform.position.x,transform.position.y,transform.position.z);				
-				z.x += shake;
-				newPos =z;
+				Vector3 shakePos = new Vector3(target.transform.position.x,transform.position.y,transform.position.z);				
+				shakePos.x += shake;
+				newPos =shakePos;
 				t = camSpeed * 0.5f;
 				// Intensity falls by 1 per second, so 0.2 shakes for about 0.2 s, jittering x by
 				// up to ±intensity around the target.

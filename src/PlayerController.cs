@@ -106,9 +106,9 @@ public class PlayerController : MonoBehaviour {
 		if (currentPlayerState == PlayerState.Move_Shoot) {
 
 			// Move_Shoot is a one-shot clip. Once it ends, go back to walking.
-			string a = AnimationList.GetWeaponAnimation(WeaponManager.GetInstance().GetActiveWeaponType(), currentPlayerState);
+			string moveShootAnim = AnimationList.GetWeaponAnimation(WeaponManager.GetInstance().GetActiveWeaponType(), currentPlayerState);
 
-			if(animation[a].normalizedTime >= 1.0f){
+			if(animation[moveShootAnim].normalizedTime >= 1.0f){
 				ChangeAnimState(PlayerState.Move);
 				StopShooting();
 			}
@@ -212,8 +212,7 @@ public class PlayerController : MonoBehaviour {
 		charController.Move (moveDirection * Time.deltaTime);
 		
 		// Fix z position of player
-		Vector3 newPos = new Vector3 (transform.position.x, transform.position.y, 0);
-		transform.position = newPos;
+		transform.position = new Vector3 (transform.position.x, transform.position.y, 0);
 	}
 
 	#region PLAYER_CONTROL
@@ -700,7 +699,7 @@ public class PlayerController : MonoBehaviour {
 		//End aming mode if we are not idle in aim (aim animation will mean we should start aiming)
 		if (nextState != PlayerState.Idle_Aim) {_holdAim = false;}
 
-		string animation = string.Empty;
+		string animName = string.Empty;
 
 		switch(nextState){
 
@@ -725,16 +724,16 @@ public class PlayerController : MonoBehaviour {
 				comboController.EnableMelee(false);
 			}
 
-			animation = AnimationList.GetWeaponAnimation(WeaponManager.GetInstance().GetActiveWeaponType(), nextState);
+			animName = AnimationList.GetWeaponAnimation(WeaponManager.GetInstance().GetActiveWeaponType(), nextState);
 
 			if(WeaponManager.GetInstance().GetActiveWeaponType() == WeaponType.SMG && nextState == PlayerState.Move_Shoot){
 				//No animation is played for SMG move shoot
 			}else {
 				//Check if animation should be crossfaded
 				if(shouldCrossfade)
-					this.animation.CrossFade(animation);
+					this.animation.CrossFade(animName);
 				else
-					this.animation.Play(animation);
+					this.animation.Play(animName);
 			}
 			break;
 		case PlayerState.Fall:
