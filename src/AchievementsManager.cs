@@ -162,12 +162,11 @@ public partial class AchievementsManager : MonoBehaviour
 		this.achievedCount.Add(PlayerPrefManager.GetInt("ammoCollected"));
 		// The three score tiers (10,000, 50,000 and 100,000) all track the same total, so it fills
 		// indices 15, 16 and 17.
-		int num = PlayerPrefManager.GetInt("totalScore");
-		this.achievedCount.Add(num);
-		this.achievedCount.Add(num);
-		this.achievedCount.Add(num);
-		int num2 = PlayerPrefManager.GetInt("unlockedLevel");
-		this.achievedCount.Add(num2);
+		int totalScore = PlayerPrefManager.GetInt("totalScore");
+		this.achievedCount.Add(totalScore);
+		this.achievedCount.Add(totalScore);
+		this.achievedCount.Add(totalScore);
+		this.achievedCount.Add(PlayerPrefManager.GetInt("unlockedLevel"));
 		this.completedLevelsWithFullHealth = PlayerPrefManager.GetInt("levelsCompletedWithFullHealth");
 		this.achievedCount.Add(this.completedLevelsWithFullHealth);
 		// One '0'/'1' flag per achievement, 20 in all, in the same order as the lists.
@@ -251,11 +250,11 @@ public partial class AchievementsManager : MonoBehaviour
 			// The style is shared by both labels, so its colour is set again before each one:
 			// black text 15 px above centre, yellow title 15 px below.
 			this.popupTextStyle.normal.textColor = Color.black;
-			Rect position = new Rect(this.achievementPopup._drawArea.x, this.achievementPopup._drawArea.y - 15f, this.achievementPopup._drawArea.width, this.achievementPopup._drawArea.height);
-			GUI.Label(position, this.popupText, this.popupTextStyle);
+			Rect textPosition = new Rect(this.achievementPopup._drawArea.x, this.achievementPopup._drawArea.y - 15f, this.achievementPopup._drawArea.width, this.achievementPopup._drawArea.height);
+			GUI.Label(textPosition, this.popupText, this.popupTextStyle);
 			this.popupTextStyle.normal.textColor = Color.yellow;
-			Rect position2 = new Rect(this.achievementPopup._drawArea.x, this.achievementPopup._drawArea.y + 15f, this.achievementPopup._drawArea.width, this.achievementPopup._drawArea.height);
-			GUI.Label(position2, this.popupTitleText, this.popupTextStyle);
+			Rect titlePosition = new Rect(this.achievementPopup._drawArea.x, this.achievementPopup._drawArea.y + 15f, this.achievementPopup._drawArea.width, this.achievementPopup._drawArea.height);
+			GUI.Label(titlePosition, this.popupTitleText, this.popupTextStyle);
 		}
 	}
 
@@ -273,28 +272,28 @@ public partial class AchievementsManager : MonoBehaviour
 	/// </summary>
 	private void CheckLimits()
 	{
-		float num = (float)Screen.height - this.achievementPopup._drawArea.height;
-		float num2 = (float)Screen.height;
+		float popupTop = Screen.height - this.achievementPopup._drawArea.height;
+		float popupHiddenY = Screen.height;
 		// Pixels moved this frame. For example, 0.016 s × 90 = 1.44 px.
-		float num3 = Time.deltaTime * this.speed;
+		float step = Time.deltaTime * this.speed;
 		// deltaTime is zero when the time scale is zero; a fixed step of 0.02 × 90 = 1.8 px per
 		// frame keeps the slide moving.
-		if (num3 == 0f)
+		if (step == 0f)
 		{
-			num3 = 0.02f * this.speed;
+			step = 0.02f * this.speed;
 		}
 		if (!this.isPopupShown)
 		{
-			this.achievementPopup._drawArea.y = this.achievementPopup._drawArea.y - num3;
-			if (this.achievementPopup._drawArea.y <= num)
+			this.achievementPopup._drawArea.y = this.achievementPopup._drawArea.y - step;
+			if (this.achievementPopup._drawArea.y <= popupTop)
 			{
 				this.isPopupShown = true;
 			}
 		}
 		else if (this.timer >= this.popupShownTime)
 		{
-			this.achievementPopup._drawArea.y = this.achievementPopup._drawArea.y + num3;
-			if (this.achievementPopup._drawArea.y >= num2)
+			this.achievementPopup._drawArea.y = this.achievementPopup._drawArea.y + step;
+			if (this.achievementPopup._drawArea.y >= popupHiddenY)
 			{
 				this.popupIsActive = false;
 				this.isPopupShown = false;
@@ -304,7 +303,7 @@ public partial class AchievementsManager : MonoBehaviour
 		else
 		{
 			// The same step as the slide, so the hold also ends while the time scale is zero.
-			this.timer += num3 / this.speed;
+			this.timer += step / this.speed;
 		}
 	}
 
@@ -312,7 +311,7 @@ public partial class AchievementsManager : MonoBehaviour
 	{
 		// The enum value is the index into every parallel list here and into the status strings,
 		// so the order of entries in Start must match ACHIEVEMENTS_LIST.
-		int num = (int)achievement;
+		int index = (int)achievement;
 		// These four achievements count distinct levels, not completions: val is a level index
 		// into completedLevels, so finishing the same level again adds nothing. val must be 0 to
 		// 11.
@@ -320,10 +319,10 @@ public partial class AchievementsManager : MonoBehaviour
 		{
 			if (this.completedLevels[val] == '0')
 			{
-				char[] array = this.completedLevels.ToCharArray();
-				array[val] = '1';
-				this.completedLevels = new string(array);
-				this.achievedCount[num]++;
+				char[] completedFlags = this.completedLevels.ToCharArray();
+				completedFlags[val] = '1';
+				this.completedLevels = new string(completedFlags);
+				this.achievedCount[index]++;
 			}
 		}
 		else if (achievement == ACHIEVEMENTS_LIST.OUTSTANDING)
@@ -331,31 +330,31 @@ public partial class AchievementsManager : MonoBehaviour
 			// val is a level index; each level counts once toward full-health completions.
 			if (this.levelsStatusWithFullHealth[val] == '0')
 			{
-				char[] array2 = this.levelsStatusWithFullHealth.ToCharArray();
-				array2[val] = '1';
-				this.levelsStatusWithFullHealth = new string(array2);
-				this.achievedCount[num]++;
+				char[] fullHealthFlags = this.levelsStatusWithFullHealth.ToCharArray();
+				fullHealthFlags[val] = '1';
+				this.levelsStatusWithFullHealth = new string(fullHealthFlags);
+				this.achievedCount[index]++;
 			}
 		}
-		else if (this.achievementsStatus[num] == '0')
+		else if (this.achievementsStatus[index] == '0')
 		{
 			if (needToReplace)
 			{
-				this.achievedCount[num] = val;
+				this.achievedCount[index] = val;
 			}
 			else
 			{
-				this.achievedCount[num] += val;
+				this.achievedCount[index] += val;
 			}
 		}
 		// The flag flips to '1' before the popup is shown, so each achievement raises the popup at
 		// most once.
-		if (this.achievementsStatus[num] == '0' && this.achievedCount[num] >= this.toAchieveCount[num])
+		if (this.achievementsStatus[index] == '0' && this.achievedCount[index] >= this.toAchieveCount[index])
 		{
-			char[] array3 = this.achievementsStatus.ToCharArray();
-			array3[num] = '1';
-			this.achievementsStatus = new string(array3);
-			this.ShowAchievementPopup(num);
+			char[] statusFlags = this.achievementsStatus.ToCharArray();
+			statusFlags[index] = '1';
+			this.achievementsStatus = new string(statusFlags);
+			this.ShowAchievementPopup(index);
 		}
 	}
 
@@ -365,9 +364,9 @@ public partial class AchievementsManager : MonoBehaviour
 	/// </summary>
 	public float GetAchievedPercent(int achievement)
 	{
-		float num = (float)this.achievedCount[achievement];
-		float num2 = (float)this.toAchieveCount[achievement];
-		return num / num2;
+		float achieved = this.achievedCount[achievement];
+		float target = this.toAchieveCount[achievement];
+		return achieved / target;
 	}
 
 	/// <summary>
@@ -376,26 +375,26 @@ public partial class AchievementsManager : MonoBehaviour
 	/// </summary>
 	public void SaveAchievedDetails()
 	{
-		PlayerPrefManager.SetInt("chapter1Status", this.achievedCount[0]);
-		PlayerPrefManager.SetInt("chapter2Status", this.achievedCount[1]);
-		PlayerPrefManager.SetInt("chapter3Status", this.achievedCount[2]);
-		PlayerPrefManager.SetInt("chapter4Status", this.achievedCount[3]);
-		PlayerPrefManager.SetInt("sambaDefeatCount", this.achievedCount[4]);
-		PlayerPrefManager.SetInt("kaliaDefeatCount", this.achievedCount[5]);
-		PlayerPrefManager.SetInt("gabbarDefeatCount", this.achievedCount[6]);
-		PlayerPrefManager.SetInt("revolverKillCount", this.achievedCount[7]);
-		PlayerPrefManager.SetInt("rifleKillCount", this.achievedCount[8]);
-		PlayerPrefManager.SetInt("shotgunKillCount", this.achievedCount[9]);
-		PlayerPrefManager.SetInt("machinegunKillCount", this.achievedCount[10]);
-		PlayerPrefManager.SetInt("grenadeKillCount", this.achievedCount[11]);
-		PlayerPrefManager.SetInt("coinBagsCollected", this.achievedCount[12]);
-		PlayerPrefManager.SetInt("mediKitsCollected", this.achievedCount[13]);
-		PlayerPrefManager.SetInt("ammoCollected", this.achievedCount[14]);
-		// Index 17, the highest tier, follows the total longest; indices 15 and 16 are rebuilt from
+		PlayerPrefManager.SetInt("chapter1Status", this.achievedCount[(int)ACHIEVEMENTS_LIST.SAVIOUR]);
+		PlayerPrefManager.SetInt("chapter2Status", this.achievedCount[(int)ACHIEVEMENTS_LIST.CHALLENGER]);
+		PlayerPrefManager.SetInt("chapter3Status", this.achievedCount[(int)ACHIEVEMENTS_LIST.HERO]);
+		PlayerPrefManager.SetInt("chapter4Status", this.achievedCount[(int)ACHIEVEMENTS_LIST.DAREDEVIL]);
+		PlayerPrefManager.SetInt("sambaDefeatCount", this.achievedCount[(int)ACHIEVEMENTS_LIST.WINNER]);
+		PlayerPrefManager.SetInt("kaliaDefeatCount", this.achievedCount[(int)ACHIEVEMENTS_LIST.CHAMPION]);
+		PlayerPrefManager.SetInt("gabbarDefeatCount", this.achievedCount[(int)ACHIEVEMENTS_LIST.MASTER]);
+		PlayerPrefManager.SetInt("revolverKillCount", this.achievedCount[(int)ACHIEVEMENTS_LIST.ACE]);
+		PlayerPrefManager.SetInt("rifleKillCount", this.achievedCount[(int)ACHIEVEMENTS_LIST.ELIMINATOR]);
+		PlayerPrefManager.SetInt("shotgunKillCount", this.achievedCount[(int)ACHIEVEMENTS_LIST.DISTINGUISHED]);
+		PlayerPrefManager.SetInt("machinegunKillCount", this.achievedCount[(int)ACHIEVEMENTS_LIST.EXPERT]);
+		PlayerPrefManager.SetInt("grenadeKillCount", this.achievedCount[(int)ACHIEVEMENTS_LIST.BOMBER]);
+		PlayerPrefManager.SetInt("coinBagsCollected", this.achievedCount[(int)ACHIEVEMENTS_LIST.GOLD_DIGGER]);
+		PlayerPrefManager.SetInt("mediKitsCollected", this.achievedCount[(int)ACHIEVEMENTS_LIST.STRONG]);
+		PlayerPrefManager.SetInt("ammoCollected", this.achievedCount[(int)ACHIEVEMENTS_LIST.FIRE_POWER]);
+		// GENIUS, the highest tier, follows the total longest; AMATEUR and SLICK are rebuilt from
 		// this same key on the next load.
-		PlayerPrefManager.SetInt("totalScore", this.achievedCount[17]);
-		PlayerPrefManager.SetInt("unlockedLevel", this.achievedCount[18]);
-		PlayerPrefManager.SetInt("levelsCompletedWithFullHealth", this.achievedCount[19]);
+		PlayerPrefManager.SetInt("totalScore", this.achievedCount[(int)ACHIEVEMENTS_LIST.GENIUS]);
+		PlayerPrefManager.SetInt("unlockedLevel", this.achievedCount[(int)ACHIEVEMENTS_LIST.SKILLFULL]);
+		PlayerPrefManager.SetInt("levelsCompletedWithFullHealth", this.achievedCount[(int)ACHIEVEMENTS_LIST.OUTSTANDING]);
 		PlayerPrefManager.SetString("achievementStatus", this.achievementsStatus);
 		PlayerPrefManager.SetString("levelStatus", this.levelsStatusWithFullHealth);
 		PlayerPrefManager.SetString("redeemCoinsStatus", this.redeemCoinsStatus);
@@ -407,8 +406,7 @@ public partial class AchievementsManager : MonoBehaviour
 	/// </summary>
 	public string GetTitle(int achievementIndex)
 	{
-		ACHIEVEMENTS_LIST aCHIEVEMENTS_LIST = (ACHIEVEMENTS_LIST)achievementIndex;
-		return aCHIEVEMENTS_LIST.ToString();
+		return ((ACHIEVEMENTS_LIST)achievementIndex).ToString();
 	}
 
 	public bool IsAchievementUnLocked(int achievementIndex)
@@ -424,9 +422,9 @@ public partial class AchievementsManager : MonoBehaviour
 	{
 		if (this.redeemCoinsStatus[achievementIndex] == '0')
 		{
-			char[] array = this.redeemCoinsStatus.ToCharArray();
-			array[achievementIndex] = '1';
-			this.redeemCoinsStatus = new string(array);
+			char[] redeemFlags = this.redeemCoinsStatus.ToCharArray();
+			redeemFlags[achievementIndex] = '1';
+			this.redeemCoinsStatus = new string(redeemFlags);
             PlayerManager.GetInstance().AddMoney(redeemCoins[achievementIndex]);
         }
 	}
