@@ -116,7 +116,7 @@ public class Leaderboard : MonoBehaviour
 			
 			Debug.Log("Name : " + PlayerManager.GetInstance().fbName);
 			
-			TextMesh textComponent = ((Transform)tr_playerEntry.transform.FindChild("TextPlayerName")).GetComponent<TextMesh>();
+			TextMesh textComponent = tr_playerEntry.transform.FindChild("TextPlayerName").GetComponent<TextMesh>();
 			if(fName[0].Length > 8)
 			{
 				textComponent.text = fName[0].Substring(0,8);
@@ -130,14 +130,14 @@ public class Leaderboard : MonoBehaviour
 			// text.
 			if(!playerRank.GetField("STATUS").str.Contains("ERROR"))
 			{
-				textComponent = ((Transform)tr_playerEntry.transform.FindChild("TextPlayerScore")).GetComponent<TextMesh>();
+				textComponent = tr_playerEntry.transform.FindChild("TextPlayerScore").GetComponent<TextMesh>();
 				textComponent.text = playerRank.GetField("SCORE").str;
 				
-				textComponent = ((Transform)tr_playerEntry.transform.FindChild("TextPlayerRank")).GetComponent<TextMesh>();
+				textComponent = tr_playerEntry.transform.FindChild("TextPlayerRank").GetComponent<TextMesh>();
 				textComponent.text = playerRank.GetField("RANK").str;
 			}
 			
-			StartCoroutine(GetPlayerImage(PlayerManager.GetInstance().fbID, ((Transform)tr_playerEntry.transform.FindChild("ImagePlayer")).renderer));
+			StartCoroutine(GetPlayerImage(PlayerManager.GetInstance().fbID, tr_playerEntry.transform.FindChild("ImagePlayer").renderer));
 		}
 	}
 	
@@ -227,11 +227,11 @@ public class Leaderboard : MonoBehaviour
 			// Rows with no user id keep the prefab's default picture.
 			if(userInfo != string.Empty)
 			{
-				StartCoroutine(GetPlayerImage(userInfo, ((Transform)go_lbEntryInstance.transform.FindChild("ImagePlayer")).renderer));
+				StartCoroutine(GetPlayerImage(userInfo, go_lbEntryInstance.transform.FindChild("ImagePlayer").renderer));
 			}
 			
 			string[] fname = entry.GetField("user").GetField("name").str.Split(' ');
-			TextMesh textComponent = ((Transform)go_lbEntryInstance.transform.FindChild("TextPlayerName")).GetComponent<TextMesh>();
+			TextMesh textComponent = go_lbEntryInstance.transform.FindChild("TextPlayerName").GetComponent<TextMesh>();
 			if(fname[0].Length > 8)
 			{
 				textComponent.text = fname[0].Substring(0,8); // first part of First Name
@@ -241,17 +241,17 @@ public class Leaderboard : MonoBehaviour
 				textComponent.text = fname[0]; // first part of First Name
 			}
 			
-			textComponent = ((Transform)go_lbEntryInstance.transform.FindChild("TextPlayerScore")).GetComponent<TextMesh>();
+			textComponent = go_lbEntryInstance.transform.FindChild("TextPlayerScore").GetComponent<TextMesh>();
 			textComponent.text = entry.GetField("score").n.ToString();
 			
-			textComponent = ((Transform)go_lbEntryInstance.transform.FindChild("TextPlayerRank")).GetComponent<TextMesh>();
+			textComponent = go_lbEntryInstance.transform.FindChild("TextPlayerRank").GetComponent<TextMesh>();
 			textComponent.text = (count + 1).ToString();
 			
 			// Matches the player by Facebook id, so the pinned row shows the friend rank, which
 			// may differ from the global one.
 			if(userInfo == PlayerManager.GetInstance().fbID)
 			{				
-				textComponent = ((Transform)((Transform)tr_playerEntry.transform.FindChild("TextPlayerName"))).GetComponent<TextMesh>();
+				textComponent = tr_playerEntry.transform.FindChild("TextPlayerName").GetComponent<TextMesh>();
 				if(fname[0].Length > 8)
 				{
 					textComponent.text = fname[0].Substring(0,8); // first part of First Name
@@ -261,10 +261,10 @@ public class Leaderboard : MonoBehaviour
 					textComponent.text = fname[0]; // first part of First Name
 				}
 				
-				textComponent = ((Transform)((Transform)tr_playerEntry.transform.FindChild("TextPlayerScore"))).GetComponent<TextMesh>();
+				textComponent = tr_playerEntry.transform.FindChild("TextPlayerScore").GetComponent<TextMesh>();
 				textComponent.text = entry.GetField("score").n.ToString();
 								
-				textComponent = ((Transform)((Transform)tr_playerEntry.transform.FindChild("TextPlayerRank"))).GetComponent<TextMesh>();
+				textComponent = tr_playerEntry.transform.FindChild("TextPlayerRank").GetComponent<TextMesh>();
 				textComponent.text = (count + 1).ToString();
 			}
 			
@@ -313,27 +313,27 @@ public class Leaderboard : MonoBehaviour
 				string fbid = lbEntry.GetField("fbid").str;
 				if(fbid != string.Empty)
 				{
-					StartCoroutine(GetPlayerImage(fbid, ((Transform)go_lbEntryInstance.transform.FindChild("ImagePlayer")).renderer));
+					StartCoroutine(GetPlayerImage(fbid, go_lbEntryInstance.transform.FindChild("ImagePlayer").renderer));
 				}
 				
-				TextMesh textComponent =  ((Transform)go_lbEntryInstance.transform.FindChild("TextPlayerName")).GetComponent<TextMesh>();
+				TextMesh textComponent =  go_lbEntryInstance.transform.FindChild("TextPlayerName").GetComponent<TextMesh>();
 				textComponent.text = lbEntry.GetField("fname").str;
 				
-				textComponent =  ((Transform)go_lbEntryInstance.transform.FindChild("TextPlayerScore")).GetComponent<TextMesh>();
+				textComponent =  go_lbEntryInstance.transform.FindChild("TextPlayerScore").GetComponent<TextMesh>();
 				
 				// Entries without a score show 0 and a rank of "-".
 				if(lbEntry.GetField("score") != null)
 				{
 					textComponent.text = lbEntry.GetField("score").n.ToString();
 					
-					textComponent =  ((Transform)go_lbEntryInstance.transform.FindChild("TextPlayerRank")).GetComponent<TextMesh>();
+					textComponent =  go_lbEntryInstance.transform.FindChild("TextPlayerRank").GetComponent<TextMesh>();
 					textComponent.text = lbEntry.GetField("rank").n.ToString();
 				}
 				else
 				{
 					textComponent.text = "0";
 					
-					textComponent =  ((Transform)go_lbEntryInstance.transform.FindChild("TextPlayerRank")).GetComponent<TextMesh>();
+					textComponent =  go_lbEntryInstance.transform.FindChild("TextPlayerRank").GetComponent<TextMesh>();
 					textComponent.text = "-";
 				}
 				
