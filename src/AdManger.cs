@@ -117,7 +117,7 @@ public class AdManger : MonoBehaviour {
 	public void SetAds()
 	{
 		
-		float pixSum = AdMobAndroid.getScreenDensity();
+		float screenDensity = AdMobAndroid.getScreenDensity();
 		// create a banner
 		if(Screen.width > 800)
 		{		

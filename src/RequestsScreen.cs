@@ -70,9 +70,9 @@ public class RequestsScreen : MonoBehaviour
 		{
 			// The number is the entry's index in giftList, set in ShowAllGifts. It is not a
 			// Facebook id.
-			int sender = int.Parse(GameManager.clickedButton.Substring("accept_".Length));
-			WebLogin.DebugWeb("Accept gift "+sender);
-			RequestsManager.Instance.AcceptGift( sender );
+			int giftIndex = int.Parse(GameManager.clickedButton.Substring("accept_".Length));
+			WebLogin.DebugWeb("Accept gift "+giftIndex);
+			RequestsManager.Instance.AcceptGift( giftIndex );
 			// Entries are destroyed right after accepting, so accept_ indices built from the old
 			// list are never reused against a changed list.
 			ClearAllEntries();
