@@ -167,8 +167,7 @@ public class CustomButton : ScriptableObject {
 	
 	public Vector2 getposition()
 	{
-		Vector2 temp = new Vector2(_buttonRect.x, _buttonRect.y);
-		return temp;
+		return new Vector2(_buttonRect.x, _buttonRect.y);
 	}
 	
 	
@@ -201,35 +200,35 @@ public class CustomButton : ScriptableObject {
 		{
 		case SlideMode.SLIDE_IN_FROM_BOTTOM:
 			_destination = new Vector2(_buttonRect.x, _buttonRect.y);
-			_source = new Vector2(_buttonRect.x, (float)Screen.height);
+			_source = new Vector2(_buttonRect.x, Screen.height);
 			break;
 		case SlideMode.SLIDE_IN_FROM_TOP:
 			_destination = new Vector2(_buttonRect.x, _buttonRect.y);
-			_source = new Vector2(_buttonRect.x, (float)-_buttonRect.height);
+			_source = new Vector2(_buttonRect.x, -_buttonRect.height);
 			break;
 		case SlideMode.SLIDE_IN_FROM_RIGHT:
 			_destination = new Vector2(_buttonRect.x, _buttonRect.y);
-			_source = new Vector2((float)Screen.width, _buttonRect.y);
+			_source = new Vector2(Screen.width, _buttonRect.y);
 			break;
 		case SlideMode.SLIDE_IN_FROM_LEFT:
 			_destination = new Vector2(_buttonRect.x, _buttonRect.y);
-			_source = new Vector2((float)-_buttonRect.width, _buttonRect.y);
+			_source = new Vector2(-_buttonRect.width, _buttonRect.y);
 			break;
 		case SlideMode.SLIDE_OUT_TO_BOTTOM:
 			_source = new Vector2(_buttonRect.x, _buttonRect.y);
-			_destination = new Vector2(_buttonRect.x, (float)Screen.height);
+			_destination = new Vector2(_buttonRect.x, Screen.height);
 			break;
 		case SlideMode.SLIDE_OUT_TO_LEFT:
 			_source = new Vector2(_buttonRect.x, _buttonRect.y);
-			_destination = new Vector2((float)-_buttonRect.width, _buttonRect.y);
+			_destination = new Vector2(-_buttonRect.width, _buttonRect.y);
 			break;
 		case SlideMode.SLIDE_OUT_TO_TOP:
 			_source = new Vector2(_buttonRect.x, _buttonRect.y);
-			_destination = new Vector2(_buttonRect.x, (float)-_buttonRect.height);
+			_destination = new Vector2(_buttonRect.x, -_buttonRect.height);
 			break;
 		case SlideMode.SLIDE_OUT_TO_RIGHT:
 			_source = new Vector2(_buttonRect.x, _buttonRect.y);
-			_destination = new Vector2((float)Screen.width, _buttonRect.y);
+			_destination = new Vector2(Screen.width, _buttonRect.y);
 			break;
 		}
 		

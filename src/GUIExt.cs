@@ -44,7 +44,7 @@ public class GUIExt : ScriptableObject
         // units above the top to 50 below the bottom, so an element partly scrolled past an edge
         // is still drawn. Only the element's top-left and bottom-right corners are tested against
         // it.
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
 
         if (r1.Contains(new Vector2(r.x, r.y)) || r1.Contains(new Vector2(r.x + r.width, r.y + r.height)))
         {
@@ -55,7 +55,7 @@ public class GUIExt : ScriptableObject
     public static void DrawTextureWithCoords(Rect drawRect, Texture2D tex, Rect texCo,bool alpha)
     {
         Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y / MAX_HEIGHT * TARGET_HEIGHT, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height / MAX_HEIGHT * TARGET_HEIGHT);
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
 
         if (r1.Contains(new Vector2(r.x, r.y)) || r1.Contains(new Vector2(r.x + r.width, r.y + r.height)))
         {
@@ -86,7 +86,7 @@ public class GUIExt : ScriptableObject
         style.font = GetFont();
         Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y / MAX_HEIGHT * TARGET_HEIGHT, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height / MAX_HEIGHT * TARGET_HEIGHT);
 
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
         // When the field is off screen, a single space is returned instead of name. A caller that
         // stores the result will then hold that space.
         string temp = " ";
@@ -114,7 +114,7 @@ public class GUIExt : ScriptableObject
         style.font = GetFont();
         Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y / MAX_HEIGHT * TARGET_HEIGHT, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height / MAX_HEIGHT * TARGET_HEIGHT);
 
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
         // Labels are tested on their top-left corner only.
         if (r1.Contains(new Vector2( r.x,r.y)) )
         {
@@ -154,7 +154,7 @@ public class GUIExt : ScriptableObject
         // The y position, width and height are used as screen pixels and are not scaled.
         Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH + newX, drawRect.y, drawRect.width, drawRect.height);
 
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
         if (r1.Contains(r.center))
         {
             return GUI.Button(r, name, style);
@@ -181,7 +181,7 @@ public class GUIExt : ScriptableObject
         // pixels.
         Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height);
 
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
         string temp = " ";
         if (r1.Contains(r.center))
         {
@@ -196,7 +196,7 @@ public class GUIExt : ScriptableObject
     public static void DrawTextureSH(Rect drawRect, Texture2D tex)
     {
         Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height);
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
 
         if (r1.Contains(new Vector2(r.x, r.y)) || r1.Contains(new Vector2(r.x + r.width, r.y + r.height)))
         {
@@ -208,7 +208,7 @@ public class GUIExt : ScriptableObject
     {
         // Here y is used unscaled, while the height is scaled.
         Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height / MAX_HEIGHT * TARGET_HEIGHT);
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
 
         if (r1.Contains(new Vector2(r.x, r.y)) || r1.Contains(new Vector2(r.x + r.width, r.y + r.height)))
         {
@@ -221,7 +221,7 @@ public class GUIExt : ScriptableObject
         style.font = GetFont();
         Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y / MAX_HEIGHT * TARGET_HEIGHT, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height / MAX_HEIGHT * TARGET_HEIGHT);
 
-        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, (float)Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
+        Rect r1 = new Rect(0, -50 / MAX_WIDTH * TARGET_WIDTH, Screen.width, Screen.height + 50 / MAX_HEIGHT * TARGET_HEIGHT);
         string temp = " ";
         if (r1.Contains(r.center))
         {
@@ -238,21 +238,17 @@ public class GUIExt : ScriptableObject
     /// </summary>
     public static Rect Coverter(Rect drawRect)
     {
-        Rect r = new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y / MAX_HEIGHT * TARGET_HEIGHT, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height / MAX_HEIGHT * TARGET_HEIGHT);
-
-        return r;
+        return new Rect(drawRect.x / MAX_WIDTH * TARGET_WIDTH, drawRect.y / MAX_HEIGHT * TARGET_HEIGHT, drawRect.width / MAX_WIDTH * TARGET_WIDTH, drawRect.height / MAX_HEIGHT * TARGET_HEIGHT);
     }
 
-    public static float convertWidth(float num)
+    public static float convertWidth(float width)
     {
-        float r =  num / MAX_WIDTH * TARGET_WIDTH;
-        return r;
+        return width / MAX_WIDTH * TARGET_WIDTH;
     }
 
-    public static float convertHeight(float num)
+    public static float convertHeight(float height)
     {
-        float r = num / MAX_HEIGHT * TARGET_HEIGHT;
-        return r;
+        return height / MAX_HEIGHT * TARGET_HEIGHT;
     }
 
     public static Font GetFont()

@@ -233,9 +233,9 @@ public class HUD : MonoBehaviour
                     // The same style is reused for two labels, so its color is set before each
                     // one: black for dynamite, white for ammo.
                     smallFontStyle.normal.textColor = Color.black;
-                    Rect tempRect = new Rect(grenadeCountBG._drawArea);
-                    tempRect.x += 3;
-                    GUI.Label(tempRect, WeaponManager.GetInstance().dynamiteCount.ToString(), smallFontStyle);
+                    Rect grenadeLabelRect = new Rect(grenadeCountBG._drawArea);
+                    grenadeLabelRect.x += 3;
+                    GUI.Label(grenadeLabelRect, WeaponManager.GetInstance().dynamiteCount.ToString(), smallFontStyle);
 
                     ammoCountBG.DrawGUI();
                     smallFontStyle.normal.textColor = Color.white;

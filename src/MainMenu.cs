@@ -76,20 +76,20 @@ public class MainMenu : MonoBehaviour
 				
 			case "Mainmenu_menu":
 				GameManager.clickedButton = string.Empty;
-				Transform go = menuButtonOpenAnimObj.GetChild(0);
+				Transform openButtons = menuButtonOpenAnimObj.GetChild(0);
 				// The same clip plays forward to open and backward from its end to close, toggled
 				// on each press.
 				if(!playRevAnimation)
 				{
-					go.animation["MainMenu_01_ButtonsOpen"].time = 0;
-					go.animation["MainMenu_01_ButtonsOpen"].speed = 1;
-					go.animation.Play("MainMenu_01_ButtonsOpen");
+					openButtons.animation["MainMenu_01_ButtonsOpen"].time = 0;
+					openButtons.animation["MainMenu_01_ButtonsOpen"].speed = 1;
+					openButtons.animation.Play("MainMenu_01_ButtonsOpen");
 				}
 				else
 				{
-					go.animation["MainMenu_01_ButtonsOpen"].time = go.animation["MainMenu_01_ButtonsOpen"].length;
-					go.animation["MainMenu_01_ButtonsOpen"].speed = -1;
-					go.animation.Play("MainMenu_01_ButtonsOpen");
+					openButtons.animation["MainMenu_01_ButtonsOpen"].time = openButtons.animation["MainMenu_01_ButtonsOpen"].length;
+					openButtons.animation["MainMenu_01_ButtonsOpen"].speed = -1;
+					openButtons.animation.Play("MainMenu_01_ButtonsOpen");
 				}
 				playRevAnimation = !playRevAnimation;
 				GameManager.clickedButton = string.Empty;

@@ -44,11 +44,11 @@ public class TextureComponent3D : MonoBehaviour
             tempTextureLoaded = true;
         }
     }
-    public void ChangeTemporaryTexture(Texture2D _name)
+    public void ChangeTemporaryTexture(Texture2D tex)
     {
-        if (_name != null && (renderer.material.mainTexture == null || renderer.material.mainTexture.name.ToLower() != _name.name.ToLower()))
+        if (tex != null && (renderer.material.mainTexture == null || renderer.material.mainTexture.name.ToLower() != tex.name.ToLower()))
         {
-            renderer.material.mainTexture = _name;
+            renderer.material.mainTexture = tex;
             tempTextureLoaded = true;
         }
     }

@@ -57,7 +57,7 @@ public class TextureTile : MonoBehaviour {
     void ReInitiate(int index)
     {
         GameObject go = bgTilePool[index];
-        Vector3 newPos = new Vector3(go.transform.position.x - ((float)bgTilePool.Length * (go.transform.localScale.x)), go.transform.position.y, go.transform.position.z);
+        Vector3 newPos = new Vector3(go.transform.position.x - (bgTilePool.Length * (go.transform.localScale.x)), go.transform.position.y, go.transform.position.z);
         go.transform.position = newPos;
         passedThroughCam[index] = false; 
     }
