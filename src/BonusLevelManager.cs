@@ -123,17 +123,17 @@ public class BonusLevelManager : MonoBehaviour {
 
 	#region Played Time Logic
 	public void SetLastPlayedTime(int levelToUpdate) {
-		BonusLevelType value = (BonusLevelType) levelToUpdate;
-		lastPlayedTime[value] = DateTime.Now;
-		PlayerPrefs.SetString(value.ToString(), DateTime.Now.ToString());
+		BonusLevelType bonusLevel = (BonusLevelType) levelToUpdate;
+		lastPlayedTime[bonusLevel] = DateTime.Now;
+		PlayerPrefs.SetString(bonusLevel.ToString(), DateTime.Now.ToString());
 	}
 
 	public bool WasPlayedToday(int levelToCheck) {
-		BonusLevelType value = (BonusLevelType) levelToCheck;
+		BonusLevelType bonusLevel = (BonusLevelType) levelToCheck;
 		// This means less than 24 hours since the last play, not the calendar day. Played at
 		// 20:00, the level opens again at 20:00 next day. The level must be one of the six types
 		// loaded in Start, or the indexer throws.
-		DateTime nextPlayableDate = lastPlayedTime[value].AddDays(1);
+		DateTime nextPlayableDate = lastPlayedTime[bonusLevel].AddDays(1);
 		return DateTime.Compare(DateTime.Now, nextPlayableDate) < 0;
 	}
 

@@ -44,16 +44,16 @@ public class BottleSpawnManager : MonoBehaviour {
 		Vector3 worldPos = Camera.main.ViewportToWorldPoint(new Vector3(x, UnityEngine.Random.Range(0.4f, 1.0f), 0));
 		Vector3 spawnPos = new Vector3(worldPos.x, worldPos.y, 0);
 		
-		GameObject bot = (GameObject) Instantiate(bottle, spawnPos, Quaternion.identity);
+		GameObject thrownBottle = (GameObject) Instantiate(bottle, spawnPos, Quaternion.identity);
 		// Turned so transform.right points left, and the impulse throws it back across the screen.
 		if(x == 1.1f) {
-			bot.transform.Rotate(Vector3.up, 180);
+			thrownBottle.transform.Rotate(Vector3.up, 180);
 		}
-		bot.rigidbody.AddForce(bot.transform.right * UnityEngine.Random.Range(6.0f, 12.0f), ForceMode.Impulse);
+		thrownBottle.rigidbody.AddForce(thrownBottle.transform.right * UnityEngine.Random.Range(6.0f, 12.0f), ForceMode.Impulse);
 		
 		// Turning it back does not change the velocity already applied.
 		if(flipPoint != 0)
-			bot.transform.Rotate(bot.transform.up, 180);
+			thrownBottle.transform.Rotate(thrownBottle.transform.up, 180);
 		Invoke("SpawnBottle", delay);
 	}
 

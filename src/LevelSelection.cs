@@ -129,8 +129,7 @@ public class LevelSelection : MonoBehaviour
 	void Update()
 	{
 		scoreText.text = PlayerManager.GetInstance().GetTotalScore().ToString();
-		int coins = PlayerPrefManager.GetInt("money");
-		coinText.text = coins.ToString();
+		coinText.text = PlayerPrefManager.GetInt("money").ToString();
 		
 		if(GameManager.GetInstance().IsPopupShown())
 		{
@@ -301,7 +300,7 @@ public class LevelSelection : MonoBehaviour
 		int resolutionHeight = Screen.height;
 
 		float targetAspectRatio = 1024.0f / 768.0f;
-		float realAspectRatio = (float)resolutionWidth / (float)resolutionHeight;
+		float realAspectRatio = (float)resolutionWidth / resolutionHeight;
 		float commonMultiplier = 1;
 
 		if(realAspectRatio > targetAspectRatio)

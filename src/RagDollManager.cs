@@ -17,10 +17,10 @@ public class RagDollManager : MonoBehaviour
 		DisableRagdoll();
 	}
 	
-	void FindColliders(Transform child, int depth)
+	void FindColliders(Transform root, int depth)
 	{
 		// The given transform and all below it; depth is unused.
-		foreach(var obj in child.GetComponentsInChildren<Transform>())
+		foreach(var obj in root.GetComponentsInChildren<Transform>())
 		{
 			if( obj.rigidbody != null){
 				ragdolls.Add(obj.rigidbody);
