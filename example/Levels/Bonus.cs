@@ -30,14 +30,12 @@ namespace Example
 		public static void RegisterBonusLevels()
 		{
 			Host.RegisterPrefab("Prefabs/Player/Player_Basanti", Heroine);
-			foreach(string path in enemyPaths)
+			foreach(string story in enemyPaths)
 			{
-				string story = path;
 				Host.RegisterPrefab(BonusPath(story), () => BonusEnemy(story));
 			}
-			foreach(BonusLevelType type in Enum.GetValues(typeof(BonusLevelType)))
+			foreach(BonusLevelType bonus in Enum.GetValues(typeof(BonusLevelType)))
 			{
-				BonusLevelType bonus = type;
 				Host.RegisterScene(FirstBonusScene + (int)bonus, bonus.ToString(), () => BuildBonusLevel(bonus));
 			}
 		}

@@ -106,8 +106,8 @@ namespace Example
 					best = b;
 				}
 			}
-			float lo2 = best.min.x + half, hi2 = best.max.x - half;
-			return new Vector3(lo2 <= hi2 ? Mathf.Clamp(x, lo2, hi2) : x, best.max.y, 0f);
+			float bestLo = best.min.x + half, bestHi = best.max.x - half;
+			return new Vector3(bestLo <= bestHi ? Mathf.Clamp(x, bestLo, bestHi) : x, best.max.y, 0f);
 		}
 
 		static BoxCollider WorldBox(GameObject go, Vector3 size, Vector3 center, bool trigger)
@@ -244,8 +244,8 @@ namespace Example
 			}
 			GameObject wagon = Obj(levelRoot, "Wagon");
 			wagon.transform.position = WorldSpot(ground, end * 0.25f, 1.5f) + new Vector3(0f, 0f, 3f);
-			GameObject cart = Obj(wagon.transform, "Body", 0f, 1.2f, typeof(MeshRenderer));
-			cart.transform.localScale = new Vector3(3f, 1.5f, 1f);
+			GameObject body = Obj(wagon.transform, "Body", 0f, 1.2f, typeof(MeshRenderer));
+			body.transform.localScale = new Vector3(3f, 1.5f, 1f);
 			for(int i = 0; i < 2; i++)
 			{
 				GameObject wheel = Obj(wagon.transform, "Wheel" + (i + 1), i == 0 ? -1f : 1f, 0.5f, typeof(MeshRenderer), typeof(WheelAnimator));

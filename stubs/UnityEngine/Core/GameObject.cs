@@ -22,8 +22,7 @@ namespace UnityEngine
 			inScene = !Host.buildingAsset;
 			if(inScene)
 				all.Add(this);
-			Transform t = new Transform();
-			Attach(t);
+			Attach(new Transform());
 			foreach(Type type in components)
 				AddComponent(type);
 		}

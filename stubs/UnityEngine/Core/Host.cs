@@ -514,12 +514,12 @@ namespace UnityEngine
 			{
 				if(c is Transform || c.destroyed)
 					continue;
-				Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
-				copy.Attach(cc);
-				map[c] = cc;
+				Component componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+				copy.Attach(componentCopy);
+				map[c] = componentCopy;
 				if(c is Behaviour)
-					((Behaviour)cc).enabled = ((Behaviour)c).enabled;
-				ComponentAdded(cc);
+					((Behaviour)componentCopy).enabled = ((Behaviour)c).enabled;
+				ComponentAdded(componentCopy);
 			}
 			foreach(Transform child in source.transform.children.ToList())
 				CopyStructure(child.gameObject, copy.transform, map);
