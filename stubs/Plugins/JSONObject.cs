@@ -38,7 +38,7 @@ public class JSONObject
 	}
 
 	// The second argument is accepted as the game passes it; it changes nothing here.
-	public JSONObject(string text, bool strict) : this(Type.NULL)
+	public JSONObject(string text, bool flag) : this(Type.NULL)
 	{
 		JsonDocument doc;
 		try
