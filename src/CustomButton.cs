@@ -300,7 +300,7 @@ public class CustomButton : ScriptableObject {
 		int width = Screen.width;
 		int height = Screen.height;
 		float originalAspectRatio = 1024.0f / 768.0f;
-		float aspectRatioOfScreen = (float)width / (float)height;
+		float aspectRatioOfScreen = (float)width / height;
 		float multiplyer = 1f;
 		if(aspectRatioOfScreen > originalAspectRatio)
 		{

@@ -576,7 +576,7 @@ public class Image : ScriptableObject
         int currentScreenWidth = Screen.width;
         int currentScreenHeight = Screen.height;
         float originalAspectRatio = ORIGINAL_WIDTH / ORIGINAL_HEIGHT;
-        float currentScreenAspectRatio = (float)currentScreenWidth / (float)currentScreenHeight;
+        float currentScreenAspectRatio = (float)currentScreenWidth / currentScreenHeight;
         float multipleFactor = 1;
 
         // Comparing aspect ratios, not raw sizes, decides which axis fits the screen. The other
